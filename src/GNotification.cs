@@ -1,0 +1,51 @@
+using System;
+public class GNotification
+{
+    public GNotification()
+    {
+    }
+    public static void Init()
+    {
+        GNotification.CancelNotify();
+    }
+    public static void ScheduleNotification()
+    {
+        if (GPlayerPrefs.IsNotifyOFF)
+        {
+            return;
+        }
+        uint num = 0u;
+        string text = GFunction.GetEnergyFullNotifyStr(0);
+        string energyFullNotifyTitle = GFunction.GetEnergyFullNotifyTitle();
+        if ((int)GData.mRoleData.Date < (int)GData.mRoleData.MaxDate)
+        {
+            num = (uint)unchecked((int)GData.mRoleData.MaxDate - (int)GData.mRoleData.Date) * 14400u;
+            text = GFunction.GetEnergyFullNotifyStr(1);
+        }
+        else if ((int)GData.mRoleData.CurAct < (int)GData.mRoleData.MaxAct)
+        {
+            num = (uint)unchecked((int)GData.mRoleData.MaxAct - (int)GData.mRoleData.CurAct) * 180u;
+        }
+        if (GDefine._Debug)
+        {
+            num = 10u;
+        }
+        else
+        {
+            num = Math.Max(14400u, num);
+        }
+        if (text == string.Empty)
+        {
+            return;
+        }
+        GPlayerPrefs.AndroidNotifyID = GAndroidKit.ScheduleNotification(num, energyFullNotifyTitle, text, text, string.Empty);
+    }
+    public static void CancelNotify()
+    {
+        if (GPlayerPrefs.AndroidNotifyID != -1)
+        {
+            GAndroidKit.CancelNotification(GPlayerPrefs.AndroidNotifyID);
+        }
+        GPlayerPrefs.AndroidNotifyID = -1;
+    }
+}
