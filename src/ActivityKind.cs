@@ -1,9 +1,14 @@
 /// <summary>
-/// Values are explicit with gaps at 2 and 11; keep them unchanged.
+/// Values are explicit with a gap at 11; keep them unchanged.
 /// </summary>
 public enum ActivityKind
 {
     EKING    = 1,   //國王活動
+    /// <summary>
+    /// Kept out of NetMsg_016_004's ActID preset. Value not fixed by the code; chosen as the free
+    /// kind 2, the explore save slot (mExploSav[2]) UI023_BossExplore uses for the boss activity.
+    /// </summary>
+    BossExplo = 2,
     EACT1    = 3,
     EACT2    = 4,
     EACT3    = 5,

@@ -5,4 +5,6 @@ public enum ActivityStrKind
 {
     Name,
     Content,
+    /// <summary>GFunction's name for the activity's name.</summary>
+    Title = Name,
 }

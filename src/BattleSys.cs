@@ -82,6 +82,108 @@ public class BattleSys
     }
 
     /// <summary>
+    /// UI005_Battle's names for the battle kinds (BattleKind*, compared with BattleKind) and for
+    /// the step kinds (the rest, compared with TBattleStepData.kind). They are the EBattleKind and
+    /// EBattleFunc values under other names, so BattleSys, UI005_Battle and the game server share
+    /// one set. ShowTeam and ShowUnionSkill are kinds no report carries: SetStepData stops at a
+    /// kind it does not know, and UI005_Battle would stop on them.
+    /// </summary>
+    public enum battle_kind : byte
+    {
+        BattleKindBossChallenge = (byte)EBattleKind.PIRATE,
+        BattleKindPVP = (byte)EBattleKind.PLAYER_GRAB,
+        BattleKindPkAct = (byte)EBattleKind.CHALLENGE_ARENA,
+        BattleKindGvG = (byte)EBattleKind.CHALLENGE_COROSSEUM,
+        BattleKindCheerPVP = (byte)EBattleKind.ARENA_NUMBER_SEVEN,
+
+        BattleKindGetRival = (byte)EBattleFunc.WAR_END,
+        BattleKindAttack = (byte)EBattleFunc.DAMAGE,
+        BattleKindChangeHp = (byte)EBattleFunc.DODGE,
+        BattleKindUseSkillMiss = (byte)EBattleFunc.RECOVER,
+        BattleKindTimeOut = (byte)EBattleFunc.CHR_ADD,
+        BattleKindUseSkill = (byte)EBattleFunc.SKILL,
+        BattleKindAddHelp = (byte)EBattleFunc.BUFF,
+        BattleKindAttackMiss = (byte)EBattleFunc.COUNTER,
+        BattleKindTimeOutMiss = (byte)EBattleFunc.CHR_DEL,
+        BattleKindPkResult = (byte)EBattleFunc.PLAYER_WIN,
+        BattleKindKill = (byte)EBattleFunc.CARD_FALL,
+        BattleKindFriendHelp = (byte)EBattleFunc.REWARD,
+        BattleKindCheerPkResult = (byte)EBattleFunc.PLAYER_FAIL,
+        BattleKindReBattleHelp = (byte)EBattleFunc.CHR_CHANGE,
+        BattleKindUnionEff = (byte)EBattleFunc.COMBO,
+        BattleKindGvGResult = (byte)EBattleFunc.COROSSEUM_PLAYER_FAIL,
+        BattleKindPkActResult = (byte)EBattleFunc.ARENA_PLAYER_FAIL,
+        BattleKindShowTeam = 21,
+        BattleKindShowUnionSkill = 22,
+    }
+
+    /// <summary>
+    /// Result byte of an attack step (DAMAGE byte3, COUNTER byte2); 0 is a plain hit. Values not
+    /// fixed by the code; chosen from 1.
+    /// </summary>
+    public enum attack_result : byte
+    {
+        ATKTargetEscape = 1,
+        ATKTargetRespond = 2,
+    }
+
+    /// <summary>
+    /// Result byte of the WAR_END step: 0 lost, 1 won (rewards follow), 2 won at the top rank, as
+    /// SetStepData reads it and UI004_Explore.EndBattle takes it.
+    /// </summary>
+    public enum win_kind : byte
+    {
+        WinKindNormalLose = 0,
+        WinKindNormal = 1,
+        WinKindSpecial = 2,
+    }
+
+    /// <summary>
+    /// Battle effect ids (Ef####) UI005_Battle plays. Only preloaded effects play, so these are
+    /// the ids GetEffData loads: the twenty of mBattleEffID, in the order GetEffNum uses them, and
+    /// the ones SetStepData adds for the steps (1015 win, 1016 lose, 1066 top rank, 1070 COMBO,
+    /// 1071 RANDOM_CMBO).
+    /// </summary>
+    public enum util_eff
+    {
+        S_SmallATKSelf = 1001,
+        S_SmallATKEnemy = 1002,
+        S_SmallCritNormal = 1006,
+        S_SmallCritThree = 1007,
+        S_SmallCritFive = 1008,
+        S_CastSkillSmall = 1010,
+        S_SmallSkillSelf = 1011,
+        S_SmallSkillEnemy = 1014,
+        S_BattleVicSelf = 1015,
+        S_BattleDraw = 1016,
+        S_BattleTxtA = 1022,
+        S_BattleTxtB = 1031,
+        S_BattleTxtC = 1038,
+        S_NewBattlePVP = 1039,
+        S_PVPTitle = 1040,
+        S_BattleTagSelf = 1041,
+        S_BattleVicEnemy = 1066,
+        S_BattleTagEnemy = 1069,
+        S_RefringForSelf = 1070,
+        S_RefringtestPoint = 1071,
+    }
+
+    /// <summary>
+    /// Battle effect ids played on a card, chosen like util_eff; the deaths are the ids
+    /// SetStepData adds for CARD_FALL (1068 own side, 1067 enemy).
+    /// </summary>
+    public enum card_eff
+    {
+        S_FlashBoom = 1003,
+        S_CardHitSelf = 1004,
+        S_CardHitEnemy = 1005,
+        S_Level02Self = 1020,
+        S_Level02Enemy = 1021,
+        S_CardDeathEnemy = 1067,
+        S_CardDeathSelf = 1068,
+    }
+
+    /// <summary>
     /// This must stay above mCardData, because static initializers run in textual order and
     /// mCardData sizes its array from this value.
     /// </summary>

@@ -206,7 +206,7 @@ public class CameraEff : MonoSingleton<CameraEff> {
 		}
 	}
 	
-	private void StartEff(ENewCamEffect effType, float effTime) {
+	public void StartEff(ENewCamEffect effType, float effTime = 0f) {
 		// Durations below one second are raised to one, so 0.5 runs for 1 s.
 		if (effTime > 1f) {
 			mEffTime = effTime;

@@ -4,6 +4,13 @@ using UnityEngine;
 /// Adds its own CharacterController in Start, so the object should not already carry one.
 /// </summary>
 public class Com_Character : MonoBehaviour {
+	/// <summary>
+	/// Other names of the ECharacterState values, to compare with State.
+	/// </summary>
+	public static class CharacterState {
+		public const ECharacterState IDLE = ECharacterState.Idle;
+	}
+
 	private ECharacterState mCharState;
 	private Animation mAnimation;
 	private Transform mCharacterObject;

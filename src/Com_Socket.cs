@@ -1487,8 +1487,9 @@ public class Com_Socket : MonoSingleton<Com_Socket>
 	}
 	
 	
-	public void Push<T>( object aObject )
+	public void Push<T>( T aValue )
 	{
+		object aObject = aValue;
 		try
 		{
 			if( typeof(T) == typeof(bool) )

@@ -55,7 +55,7 @@ public class EffectPos : MonoBehaviour {
 		return 0;
 	}
 	
-	public void PlayRewardLbl(ERewardKind rewardKind, uint rewardPra1, uint rewardPra2) {
+	public void PlayRewardLbl(ERewardKind rewardKind, uint rewardPra1, uint rewardPra2 = 0) {
 		// The reward label replaces mGobj without destroying an earlier effect, which is then no
 		// longer tracked.
 		mGobj = EffectRewardLabel.PlayRewardLbl(rewardKind, rewardPra1, rewardPra2, base.gameObject);			

@@ -3,6 +3,15 @@ using System.Collections;
 
 public static class GCardSys
 {
+    /// <summary>
+    /// Indexes into TCardMark2Data.pra1Ay/pra2Ay.
+    /// </summary>
+    public enum CARD_MARK2_PRA
+    {
+        IDX_A1 = 0,
+        IDX_A2 = 1,
+    }
+
     private const string IMGCARD_NAME = "imgCard";
 
     private const string LBLCARDRANK_NAME = "lblCardRank";

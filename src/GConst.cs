@@ -266,6 +266,20 @@ public class GConst
     /// </summary>
     public const int MAX_BAG_SIZE = 50; // <255
     public const int MAX_BAG_NUM = 20;
+    /// <summary>
+    /// Mission slots of the role (GData.mRoleMissionAy holds slots 0..18, GMissionMgr walks them
+    /// from 18 down).
+    /// </summary>
+    public const int ROLE_MISSION_MAX = 18;
+    /// <summary>
+    /// Reward slots of a mission (UI006_Mission btnReward1..6): experience, money and the four
+    /// TMissionData.rewardItem entries.
+    /// </summary>
+    public const int COL_REWARD_MAX = 6;
+    /// <summary>
+    /// Cards in one row of UI008_Shop (TItemSet fills two cells and the list is padded to pairs).
+    /// </summary>
+    public const int SHOP_SHOW_COL_NUM = 2;
     public const int MAX_CARD_CATE_NUM = 11;
     public const int CARD_CATE_SHIFT1 = 10;
     public const int CARD_CATE_SHIFT2 = 20;
@@ -812,4 +826,29 @@ public class GConst
     public const int TYPE_PIC_ID = 313;
     public const int MAX_SAME_SUPTYPE = 2;
     #endregion
+
+    /// <summary>
+    /// CommonStr ids of UI026_GuildQuest, each STRID_ name holding its id. NEED_MORE_GEMSTONE is
+    /// the text the other gem purchases show when gems are short (10008).
+    /// </summary>
+    public enum STR_IDX
+    {
+        NEED_MORE_GEMSTONE = 10008,
+        STRID_30473 = 30473,
+        STRID_35039 = 35039,
+        STRID_35040 = 35040,
+        STRID_35042 = 35042,
+        STRID_35044 = 35044,
+        STRID_35045 = 35045,
+        STRID_35070 = 35070,
+    }
+
+    /// <summary>
+    /// Relation ranks (GFunction.GetCharRelationRank, 0 for none). Value not fixed by the code;
+    /// NORMAL, the rank a guild quest needs, is chosen as the first rank.
+    /// </summary>
+    public enum E_RELATION_STAT
+    {
+        NORMAL = 1,
+    }
 }

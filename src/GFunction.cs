@@ -6,6 +6,16 @@ using UnityEngine;
 
 public class GFunction
 {
+    /// <summary>
+    /// Card kinds (TCardData.cardKind) UI005_Battle tells apart. CC_KIND_PLAYER is kind 7, the one
+    /// kind GConst.CARD_KIND_PIC_AY keeps no picture for: the player's card shows the role's head
+    /// picture instead.
+    /// </summary>
+    public enum CHARACTER_CARD_KIND
+    {
+        CC_KIND_PLAYER = 7,
+    }
+
     private static float mDt;
 
     /// <summary>
@@ -809,7 +819,7 @@ public class GFunction
     /// <returns>The character relation.</returns>
     /// <param name="charIdx">Char identifier.</param>
     /// <param name="isAddBonus">If set to <c>true</c> is add bonus.</param>
-    public static uint GetCharRelation(byte charIdx, bool isAddBonus)
+    public static uint GetCharRelation(byte charIdx, bool isAddBonus = false)
     {
         if (ChkCharacterIdx(charIdx)) {
 
@@ -1904,7 +1914,7 @@ public class GFunction
         return string.Empty;
     }
 
-    public static string GetBuildGrpName(ushort buildID, bool isShowLv)
+    public static string GetBuildGrpName(ushort buildID, bool isShowLv = false)
     {
         int idx1 = buildID /100 - 1;
         int lv = buildID %100;
@@ -3663,7 +3673,7 @@ public class GFunction
     public static void PostFBPlayingAsk()
     {
         //只有日台版需求
-        if ((GDefine._Area != EArea.JP) && (GDefine._Area != EArea.HK)) {
+        if ((GDefine._Area != EArea.Japan) && (GDefine._Area != EArea.HK)) {
             return;
         }
 

@@ -30,7 +30,7 @@ public class GUIUpdateMag {
   }
 
   //---------------------------------------------------------------------------
-  public static void UpdateUI ( UpdateType type, int val, params int[] extendValAy )
+  public static void UpdateUI ( UpdateType type, int val = 0, params int[] extendValAy )
 	{
     // Only the first visible screen, checked in the order UI001, UI004, UI009, UI023, gets the
     // targeted refresh. Any other case falls to the "all UI" branch, so a value such as Coin sent

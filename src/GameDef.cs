@@ -71,6 +71,10 @@ public enum ExploType : int {
     After4,
     After5,
     After6,
+    /// <summary>UI004_Explore's name for the main story, which it reads from mMinStoryID.</summary>
+    Main = Story,
+    /// <summary>Base of the after-stories: type - Af0 indexes GData.mMinAfID (After1 gives 0).</summary>
+    Af0 = After1,
 };
 
 
@@ -189,6 +193,53 @@ public enum ERewardKind : int
 	WordCollect,                // 単語帳完成
 
     /// <summary>
+    /// Other spellings of the kinds above, as UI022_Reward, UI006_Mission and UI023_Activity use
+    /// them: CARD/MapCard show a card with rank 1 (NormalCard), CARD_RANDOM/RoleCard/HeroCard a
+    /// card with its rank (RankCard), PrizeBag a reward bag (Chashapon).
+    /// </summary>
+    NONE = None,
+    MONEY = Money,
+    Coin = Money,
+    EP = Exp,
+    CARD = NormalCard,
+    MapCard = NormalCard,
+    CARD_RANDOM = RankCard,
+    RoleCard = RankCard,
+    HeroCard = RankCard,
+    PrizeBag = Chashapon,
+
+    /// <summary>
+    /// Kinds UI023_Activity lists among the costs it does not count; no reward of this game has
+    /// them. Numbered from 100 so the kinds above keep their range; values not fixed by the code.
+    /// </summary>
+    BattleCoe = 100,
+    MaxFriend,
+    Ap,
+    RedFriend,
+    Fatigue,
+    TeamVigor,
+    CardLvlUpRedeem,
+    CardknightLvlUpRedeem,
+    GvGPrize,
+    ArenaPrize,
+    ForceMarch,
+    BuyConsume,
+    SaleSkillPoint,
+    KnightKingdomPrize,
+    KnightKingdomFame,
+    WarriorCoin,
+    WarriorPrize1,
+    WarriorPrize2,
+    PrizeWheel,
+    UnionTower,
+    SvrTFPoint,
+    CherryValue,
+    CherryPrize,
+    MagicBook,
+    MagicBookPiece,
+    EquipModify,
+
+    /// <summary>
     /// Set apart at 999 so the sequential kinds, now ending at WordCollect = 22, can grow without
     /// reaching it.
     /// </summary>
@@ -291,6 +342,9 @@ public enum EMissionCondKind : int
 
 	RelationUp, // 絆アップ回数
 	RelationDn, // 絆ダウン回数
+
+	/// <summary>UI017_HelloMsgBox's name for greeting a friend, counted as SayHello.</summary>
+	FriendSayHello = SayHello,
 }
 
 #endregion

@@ -148,7 +148,7 @@ public class Main : MonoBehaviour
 			yield return RMSDownLoad.LoadVersion();
 			if (RMSDownLoad.DownLoadStep != EDownLoadStep.VersionOk)
 			{
-				if (RMSDownLoad.DownLoadStep == EDownLoadStep.Error)
+				if (RMSDownLoad.DownLoadStep == EDownLoadStep.SomeError)
 				{
 					GFunction.ShowMessageBox1Btn(GFunction.GetCommStr(2011), new Action(this.ReStart));
 				}

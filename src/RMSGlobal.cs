@@ -10,6 +10,16 @@ using System.Text.RegularExpressions;
 public static class RMSGlobal 
 {
 	/// <summary>
+	/// Load types, to compare with GDefine._LoadType. INFO is the load through the resource info
+	/// table: music then loads with RMS.LoadEx from the asset bundles, as every other asset does.
+	/// Value not fixed by the code; chosen as EDataLoadType.Ast for that path.
+	/// </summary>
+	public static class LT
+	{
+		public const EDataLoadType INFO = EDataLoadType.Ast;
+	}
+
+	/// <summary>
 	/// 资源打包 资源目录
 	/// </summary>
 	public const string ASSETS_PATH = "Assets/";       // 路径
@@ -143,7 +153,7 @@ public static class RMSGlobal
 	/// <summary>
 	/// 获取要下载的路径
 	/// </summary>
-	public static string GetDataServerUrl(string fileName, long fileVer)
+	public static string GetDataServerUrl(string fileName, long fileVer = 0)
 	{
 		string result = GetRMSPath();
 		result += @"Resources/ANDROID/1.1.4/" + fileName;

@@ -32,8 +32,6 @@ public enum  EBuildPlatForm : int
 	Android,
     Web,
 }
-public delegate void EndEvent(UnityEngine.Object obj);
-public delegate void ErrorEvent(int kind);
 public enum EDataLoadType
 { // 资源加载类型
 	Res = 0, // Resource加载本地文件
@@ -293,7 +291,8 @@ public enum ENewbieGuide
 public enum ExploPage
 {// 探险大界面
     StageMenu = 0, // 关卡菜单
-    MainExplo // 探险选项菜单
+    MainExplo, // 探险选项菜单
+    Count // 页数
 }
 public enum ExploEvent
 {

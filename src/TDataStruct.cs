@@ -1253,4 +1253,142 @@ public static class GDefine
 			return "YOUR_GOOGLE_PLAY_LICENSE_KEY";
 		}
 	}
+
+	/// <summary>
+	/// Protocol kind1 values of UI023_BossExplore's requests, which it also passes straight to
+	/// StartWaitServer, so they are byte constants. Each is the kind1 of the handler that answers,
+	/// as UI004_Explore sends the same requests with literal ids.
+	/// </summary>
+	public static class EProc
+	{
+		/// <summary>7,x: the 7,1 battle report every fight waits for.</summary>
+		public const byte Battle = 7;
+		/// <summary>10,x: explore.</summary>
+		public const byte ExploCtrl = 10;
+		/// <summary>14,x: revives (14,12 with a continue card, 14,14 with gems).</summary>
+		public const byte Role = 14;
+		/// <summary>16,x: activities.</summary>
+		public const byte OBCtrl = 16;
+	}
+
+	/// <summary>
+	/// Kind2 values under EProc.OBCtrl.
+	/// </summary>
+	public enum EOBType
+	{
+		/// <summary>16,0: back to the activity list (NetMsg_016_000).</summary>
+		OB_CtrlEvent = 0,
+		/// <summary>16,10: the boss list (NetMsg_016_010).</summary>
+		OB_CardEx = 10,
+	}
+
+	/// <summary>
+	/// Kind2 values under EProc.ExploCtrl, as UI004_Explore sends them.
+	/// </summary>
+	public enum EExploCtrl
+	{
+		/// <summary>10,1 u16 explore id: walk one step.</summary>
+		ExploGo = 1,
+		/// <summary>10,2 u16 explore id: run away.</summary>
+		ExploEscape = 2,
+		/// <summary>10,5 u16 explore id [u8 helper, u32 helper id]: fight, waits 7,1.</summary>
+		ExploFight = 5,
+		/// <summary>10,10: the helper list.</summary>
+		ExploFriendList = 10,
+	}
+
+	/// <summary>
+	/// Result byte of a 10,1 explore step, as UI004_Explore.DealMsg reads the same results. Boss
+	/// and Reset have no counterpart there; their values are not fixed by the code and are chosen
+	/// after UI004's 9 (draw, no fields).
+	/// </summary>
+	public enum EExplo
+	{
+		/// <summary>No fields.</summary>
+		Explo = 0,
+		/// <summary>5 cards, [u8 help, TFriendHelpData if help is Player], u8 can escape.</summary>
+		Battle = 1,
+		/// <summary>As Battle.</summary>
+		King = 2,
+		/// <summary>A card.</summary>
+		Card = 3,
+		/// <summary>u32 coins.</summary>
+		Money = 4,
+		/// <summary>No fields (UI004's 6, also without fields).</summary>
+		Story = 6,
+		/// <summary>No fields.</summary>
+		Boss = 10,
+		/// <summary>u8 energy still needed.</summary>
+		Reset = 11,
+		/// <summary>No fields: the activity is closed to the player.</summary>
+		Fail = 255,
+	}
+
+	/// <summary>
+	/// Continue-card bytes of the 14,12 revive, as UI004_Explore sends them (u8 4, u8 1|2, u8 1).
+	/// </summary>
+	public enum ERvCard
+	{
+		ERvCard_FightCnt = 1,
+		ERvCard_PowerfightCnt = 2,
+		ERvCard_Max = 4,
+	}
+
+	/// <summary>
+	/// Reason byte of the 14,12 revive, as UI004_Explore sends it.
+	/// </summary>
+	public enum ERebattleReson
+	{
+		EBR_ReBattle = 1,
+	}
+
+	/// <summary>
+	/// Revive request values: kind2 of the continue-card revive and the 14,14 item numbers of the
+	/// gem revives, as UI004_Explore sends them.
+	/// </summary>
+	public enum ERole
+	{
+		/// <summary>14,12: use a continue card.</summary>
+		rvUseFightCard = 12,
+		/// <summary>Item 16: revive with gems.</summary>
+		NewReBattle = 16,
+		/// <summary>Item 17: power revive with gems.</summary>
+		PowerReBattle = 17,
+	}
+
+	/// <summary>
+	/// Helper result byte of a battle encounter: 2 is followed by the helper's data, as
+	/// UI004_Explore.DealMsg reads it.
+	/// </summary>
+	public enum EHelpRes
+	{
+		Player = 2,
+	}
+
+	/// <summary>
+	/// Activity kinds (TActivityData.ActKind).
+	/// </summary>
+	public enum EActivityKind
+	{
+		/// <summary>Kind 1, the boss activity (UI023_BossExplore.SetAct).</summary>
+		Boss = 1,
+	}
+
+	/// <summary>
+	/// Mission condition kinds UI023_BossExplore reports (EMissionCondKind values).
+	/// </summary>
+	public enum EMissionGoal
+	{
+		/// <summary>One explore step walked, as UI004_Explore reports it.</summary>
+		EMG_GoList = (int)EMissionCondKind.Search,
+	}
+
+	/// <summary>
+	/// BGM ids passed to AudioSys.PlayMusic(int), so they are int constants.
+	/// </summary>
+	public static class EAudio
+	{
+		/// <summary>The BGM UI004_Explore.Finish plays on the way back.</summary>
+		public const int Home = 2;
+	}
 }

@@ -8,6 +8,15 @@ using SurvivalCardEx;
 public class UI001_Menu : UISingleton<UI001_Menu>
 {
     /// <summary>
+    /// Menu pages (OpenMenu's argument) by the button they hold.
+    /// </summary>
+    public enum BTN_KIND
+    {
+        /// <summary>Page C1, which holds the Achievement button.</summary>
+        ACHIEVEMENT = 1,
+    }
+
+    /// <summary>
     /// Page to centre on when shown; 0 leaves the default page, and OpenMenu keeps it within
     /// mContent.
     /// </summary>
@@ -165,9 +174,9 @@ public class UI001_Menu : UISingleton<UI001_Menu>
         // reply arrives.
         if (GData.mRoleData.Pack > GData.mPackgeDataList.Count)
         {
-            Com_Socket.Inst.SendMsg(eMsgSrc.eGlobal, (short)eMsg.Gb_CheckPackge);
+            Com_Socket.Inst.SendMsg(eMsgSrc.eGlobal, (byte)eMsg.Gb_CheckPackge);
             //開啟等待Server結果
-            GWaitSvrMgr.Inst.StartWaitServer(eMsgSrc.eGlobal, (short)eMsg.Gb_CheckPackge);
+            GWaitSvrMgr.Inst.StartWaitServer(eMsgSrc.eGlobal, (byte)eMsg.Gb_CheckPackge);
         }
         else
         { 
@@ -219,10 +228,10 @@ public class UI001_Menu : UISingleton<UI001_Menu>
         // stays open until the reply.
         if (GData.mPkRefreshTime == 0)
         {
-            Com_Socket.Inst.SendMsg(eMsgSrc.eDuel, (short)eMsg.Du_GetEnemyInfoList);
+            Com_Socket.Inst.SendMsg(eMsgSrc.eDuel, (byte)eMsg.Du_GetEnemyInfoList);
 
             //開啟等待Server結果
-            GWaitSvrMgr.Inst.StartWaitServer(eMsgSrc.eDuel, (short)eMsg.Du_GetEnemyInfoList);
+            GWaitSvrMgr.Inst.StartWaitServer(eMsgSrc.eDuel, (byte)eMsg.Du_GetEnemyInfoList);
         }
         else
         {
@@ -235,10 +244,10 @@ public class UI001_Menu : UISingleton<UI001_Menu>
     private void Setting()
     {
         //送相關系統資訊送給Server取Cookies和Ｔoken
-        Com_Socket.Inst.SendMsg(eMsgSrc.eUser, (short)eMsg.Us_GetLoginToken);
+        Com_Socket.Inst.SendMsg(eMsgSrc.eUser, (byte)eMsg.Us_GetLoginToken);
 
         //開啟等待Server結果
-        GWaitSvrMgr.Inst.StartWaitServer(eMsgSrc.eUser, (short)eMsg.Us_GetLoginToken);
+        GWaitSvrMgr.Inst.StartWaitServer(eMsgSrc.eUser, (byte)eMsg.Us_GetLoginToken);
     }
 
     //條碼交換按鈕
@@ -297,7 +306,7 @@ public class UI001_Menu : UISingleton<UI001_Menu>
 
         // The TW layout has an extra ranking button at B5, which moves NewEvolution and OpenGuild
         // one slot later. The guild badge path has to follow the same shift.
-        if (GDefine._Area == eArea.eTW)
+        if (GDefine._Area == EArea.Taiwan)
         {
             AddBtnEvent("UI001_Menu/Menu/C1/B5", "OpenRankingUrl");
             AddBtnEvent("UI001_Menu/Menu/C1/B6", "NewEvolution");
@@ -360,16 +369,16 @@ public class UI001_Menu : UISingleton<UI001_Menu>
 
     void OpenRankingUrl()
     {
-        if (GDefine._Area == eArea.eTW)
+        if (GDefine._Area == EArea.Taiwan)
         {
            GFunction.OpenURL("http://ranking.example/Ranking",false);
         }
     }
     void NewEvolution()
     {
-        Com_Socket.Inst.SendMsg(eMsgSrc.eTask, (short)eMsg.Tsk_CheckTask4);
+        Com_Socket.Inst.SendMsg(eMsgSrc.eTask, (byte)eMsg.Tsk_CheckTask4);
         //開啟等待Server結果
-        GWaitSvrMgr.Inst.StartWaitServer(eMsgSrc.eTask, (short)eMsg.Tsk_CheckTask4);
+        GWaitSvrMgr.Inst.StartWaitServer(eMsgSrc.eTask, (byte)eMsg.Tsk_CheckTask4);
     }
     /// <summary>
     /// Public entry point for opening bag mode 17 once the task check started by NewEvolution has

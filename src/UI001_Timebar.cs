@@ -33,7 +33,7 @@ public class UI001_Timebar : UISingleton<UI001_Timebar> {
 	}
 
 	//=== 公開方法 ===
-	public void OpenTimeBar(int targetTime, Action<int> endFunc, int funcPra1) {
+	public void OpenTimeBar(int targetTime, Action<int> endFunc, int funcPra1 = 0) {
 		// Seconds to wait: targetTime times one second per tick. Zero or a negative value still
 		// waits a full second. The callback fires through Invoke after that wait.
 		float ani_Time = targetTime * cAniClockTime;

@@ -332,7 +332,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 						}
 						// Kind-5 cards join the third list only when CheckItemIsAutoSet accepts
 						// the card id.
-						if (bagCardData.cardKind == 5 && UI003_Bag.CheckItemIsAutoSet(bagCardData.cardId))
+						if (bagCardData.cardKind == 5 && CheckItemIsAutoSet(bagCardData.cardId))
 						{
 							thirdList.Add(bagSortData);
 						}
@@ -347,7 +347,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 						}
 						// Kind-1 cards must also pass the same-NPC check and must not be a super
 						// evolution before the cost check runs.
-						if (bagCardData.cardKind == 1 && !UI003_Bag.CheckSameNpc(bagCard.cardId) && !GCardSys.CheckIsSuperEvo(bagCard.cardId))
+						if (bagCardData.cardKind == 1 && !CheckSameNpc(bagCard.cardId) && !GCardSys.CheckIsSuperEvo(bagCard.cardId))
 						{
 							usedCost = 0;
 							if (GData.mRoleEqCardData.CardDataAy[5].cardId != 0)
@@ -375,7 +375,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 						{
 							secondList.Add(bagSortData);
 						}
-						if (bagCardData.cardKind == 5 && UI003_Bag.CheckItemIsAutoSet(bagCardData.cardId))
+						if (bagCardData.cardKind == 5 && CheckItemIsAutoSet(bagCardData.cardId))
 						{
 							thirdList.Add(bagSortData);
 						}
@@ -386,7 +386,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 						{
 							break;
 						}
-						if (bagCardData.cardKind == 1 && !UI003_Bag.CheckSameNpc(bagCard.cardId) && !GCardSys.CheckIsSuperEvo(bagCard.cardId))
+						if (bagCardData.cardKind == 1 && !CheckSameNpc(bagCard.cardId) && !GCardSys.CheckIsSuperEvo(bagCard.cardId))
 						{
 							usedCost = 0;
 							if (GData.mRoleEqCardData.CardDataAy[0].cardId != 0)
@@ -414,7 +414,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 						{
 							secondList.Add(bagSortData);
 						}
-						if (bagCardData.cardKind == 5 && UI003_Bag.CheckItemIsAutoSet(bagCardData.cardId))
+						if (bagCardData.cardKind == 5 && CheckItemIsAutoSet(bagCardData.cardId))
 						{
 							thirdList.Add(bagSortData);
 						}
@@ -447,7 +447,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 						{
 							break;
 						}
-						if (bagCardData.cardKind == 1 && !UI003_Bag.CheckSameNpc(bagCard.cardId) && !GCardSys.CheckIsSuperEvo(bagCard.cardId))
+						if (bagCardData.cardKind == 1 && !CheckSameNpc(bagCard.cardId) && !GCardSys.CheckIsSuperEvo(bagCard.cardId))
 						{
 							usedCost = 0;
 							if (GData.mRoleEqCardData.CardDataAy[5].cardId != 0)
@@ -475,7 +475,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 						{
 							secondList.Add(bagSortData);
 						}
-						if (bagCardData.cardKind == 5 && UI003_Bag.CheckItemIsAutoSet(bagCardData.cardId))
+						if (bagCardData.cardKind == 5 && CheckItemIsAutoSet(bagCardData.cardId))
 						{
 							thirdList.Add(bagSortData);
 						}
@@ -486,7 +486,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 						{
 							break;
 						}
-						if (bagCardData.cardKind == 1 && !UI003_Bag.CheckSameNpc(bagCard.cardId) && !GCardSys.CheckIsSuperEvo(bagCard.cardId))
+						if (bagCardData.cardKind == 1 && !CheckSameNpc(bagCard.cardId) && !GCardSys.CheckIsSuperEvo(bagCard.cardId))
 						{
 							usedCost = 0;
 							if (GData.mRoleEqCardData.CardDataAy[5].cardId != 0)
@@ -514,7 +514,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 						{
 							secondList.Add(bagSortData);
 						}
-						if (bagCardData.cardKind == 5 && UI003_Bag.CheckItemIsAutoSet(bagCardData.cardId))
+						if (bagCardData.cardKind == 5 && CheckItemIsAutoSet(bagCardData.cardId))
 						{
 							thirdList.Add(bagSortData);
 						}
@@ -672,7 +672,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 	{
 		this.mBackUiList.Add(EUi.Bag);
 		this.mUIState = 1;
-		this.SetShowPanel((int)this.mUIState);
+		this.SetShowPanel((byte)this.mUIState);
 		// Opening the equip view always starts at equip kind 1.
 		this.mEqCardKind = 1;
 		this.SetData();
@@ -851,7 +851,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 		// Sell mode starts with an empty selection, so earlier picks cannot be sold by mistake.
 		this.mSelectCardIdxList.Clear();
 		this.mBackUiList.Add(EUi.Bag);
-		this.SetShowPanel((int)this.mUIState);
+		this.SetShowPanel((byte)this.mUIState);
 		this.SetBagCards();
 	}
 
@@ -871,7 +871,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 			this.mBackUiList.Add(EUi.Bag);
 		}
 		this.mUIState = 5;
-		this.SetShowPanel((int)this.mUIState);
+		this.SetShowPanel((byte)this.mUIState);
 		this.SetData();
 		// The cost starts at 0 and the before/after coin labels both show the current balance
 		// until cards are picked.
@@ -895,7 +895,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 			this.mBackUiList.Add(EUi.Bag);
 		}
 		this.mUIState = 5;
-		this.SetShowPanel((int)this.mUIState);
+		this.SetShowPanel((byte)this.mUIState);
 		this.SetData();
 		this.mLUpdateMoney[0].text = "0";
 		this.mLUpdateMoney[1].text = GData.mRoleData.Coin.ToString("#,0");

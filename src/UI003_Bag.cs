@@ -1,4 +1,13 @@
 public partial class UI003_Bag : UISingleton<UI003_Bag> {
+    /// <summary>
+    /// Bag states (OpenBag's first argument, UIState) by the screen that opened them.
+    /// </summary>
+    public enum SrcUIState
+    {
+        /// <summary>State 8, the evolution UI001_Menu opens (17 is the new evolution).</summary>
+        RankUpCard = 8,
+    }
+
     private const byte MAX_SHOW_CARD_NUM = 15;
     private const float DEFAULT_CLIPPINGY = -36f;
     private UILabel mLTitle;

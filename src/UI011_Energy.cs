@@ -4,6 +4,14 @@ using System.Xml.Serialization;
 
 public class UI011_Energy : UISingleton<UI011_Energy>
 {
+    /// <summary>
+    /// Kinds OpUI opens with: 1 action, 2 date, 3 duel energy.
+    /// </summary>
+    public enum EType
+    {
+        PVP = 3,
+    }
+
     private UILabel[] mLNums = new UILabel[7];
     private UILabel[] mLBonusNums = new UILabel[2];
     private UIButton mGBtnBonus;

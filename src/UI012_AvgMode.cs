@@ -1815,7 +1815,7 @@ public class UI012_AvgMode : UISingleton<UI012_AvgMode>
 	/// <param name="npcId">Npc identifier.</param>
 	/// <param name="showKind">Show kind.</param>
 	/// <param name="showPos"></param>
-	public void SetPeopleShow(ushort npcId, int showKind, int showPos)
+	public void SetPeopleShow(ushort npcId, int showKind, int showPos = 0)
 	{
 		AddShowPeopleEvtToPlayQueue(npcId, showKind, showPos);
 	}
@@ -1889,7 +1889,7 @@ public class UI012_AvgMode : UISingleton<UI012_AvgMode>
 		}
 	}
 	
-	public void ShowRewardEff(ERewardKind rewardKind, uint rewardPra1, uint rewardPra2)
+	public void ShowRewardEff(ERewardKind rewardKind, uint rewardPra1, uint rewardPra2 = 0)
 	{
 		mEffReward.PlayRewardLbl(rewardKind, rewardPra1, rewardPra2);
 	}

@@ -362,7 +362,7 @@ public class UI012_AvgModeBg : UISingleton<UI012_AvgModeBg>
                     {
                         // The swap and the fade-in run as the fade-out's completion callback, so
                         // the new picture is never seen before the screen is covered.
-                        CameraEff.Inst.StartEff<int, int>(ENewCamEffect.FadeOut, 0f, DoChangeBgPic, picId, cameraEffId);
+                        CameraEff.Inst.StartEff(ENewCamEffect.FadeOut, 0f, DoChangeBgPic, picId, cameraEffId);
                     }
                     break;
                 case EBgPicChangeEff.VenetianBlind:
@@ -372,7 +372,7 @@ public class UI012_AvgModeBg : UISingleton<UI012_AvgModeBg>
                     }
                     else
                     {
-                        CameraEff.Inst.StartEff<int, int>(ENewCamEffect.VenetianBlindOut, 1.5f, DoChangeBgPic, picId, cameraEffId);
+                        CameraEff.Inst.StartEff(ENewCamEffect.VenetianBlindOut, 1.5f, DoChangeBgPic, picId, cameraEffId);
                     }
                     break;
                 case EBgPicChangeEff.ScreenVibrate:
@@ -416,7 +416,7 @@ public class UI012_AvgModeBg : UISingleton<UI012_AvgModeBg>
         switch ((EBgPicChangeEff)cameraEffId)
         {
             case EBgPicChangeEff.Fade:
-                CameraEff.Inst.StartEff<int>(ENewCamEffect.FadeOut, 0f, DoPlayCameraEffEnd, cameraEffId);
+                CameraEff.Inst.StartEff(ENewCamEffect.FadeOut, 0f, DoPlayCameraEffEnd, cameraEffId);
                 break;
             case EBgPicChangeEff.ScreenVibrate:
                 // A fresh CameraVibrate is added per call. mCVComp stays set until
@@ -425,7 +425,7 @@ public class UI012_AvgModeBg : UISingleton<UI012_AvgModeBg>
                 this.mCVComp.SetDuration(0f, DoPlayCameraEffEnd, cameraEffId);
                 break;
             case EBgPicChangeEff.VenetianBlind:
-                CameraEff.Inst.StartEff<int>(ENewCamEffect.VenetianBlindOut, 1.5f, DoPlayCameraEffEnd, cameraEffId);
+                CameraEff.Inst.StartEff(ENewCamEffect.VenetianBlindOut, 1.5f, DoPlayCameraEffEnd, cameraEffId);
                 break;
             case EBgPicChangeEff.Snow:
                 // Snow is a toggle of effect 21 on the middle slot. The same call turns it on or

@@ -224,7 +224,7 @@ public class UI016_Club : UISingleton<UI016_Club>
         }
         else
         {
-            GFunction.SetReward(mReward, (UInt32)EClubDetail_Prize.None, 0, 0);
+            GFunction.SetReward(mReward, (byte)EClubDetail_Prize.None, 0, 0);
         }
     }
 }

@@ -599,7 +599,7 @@ public class UI017_FriendsList : UISingleton<UI017_FriendsList>
             ResetAndShow();
         }
     }
-    public void UpdateShowData(uint plId)
+    public void UpdateShowData(uint plId = 0)
     {
         if (Visible)
         {

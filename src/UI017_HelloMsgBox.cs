@@ -463,7 +463,7 @@ public class UI017_HelloMsgBox:UISingleton<UI017_HelloMsgBox>
 				Com_Socket.Inst.Push<uint>(GData.mFriendListAy[i].plId);
 				Com_Socket.Inst.SendMsg(EProtocol.UI017, EProtocolIdx017.SayHello);
 
-				GMissionMgr.UpdateMissionCond(EMissionCondKind.FriendSayHello, 0);
+				GMissionMgr.UpdateMissionCond((byte)EMissionCondKind.FriendSayHello, 0);
 
 				// This is marked locally right after sending, without waiting for a server reply,
 				// so the row buttons and ChkCanSayHello update immediately.
@@ -504,7 +504,7 @@ public class UI017_HelloMsgBox:UISingleton<UI017_HelloMsgBox>
 				Com_Socket.Inst.Push<uint>(aTempPlId);
 				Com_Socket.Inst.SendMsg(EProtocol.UI017, EProtocolIdx017.SayHello);
 				
-				GMissionMgr.UpdateMissionCond(EMissionCondKind.FriendSayHello, 0);
+				GMissionMgr.UpdateMissionCond((byte)EMissionCondKind.FriendSayHello, 0);
 				
 				GData.mFriendListAy[aChkIdx].sayHelloToday = 1;
 

@@ -7,6 +7,33 @@ using System;
 /// </summary>
 public class UI022_Reward : UISingleton<UI022_Reward>
 {
+    /// <summary>
+    /// Indexes into TRewardData.rewardPraAy of a reward that gives a card.
+    /// </summary>
+    public enum REWARD_NPC_PRA
+    {
+        IDX_ID = 0,
+        IDX_NUM = 1,
+    }
+
+    /// <summary>
+    /// Reward kinds UI005_Battle checks: a companion comes as a card, the kind ChkGetCard also
+    /// hands to GCardSys.GetCard.
+    /// </summary>
+    public enum REWARD_KIND
+    {
+        REWARD_NPC = (int)ERewardKind.NormalCard,
+    }
+
+    /// <summary>
+    /// Second argument of GCardSys.GetCard (the card's rank) for a companion card: 1, as
+    /// ChkGetCard passes for a plain card.
+    /// </summary>
+    public enum CARD_TYPE
+    {
+        TYPE_CHARACTER = 1,
+    }
+
     #region メンバー変数
 
     private GameObject[] mRewardObjAy = new GameObject[5];

@@ -259,7 +259,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
 
     private void ReturnToActMenu()
     {
-        MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
+        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
         GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
         mIsSend = 160;     // 不再需要再送了
     }
@@ -715,7 +715,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
     private void StopMove()
     {
         MonoSingleton<Com_Socket>.Inst.Push<ushort>(mExploId);
-        MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploGo);
+        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploGo);
 		
 		mIsSend = 1;	// 送出探索封包1
 		
@@ -811,7 +811,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
                 {
                     // 戰勝王者後獲得協助，把王者狀態改為一般關卡
                     mEvent = BossExploEvent.Explo;
-                    MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
+                    MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
                     GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
                     return;
                 }
@@ -911,7 +911,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
             MonoSingleton<Com_Socket>.Inst.Push<byte>(mHelpIdx);
             MonoSingleton<Com_Socket>.Inst.Push<uint>(mHelpID);
         }
-        MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFight);
+        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFight);
         GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.Battle, 1);
 		
 		// mIsSend 5 lets ReSend repeat the fight request if the reply is lost.
@@ -921,7 +921,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
     private void B_Escape()
     {
         MonoSingleton<Com_Socket>.Inst.Push<ushort>(mExploId);
-        MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploEscape);
+        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploEscape);
         GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.ExploCtrl, 2);
 		
 		mIsSend = 2;	// 送出逃跑封包
@@ -1237,7 +1237,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
         else
         {
             mChkMark = true;
-            MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
+            MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
             GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
         mIsSend = 161;
             GameObjectUtil.SetGobjActive(mChallengeBtn, true);
@@ -1260,7 +1260,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
                 MonoSingleton<Com_Socket>.Inst.Push<byte>(mHelpIdx);
                 MonoSingleton<Com_Socket>.Inst.Push<uint>(mHelpID);
             }
-            MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.Role, (byte)14);
+            MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.Role, (byte)14);
             GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.Battle, 1);      
 			mIsFailReBattle = true;
         }
@@ -1284,7 +1284,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
                 MonoSingleton<Com_Socket>.Inst.Push<byte>(mHelpIdx);
                 MonoSingleton<Com_Socket>.Inst.Push<uint>(mHelpID);
             }
-            MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.Role, (byte)14);
+            MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.Role, (byte)14);
             GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.Battle, 1);       
 			mIsFailReBattle = true; 
         }
@@ -1369,7 +1369,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
     /// </summary>
     private void B_Challenge()
     {
-        MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
+        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
         GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
 		
 		mIsSend = 161;	// 還需再送
@@ -1430,7 +1430,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
             return;
         }
         //揪人
-        MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFriendList);
+        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFriendList);
         GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFriendList);
     }
 
@@ -1455,7 +1455,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
                 MonoSingleton<Com_Socket>.Inst.Push<byte>(mHelpIdx);
                 MonoSingleton<Com_Socket>.Inst.Push<uint>(mHelpID);
             }
-            MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.Role, (byte)GDefine.ERole.rvUseFightCard);
+            MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.Role, (byte)GDefine.ERole.rvUseFightCard);
             GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.Battle, 1);
         }
         else
@@ -1482,7 +1482,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
                 MonoSingleton<Com_Socket>.Inst.Push<byte>(mHelpIdx);
                 MonoSingleton<Com_Socket>.Inst.Push<uint>(mHelpID);
             }
-            MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.Role, (byte)GDefine.ERole.rvUseFightCard);
+            MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.Role, (byte)GDefine.ERole.rvUseFightCard);
             GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.Battle, 1);
         }
         else
@@ -1753,13 +1753,13 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
                 if (mIsSend == 1)
                 {
                     MonoSingleton<Com_Socket>.Inst.Push<ushort>(mExploId);
-                    MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploGo);
+                    MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploGo);
 					GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploGo);
                 }
                 if (mIsSend == 2)
                 {
                     MonoSingleton<Com_Socket>.Inst.Push<ushort>(mExploId);
-                    MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploEscape);
+                    MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploEscape);
 					GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploEscape);
                 }
                 else if (mIsSend == 5)
@@ -1770,19 +1770,19 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
                         MonoSingleton<Com_Socket>.Inst.Push<byte>(mHelpIdx);
                         MonoSingleton<Com_Socket>.Inst.Push<uint>(mHelpID);
                     }
-                    MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFight);
+                    MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFight);
                     GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.Battle, 1);
                 }
             }
 
             if (mIsSend == 160)
             {
-                MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
+                MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
                 GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
             }
             else if (mIsSend == 161)
             {
-                MonoSingleton<Com_Socket>.Inst.SendMsg((ushort)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
+                MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
                 GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
             }
         }

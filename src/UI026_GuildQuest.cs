@@ -263,7 +263,7 @@ public class UI026_GuildQuest : UISingleton<UI026_GuildQuest>
 		if ( GFunction.GetCharRelationRank(charIdx) < (byte)GConst.E_RELATION_STAT.NORMAL ) {
 			if ( isShowMsg ) {
 				GFunction.ShowMessageBox(
-					string.Format(GFunction.GetCommStr((uint)GConst.STR_IDX.STRID_35039), //대성당의 사제들과 일정 이상 호감도가 올라가야 합니다.
+					string.Format(GFunction.GetCommStr((int)GConst.STR_IDX.STRID_35039), //대성당의 사제들과 일정 이상 호감도가 올라가야 합니다.
 								  GFunction.GetCharacterName(GFunction.GetCharacterNpcId(charIdx)),
 								  GFunction.GetRelationRankStr((byte)GConst.E_RELATION_STAT.NORMAL, true)));
 			}
@@ -288,7 +288,7 @@ public class UI026_GuildQuest : UISingleton<UI026_GuildQuest>
 		if ( GData.SacPoint < GFunction.GetGuildQstCostSacPoint(mItemSetAy[charIdx-1].nowSelQstKind) ) {
 			if ( isShowMsg ) {
 				GFunction.ShowMessageBox(
-					string.Format(GFunction.GetCommStr((uint)GConst.STR_IDX.STRID_35042), //성물이 부족합니다. 성물: {0:#,0}
+					string.Format(GFunction.GetCommStr((int)GConst.STR_IDX.STRID_35042), //성물이 부족합니다. 성물: {0:#,0}
 								  GFunction.GetGuildQstCostSacPoint(mItemSetAy[charIdx-1].nowSelQstKind)));
 			}
 
@@ -347,9 +347,9 @@ public class UI026_GuildQuest : UISingleton<UI026_GuildQuest>
 		// to 36024; each character owns a block of ten ids and only the first five are used here.
 		ushort strid = (ushort)(GETQST_MSG_STRID + (charIdx-1)*10 + (GData.mRandomSeed.Next(65535) % 5)); //5개의 메시지 중 하나 선택.
 		mLblMsg.text = GFunction.GetCommStr(strid) + "\n\n";
-		mLblMsg.text += GFunction.GetCommStr((uint)GConst.STR_IDX.STRID_30473) +
+		mLblMsg.text += GFunction.GetCommStr((int)GConst.STR_IDX.STRID_30473) +
 						 GFunction.GetGuildQstCostSacPoint(mItemSetAy[charIdx-1].nowSelQstKind).ToString() + "\n";
-		mLblMsg.text += GFunction.GetCommStr((uint)GConst.STR_IDX.STRID_35044) +
+		mLblMsg.text += GFunction.GetCommStr((int)GConst.STR_IDX.STRID_35044) +
 						GFunction.GetExtraTime1(GFunction.GetGuildQstTimeSec(mItemSetAy[charIdx-1].nowSelQstKind));
 
 		LoadingEff.LoadingEnd(null);
@@ -381,7 +381,7 @@ public class UI026_GuildQuest : UISingleton<UI026_GuildQuest>
 		// so the reward shown matches the kind that was stored.
 		byte qstkind = ((GData.mGuildQuestAy[charIdx-1].qstKind-1) < 0) ?
 						(byte)0 : (byte)(GData.mGuildQuestAy[charIdx-1].qstKind - 1);
-		mLblMsg.text += GFunction.GetCommStr((uint)GConst.STR_IDX.STRID_35045) + //보상 사랑도: +
+		mLblMsg.text += GFunction.GetCommStr((int)GConst.STR_IDX.STRID_35045) + //보상 사랑도: +
 						GFunction.GetGuildQstRewardLovePoint(qstkind).ToString();
 
 		LoadingEff.LoadingEnd(null);
@@ -516,7 +516,7 @@ public class UI026_GuildQuest : UISingleton<UI026_GuildQuest>
 			}
 
 			GFunction.ShowMessageBox(
-				string.Format(GFunction.GetCommStr((uint)GConst.STR_IDX.STRID_35070), price),
+				string.Format(GFunction.GetCommStr((int)GConst.STR_IDX.STRID_35070), price),
 				new Action<int, int, int>(BtnSureSpeedClick), price, itemCode, 0);
 		}
 	}

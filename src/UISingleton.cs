@@ -225,7 +225,7 @@ public class UISingleton<T> : MonoSingleton<T> where T : UISingleton<T>
 
     /// <param name="pathStr">基于UI001_Daily的相对路径</param>
     /// <param name="funcStr">按钮响应对应方法</param>
-    public void AddBtnEvent(string pathStr, string funcStr)
+    public void AddBtnEvent(string pathStr, string funcStr, params object[] args)
     {
         UIButtonMessage aBtnMsg = null;
 
@@ -239,7 +239,7 @@ public class UISingleton<T> : MonoSingleton<T> where T : UISingleton<T>
         }
     }
 
-    public void AddBtnEvent(GameObject gObj, string funcStr)
+    public void AddBtnEvent(GameObject gObj, string funcStr, params object[] args)
     {
         if (gObj != null)
         {

@@ -1,0 +1,8 @@
+/// <summary>
+/// A character's special status (relation npcSpStat); 0 is the plain state, others select the
+/// "_N" pictures.
+/// </summary>
+public enum ENpcSpecialType
+{
+    Normal = 0,
+}

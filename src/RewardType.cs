@@ -1,0 +1,7 @@
+/// <summary>
+/// Reward kinds (ERewardKind values) under another name.
+/// </summary>
+public enum RewardType
+{
+    Fragment = (int)ERewardKind.Fragment,
+}

@@ -1,0 +1,81 @@
+// Part of the game server stand-in: granting a reward (ERewardKind, pra1, pra2 as the game's reward
+// rows carry them) to an account, and pushing the stat updates (3,0) and new cards (5,8) the client
+// reads it from.
+using System;
+
+namespace GameServer
+{
+	public static partial class Handlers
+	{
+		// ERewardKind (src/GameDef.cs)
+		public const byte RewardMoney = 1;
+		public const byte RewardExp = 2;
+		public const byte RewardRankCard = 3;
+		public const byte RewardNormalCard = 4;
+		public const byte RewardCash = 6;
+
+		/// <summary>3,0 with a u32 value (types 3 Exp, 5 Coin, 7 Gem ...).</summary>
+		public static void SendStatU32(Session s, ushort type, uint value)
+		{
+			if (s != null) s.Send(3, 0, new Writer().U16(type).U32(value));
+		}
+
+		/// <summary>3,0 with a u16 value (types 1 CurAct, 2 MaxAct, 4 LV, 8 Date, 9-15 stats ...).</summary>
+		public static void SendStatU16(Session s, ushort type, ushort value)
+		{
+			if (s != null) s.Send(3, 0, new Writer().U16(type).U16(value));
+		}
+
+		/// <summary>5,8: u8 type (1 = the client opens the reward popup), u8 page, u8 slot, card.</summary>
+		public static void SendNewCard(Session s, byte type, Account a, byte page, byte slot)
+		{
+			if (s == null) return;
+			Writer w = new Writer().U8(type).U8(page).U8(slot);
+			WriteCard(w, a.Bag.RoleBagAy[page - 1].CardDataAy[slot - 1]);
+			s.Send(5, 8, w);
+		}
+
+		/// <summary>Adds one reward to the account and tells its client (s may be null when offline).</summary>
+		public static void GiveReward(Session s, Account a, byte kind, uint pra1, uint pra2)
+		{
+			switch (kind)
+			{
+				case RewardMoney:
+					a.Role.Coin += pra1;
+					SendStatU32(s, 5, a.Role.Coin);
+					break;
+				case RewardExp:
+					a.Role.Exp += pra1;
+					SendStatU32(s, 3, a.Role.Exp);
+					break;
+				case RewardCash:
+					a.Role.Gem += pra1;
+					SendStatU32(s, 7, a.Role.Gem);
+					break;
+				case RewardNormalCard:
+				case RewardRankCard:
+				{
+					uint count = kind == RewardRankCard ? 1u : Math.Max(1u, pra2);
+					for (uint i = 0; i < count; i++)
+					{
+						byte page, slot;
+						if (!a.AddCard((ushort)pra1, out page, out slot))
+						{
+							Log.Line("reward: bag full acc=" + a.Name + " card=" + pra1);
+							break;
+						}
+						if (kind == RewardRankCard)
+						{
+							a.Bag.RoleBagAy[page - 1].CardDataAy[slot - 1].rank = (byte)pra2;
+						}
+						SendNewCard(s, 0, a, page, slot);
+					}
+					break;
+				}
+				default:
+					Log.Line("reward: kind " + kind + " not kept acc=" + a.Name + " pra=" + pra1 + "," + pra2);
+					break;
+			}
+		}
+	}
+}
