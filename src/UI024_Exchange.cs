@@ -2,11 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Exchange shop: items traded for the items each exchange needs, while the exchange is open.
-/// Opening asks which exchanges are open (14,40) and the reply shows the screen. An exchange has a
-/// count limit (GFunction.GetExchangeLimitNowNum: daily for ids 1001..1010, kept for 2001..2010);
-/// one whose count is used up and whose ResetFlag is set can have the count reset for ResetFlag
-/// gems (14,42).
+/// Exchange shop: items traded for the items each exchange needs, while the exchange is open, and
+/// exchange codes typed in (14,42). Opening asks which exchanges are open (14,40) and the reply
+/// shows the screen. An exchange has a count limit (GFunction.GetExchangeLimitNowNum: daily for ids
+/// 1001..1010, kept for 2001..2010).
 /// </summary>
 public class UI024_Exchange : UISingleton<UI024_Exchange>
 {
@@ -25,19 +24,14 @@ public class UI024_Exchange : UISingleton<UI024_Exchange>
     }
 
     private const float ROW_GAP = 200.0f;
-    /// <summary>
-    /// CommonStr: "reset the exchange count of {1} for {0} gems?".
-    /// </summary>
-    private const int STR_RESET_EXCHANGE = 35111;
 
     private UIDraggablePanel mPanList;
+    private UIInput mEdtCode;
     private List<TOneItem> mItemList = new List<TOneItem>();
     /// <summary>
     /// Indexes into GData.mExchangeDataAy of the rows shown, in row order.
     /// </summary>
     private List<int> mShowDataIdxList = new List<int>();
-    private ushort mResetId = 0;
-    private uint mResetCost = 0;
 
     /// <summary>
     /// Seconds until the exchange closes; 0 when it is closed or not open at all.
@@ -136,7 +130,7 @@ public class UI024_Exchange : UISingleton<UI024_Exchange>
                 }
             }
 
-            item.btnExchange.isEnabled = (nowNum != 0 || exData.ResetFlag != 0);
+            item.btnExchange.isEnabled = (nowNum != 0);
         }
         for (; row < mItemList.Count; row++)
         {
@@ -160,18 +154,6 @@ public class UI024_Exchange : UISingleton<UI024_Exchange>
             }
             mItemList[row].lblTime.text = GFunction.GetExtraTime(remainSec);
         }
-    }
-
-    private void DoResetExchange()
-    {
-        if (mResetCost > GData.mRoleData.Gem)
-        {
-            GFunction.ShowMessageBox((ushort)102);
-            return;
-        }
-        MonoSingleton<Com_Socket>.Inst.Push<ushort>(mResetId);
-        MonoSingleton<Com_Socket>.Inst.SendMsg(14, 42);
-        MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(14, 42);
     }
 
     #region UI事件
@@ -204,14 +186,9 @@ public class UI024_Exchange : UISingleton<UI024_Exchange>
         }
 
         TExchangeData exData = GData.mExchangeDataAy[mShowDataIdxList[row]];
+        // The count is used up until its reset.
         if (GFunction.GetExchangeLimitNowNum(exData.Id) == 0)
         {
-            if (exData.ResetFlag != 0)
-            {
-                mResetId = exData.Id;
-                mResetCost = exData.ResetFlag;
-                GFunction.ShowMessageBox(string.Format(GFunction.GetCommStr(STR_RESET_EXCHANGE), mResetCost, GFunction.GetExchangeTitle(exData.Id)), DoResetExchange);
-            }
             return;
         }
 
@@ -227,12 +204,32 @@ public class UI024_Exchange : UISingleton<UI024_Exchange>
         MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(14, 41);
     }
 
+    /// <summary>
+    /// Sends the typed exchange code; the reply (14,42) tells whether it was taken, and what it
+    /// gives arrives on its own.
+    /// </summary>
+    private void BtnCodeClick()
+    {
+        string code = mEdtCode.text.Trim();
+        if (code == string.Empty)
+        {
+            return;
+        }
+
+        MonoSingleton<Com_Socket>.Inst.Push<string>(code);
+        MonoSingleton<Com_Socket>.Inst.SendMsg(14, 42);
+        MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(14, 42);
+    }
+
     #endregion
 
     protected override void OnLoadComplete()
     {
         AddBtnEvent(ResName + "/btnClose", "BtnCloseClick");
         AddBtnEvent(ResName + "/btnMain", "BtnMainClick");
+
+        mEdtCode = ComponentUtil.GetComponent<UIInput>(ResName + "/grpCode/edtCode");
+        AddBtnEvent(ResName + "/grpCode/btnCode", "BtnCodeClick");
 
         // Row 0 is in the layout; the other rows are cloned from it when needed.
         mPanList = ComponentUtil.GetComponent<UIDraggablePanel>(ResName + "/panList");

@@ -35,6 +35,7 @@ namespace GameServer
 		/// <summary>Cards put in a new role's bag (the data build ships these card rows).</summary>
 		public static readonly ushort[] Cards = { 1001, 1002, 1003, 1004, 1005 };
 		public const ushort Level = 1;
+		/// <summary>MaxAct and MaxDate when the LvUp table has no row for level 1.</summary>
 		public const ushort Act = 30;
 		public const ushort Date = 3;
 		public const uint Coin = 1000;

@@ -27,6 +27,15 @@ namespace GameServer
 		public uint[] RewardPra2 = new uint[4];
 	}
 
+	/// <summary>One LvUp row: the exp to finish a level and the caps at that level.</summary>
+	public sealed class LvRow
+	{
+		public ushort Lv;
+		public uint NeedExp;
+		public ushort MaxAct;
+		public ushort MaxDate;
+	}
+
 	public static class GameData
 	{
 		/// <summary>data/tables of the repo; found from the working directory when not given.</summary>
@@ -35,6 +44,7 @@ namespace GameServer
 		public static readonly Dictionary<ushort, byte> CardKind = new Dictionary<ushort, byte>();
 		public static readonly Dictionary<ushort, TDailyGiftData> Gifts = new Dictionary<ushort, TDailyGiftData>();
 		public static readonly Dictionary<ushort, MissionRow> Missions = new Dictionary<ushort, MissionRow>();
+		public static readonly Dictionary<ushort, LvRow> Levels = new Dictionary<ushort, LvRow>();
 
 		public static void Load()
 		{
@@ -104,7 +114,16 @@ namespace GameServer
 				}
 				Missions[m.Id] = m;
 			}
-			Log.Line("data: " + Dir + " cards=" + CardKind.Count + " gifts=" + Gifts.Count + " missions=" + Missions.Count);
+			foreach (JsonElement r in Rows("LvUp"))
+			{
+				LvRow l = new LvRow();
+				l.Lv = (ushort)Num(r, "RoleLv");
+				l.NeedExp = (uint)Num(r, "NeedExp");
+				l.MaxAct = (ushort)Num(r, "MaxAct");
+				l.MaxDate = (ushort)Num(r, "MaxDate");
+				Levels[l.Lv] = l;
+			}
+			Log.Line("data: " + Dir + " cards=" + CardKind.Count + " gifts=" + Gifts.Count + " missions=" + Missions.Count + " levels=" + Levels.Count);
 		}
 
 		/// <summary>Card kind as GCardSys.GetCardKind gives it: the table's cardKind, 0 when unknown.</summary>

@@ -159,10 +159,16 @@ namespace GameServer
 			role.BMonth = month;
 			role.BDay = day;
 			role.LV = StartState.Level;
-			role.CurAct = StartState.Act;
 			role.MaxAct = StartState.Act;
-			role.Date = StartState.Date;
 			role.MaxDate = StartState.Date;
+			LvRow lv;
+			if (GameData.Levels.TryGetValue(role.LV, out lv))
+			{
+				role.MaxAct = lv.MaxAct;
+				role.MaxDate = lv.MaxDate;
+			}
+			role.CurAct = role.MaxAct;
+			role.Date = role.MaxDate;
 			role.Coin = StartState.Coin;
 			role.Gem = StartState.Gem;
 			role.Liter = stat[0];

@@ -35,6 +35,35 @@ namespace GameServer
 			s.Send(5, 8, w);
 		}
 
+		/// <summary>
+		/// Adds role exp. Exp counts within the level (GFunction.GetExpBar: exp / NeedExp of the
+		/// level); reaching the LvUp row's NeedExp moves to the next level that has a row, with that
+		/// row's MaxAct and MaxDate. Pushes 3,0 types 4 LV, 2 MaxAct, 74 MaxDate on a level up, then 3 Exp.
+		/// </summary>
+		public static void AddExp(Session s, Account a, uint exp)
+		{
+			a.Role.Exp += exp;
+			bool up = false;
+			LvRow row;
+			while (GameData.Levels.TryGetValue(a.Role.LV, out row) && row.NeedExp > 0 && a.Role.Exp >= row.NeedExp
+				&& GameData.Levels.ContainsKey((ushort)(a.Role.LV + 1)))
+			{
+				a.Role.Exp -= row.NeedExp;
+				a.Role.LV++;
+				LvRow next = GameData.Levels[a.Role.LV];
+				a.Role.MaxAct = next.MaxAct;
+				a.Role.MaxDate = next.MaxDate;
+				up = true;
+			}
+			if (up)
+			{
+				SendStatU16(s, 4, a.Role.LV);
+				SendStatU16(s, 2, a.Role.MaxAct);
+				SendStatU16(s, 74, a.Role.MaxDate);
+			}
+			SendStatU32(s, 3, a.Role.Exp);
+		}
+
 		/// <summary>Adds one reward to the account and tells its client (s may be null when offline).</summary>
 		public static void GiveReward(Session s, Account a, byte kind, uint pra1, uint pra2)
 		{
@@ -45,8 +74,7 @@ namespace GameServer
 					SendStatU32(s, 5, a.Role.Coin);
 					break;
 				case RewardExp:
-					a.Role.Exp += pra1;
-					SendStatU32(s, 3, a.Role.Exp);
+					AddExp(s, a, pra1);
 					break;
 				case RewardCash:
 					a.Role.Gem += pra1;

@@ -438,6 +438,8 @@ namespace UnityEngine
                 }
             }
             Broadcast("LateUpdate");
+            // One GUI pass a frame (the repaint): scripts that time their effects in OnGUI advance.
+            Broadcast("OnGUI");
 
             double now = Time.sTime + 1e-6;
             List<KeyValuePair<Object, double>> due = sDestroys.FindAll(d => d.Value <= now);
