@@ -37,6 +37,10 @@ namespace DataBuild
             string serverDir = Path.Combine(www, "Resources", "ANDROID", VERSION);
             string streaming = Path.Combine(outDir, "streaming");
             string streamingData = Path.Combine(streaming, "Data");
+            // A file keeps the version the last build gave it while its content is unchanged, and
+            // gets a higher one when it changes, so a client that already has the older copy fetches
+            // the new one (RMSDownLoad downloads a listed file whose local version is lower).
+            Dictionary<string, KeyValuePair<long, string>> oldList = ReadFileList(Path.Combine(serverDir, RMSGlobal.ASSET_DATA_FILE_LIST));
             Clean(www);
             Clean(streaming);
             Directory.CreateDirectory(serverDir);
@@ -76,7 +80,13 @@ namespace DataBuild
 
             StringBuilder fl = new StringBuilder();
             foreach (KeyValuePair<string, string> e in list)
-                fl.Append(e.Key).Append("||1||").Append(e.Value).Append('\n');
+            {
+                long ver = 1;
+                KeyValuePair<long, string> old;
+                if (oldList.TryGetValue(e.Key, out old))
+                    ver = old.Value == e.Value ? old.Key : old.Key + 1;
+                fl.Append(e.Key).Append("||").Append(ver).Append("||").Append(e.Value).Append('\n');
+            }
             WriteText(Path.Combine(serverDir, RMSGlobal.ASSET_DATA_FILE_LIST), fl.ToString());
             WriteText(Path.Combine(serverDir, RMSGlobal.VERSION_FILE), VERSION);
 
@@ -93,6 +103,22 @@ namespace DataBuild
                 + res.Count + " resources, " + list.Count + " listed files");
             Console.WriteLine("  server tree: " + serverDir);
             Console.WriteLine("  StreamingAssets: " + streaming);
+        }
+
+        /// <summary>The previous build's list: name to (version, MD5); empty when there is none.</summary>
+        private static Dictionary<string, KeyValuePair<long, string>> ReadFileList(string path)
+        {
+            Dictionary<string, KeyValuePair<long, string>> list = new Dictionary<string, KeyValuePair<long, string>>();
+            if (!File.Exists(path))
+                return list;
+            foreach (string line in File.ReadAllText(path).Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] f = line.Split(new string[] { "||" }, StringSplitOptions.None);
+                long ver;
+                if (f.Length == 3 && long.TryParse(f[1], out ver))
+                    list[f[0]] = new KeyValuePair<long, string>(ver, f[2]);
+            }
+            return list;
         }
 
         private static void Clean(string dir)

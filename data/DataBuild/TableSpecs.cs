@@ -429,7 +429,7 @@ namespace DataBuild
                 JToken json;
                 try
                 {
-                    json = JToken.Parse(File.ReadAllText(path));
+                    json = JToken.Parse(File.ReadAllText(path), new JsonLoadSettings { CommentHandling = CommentHandling.Ignore });
                 }
                 catch (Newtonsoft.Json.JsonException e)
                 {
