@@ -46,7 +46,7 @@ namespace DataBuild
             Directory.CreateDirectory(serverDir);
             Directory.CreateDirectory(streamingData);
 
-            // name -> (bytes served, MD5 text for the list)
+            // the files the client downloads: name and the MD5 the list gives (of the inflated bytes for a bundle)
             List<KeyValuePair<string, string>> list = new List<KeyValuePair<string, string>>();
 
             foreach (KeyValuePair<string, byte[]> t in tables.Files)
@@ -59,7 +59,7 @@ namespace DataBuild
             foreach (string ast in res.Bundles)
             {
                 string name = ast + ".unity3d";
-                byte[] plain = RMSGlobal.ChkIsCardPic(ast) ? CardPicPack(res.NamesIn(ast)) : BlankBundle(ast);
+                byte[] plain = RMSGlobal.ChkIsCardPic(ast) ? CardPicPack(res.NamesIn(ast)) : BlankBundle(ast, res.EntriesIn(ast));
                 byte[] served = (byte[])plain.Clone();
                 ZLibUtil.Compress(ref served);
                 if (served == null)
@@ -143,11 +143,18 @@ namespace DataBuild
             return bytes;
         }
 
-        /// <summary>A blank bundle: a few bytes naming the bundle; the engine stand-in's AssetBundle
-        /// gives a blank object for every name asked of it.</summary>
-        private static byte[] BlankBundle(string ast)
+        /// <summary>
+        /// A blank bundle: no art, only its table of contents as text (LF lines): "UnityBlank AstName",
+        /// then "name type" per asset, type being the asset's Unity class (GameObject, Texture2D,
+        /// AnimationClip, AudioClip), so the engine stand-in's AssetBundle can give a blank object of
+        /// the class the scripts cast the asset to.
+        /// </summary>
+        private static byte[] BlankBundle(string ast, IEnumerable<ResourceList.Entry> entries)
         {
-            return Encoding.ASCII.GetBytes("UnityRaw\0blank\0" + ast + "\0");
+            StringBuilder sb = new StringBuilder("UnityBlank " + ast + "\n");
+            foreach (ResourceList.Entry e in entries)
+                sb.Append(e.Name).Append(' ').Append(e.Type).Append('\n');
+            return Encoding.UTF8.GetBytes(sb.ToString());
         }
 
         private static byte[] BlankMp3()

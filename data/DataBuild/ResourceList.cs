@@ -6,8 +6,9 @@ using System.Linq;
 namespace DataBuild
 {
     /// <summary>
-    /// data/resources.txt: one resource per line, "NAME BUNDLE" (the name RMS.LoadEx is asked for and
-    /// the AstName of the bundle, or CardPic pack, it lives in). Directives:
+    /// data/resources.txt: one resource per line, "NAME BUNDLE [TYPE]": the name RMS.LoadEx is asked
+    /// for, the AstName of the bundle (or CardPic pack) it lives in, and the Unity class of the asset
+    /// (GameObject when left out; Texture2D, AnimationClip, AudioClip). Directives:
     ///   @first B1 B2 ...   bundles the app ships in StreamingAssets (read before the downloads);
     ///   @bgm N ...         BGM ids whose BGM%03d.mp3 the code plays by a fixed id.
     /// '#' starts a comment.
@@ -18,7 +19,11 @@ namespace DataBuild
         {
             public string Name;
             public string Bundle;
+            public string Type;
         }
+
+        /// <summary>The asset classes a blank bundle can say it holds.</summary>
+        public static readonly string[] TYPES = { "GameObject", "Texture2D", "AnimationClip", "AudioClip" };
 
         public readonly List<Entry> Entries = new List<Entry>();
         public readonly List<string> Bundles = new List<string>();
@@ -45,6 +50,11 @@ namespace DataBuild
         public IEnumerable<string> NamesIn(string bundle)
         {
             return Entries.Where(e => e.Bundle == bundle).Select(e => e.Name);
+        }
+
+        public IEnumerable<Entry> EntriesIn(string bundle)
+        {
+            return Entries.Where(e => e.Bundle == bundle);
         }
 
         public static ResourceList Load(string path)
@@ -81,14 +91,17 @@ namespace DataBuild
                 }
                 else
                 {
-                    if (f.Length != 2)
-                        throw new DataException(where + ": expected \"NAME BUNDLE\"");
+                    if (f.Length != 2 && f.Length != 3)
+                        throw new DataException(where + ": expected \"NAME BUNDLE [TYPE]\"");
+                    string type = f.Length == 3 ? f[2] : "GameObject";
+                    if (Array.IndexOf(TYPES, type) < 0)
+                        throw new DataException(where + ": unknown type " + type + " (" + string.Join(", ", TYPES) + ")");
                     if (r.mByName.ContainsKey(f[0]))
                         throw new DataException(where + ": " + f[0] + " is listed twice");
                     if (f[1].IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || f[0].IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
                         throw new DataException(where + ": bad name");
                     r.mByName[f[0]] = f[1];
-                    r.Entries.Add(new Entry { Name = f[0], Bundle = f[1] });
+                    r.Entries.Add(new Entry { Name = f[0], Bundle = f[1], Type = type });
                     r.AddBundle(f[1]);
                 }
             }

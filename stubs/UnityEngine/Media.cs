@@ -9,8 +9,24 @@ namespace UnityEngine
     public sealed class AssetBundle : Object
     {
         private readonly Dictionary<string, Object> mLoaded = new Dictionary<string, Object>();
+        private readonly Dictionary<string, string> mTypes = new Dictionary<string, string>();
 
         internal AssetBundle() { }
+
+        /// <summary>
+        /// A blank bundle's bytes are its table of contents: "UnityBlank name", then "asset type"
+        /// lines, the type being the Unity class of the blank asset (GameObject when unlisted).
+        /// </summary>
+        internal AssetBundle(byte[] bytes)
+        {
+            string text = bytes == null ? string.Empty : System.Text.Encoding.UTF8.GetString(bytes);
+            if (!text.StartsWith("UnityBlank ")) return;
+            foreach (string line in text.Split('\n'))
+            {
+                string[] f = line.Trim().Split(' ');
+                if (f.Length == 2) mTypes[f[0]] = f[1];
+            }
+        }
 
         public Object Load(string name) { return Load(name, name); }
 
@@ -20,9 +36,20 @@ namespace UnityEngine
             Object o;
             if (!mLoaded.TryGetValue(key, out o) || IsNull(o))
             {
-                GameObject g = new GameObject(name, true);
-                g.mPadded = true;
-                o = g;
+                string type;
+                mTypes.TryGetValue(name, out type);
+                switch (type)
+                {
+                    case "Texture2D": o = new Texture2D(1, 1); break;
+                    case "AnimationClip": o = new AnimationClip(); break;
+                    case "AudioClip": o = new AudioClip(); break;
+                    default:
+                        GameObject g = new GameObject(name, true);
+                        g.mPadded = true;
+                        o = g;
+                        break;
+                }
+                o.name = name;
                 mLoaded[key] = o;
             }
             return o;

@@ -99,13 +99,13 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A blank bundle when the download succeeded, else null.</summary>
+        /// <summary>A blank bundle (its assets as its table of contents lists them) when the download succeeded, else null.</summary>
         public AssetBundle assetBundle
         {
             get
             {
                 if (!mDone || mError != null) return null;
-                if (mBundle == null) mBundle = new AssetBundle { name = mUrl };
+                if (mBundle == null) mBundle = new AssetBundle(bytes) { name = mUrl };
                 return mBundle;
             }
         }
