@@ -50,7 +50,7 @@ namespace GameServer
 		public const int NameWidth = 8;
 	}
 
-	public sealed class Account
+	public sealed partial class Account
 	{
 		public readonly World World;
 		public readonly string Name;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-	public sealed class World
+	public sealed partial class World
 	{
 		public readonly object Lock = new object();
 		public readonly string Address;
