@@ -206,7 +206,7 @@ public class CameraEff : MonoSingleton<CameraEff> {
 		}
 	}
 	
-	public void StartEff(ENewCamEffect effType, float effTime = 0f) {
+	private void StartEff(ENewCamEffect effType, float effTime) {
 		// Durations below one second are raised to one, so 0.5 runs for 1 s.
 		if (effTime > 1f) {
 			mEffTime = effTime;
@@ -295,7 +295,7 @@ public class CameraEff : MonoSingleton<CameraEff> {
 	/// The callback is kept and only used with mEndFuncType 0; the other overloads' stored
 	/// callbacks are not cleared.
 	/// </summary>
-	public void StartEff(ENewCamEffect effType, float effTime, System.Action endFunc) {
+	public void StartEff(ENewCamEffect effType, float effTime = 0f, System.Action endFunc = null) {
 		mFuncEndFade = endFunc;
 		mEndFuncType = 0;
 		

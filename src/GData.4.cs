@@ -157,6 +157,7 @@ public static partial class GData
 		memberData.guildRank = (byte)EGuildRank.Member;
 		mGuildMemberList.Add(memberData);
 		ChangeGuildMemberNum(1);
+		SetMemberListReset();
 	}
 
 	/// <summary>
@@ -171,6 +172,7 @@ public static partial class GData
 			{
 				mGuildMemberList.RemoveAt(i);
 				ChangeGuildMemberNum(-1);
+				SetMemberListReset();
 				break;
 			}
 		}
@@ -261,6 +263,18 @@ public static partial class GData
 		if (isAdd)
 		{
 			UI022_Reward.OpenReward();
+		}
+	}
+
+	/// <summary>
+	/// The member list changed: the member list screen re-sorts and redraws its rows the next time it
+	/// is shown (UI026_MemberList.IsReset).
+	/// </summary>
+	private static void SetMemberListReset()
+	{
+		if (UI026_MemberList.IsExist)
+		{
+			UI026_MemberList.Inst.IsReset = true;
 		}
 	}
 

@@ -77,7 +77,7 @@ public class SMS : MonoSingleton<SMS>
         mTerrain.transform.localPosition = Vector3.zero;
         mTerrain.name = prefabname;
 
-        transform.parent = Inst.transform;
+        mTerrain.transform.parent = Inst.transform;
 
         // The loading screen stays up until the main UI effects are cached.
         yield return PreLoadMainUiEff();

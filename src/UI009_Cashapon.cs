@@ -564,7 +564,7 @@ public class UI009_Cashapon : UISingleton<UI009_Cashapon> {
 		mCenter = ComponentUtil.GetComponent<UICenterOnChild>(ResName + "/Banner");
 		mCenter.onFinished = OnSlideFinish;
 		for(int i=0;i<mPetalSprite.Length;i++){
-			AddBtnEvent (ResName + "G0/S"+i, "ChgMachine");
+			AddBtnEvent (ResName + "/G0/S"+i, "ChgMachine");
 		}
 		
 		for(int i=0;i<mDrawBtn.Length;i++){

@@ -67,8 +67,8 @@ public class UI010_CashaponList : UISingleton<UI010_CashaponList>
 			mBtn[i] = GameObject.Find(ResName + "/B" + i);
 			mBtn[i].name = i.ToString();
 			AddBtnEvent(mBtn[i], "ToMachine");
-			mBtnLabel[i] = ComponentUtil.GetComponent<UILabel>(ResName + i + "/L1");
-			mBtnSprite[i] = ComponentUtil.GetComponent<UISprite>(ResName + i + "/S1");
+			mBtnLabel[i] = ComponentUtil.GetComponent<UILabel>(ResName + "/" + i + "/L1");
+			mBtnSprite[i] = ComponentUtil.GetComponent<UISprite>(ResName + "/" + i + "/S1");
 		}
 		AddBtnEvent(ResName + "/B7", "CloseUI");
 	}

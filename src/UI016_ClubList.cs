@@ -60,7 +60,7 @@ public class UI016_ClubList : UISingleton<UI016_ClubList>
             GameObjectUtil.SetGobjActive(mLight[i], false);
         }
         AddBtnEvent("UI016_ClubList/B10", "Close");
-        mLabel = ComponentUtil.GetComponent<UILabel>(ResName + "L1");
+        mLabel = ComponentUtil.GetComponent<UILabel>(ResName + "/L1");
     }
 
     protected override void OnShow(bool show)

@@ -37,6 +37,8 @@ public class UI_MsgBox1Btn : UISingleton<UI_MsgBox1Btn>
 
 	void DoOK()
 	{
+		// The message being closed; its okAct may add the next one on top.
+		int shown = mDataList.Count - 1;
 		if (mDataList.Count > 0 && mDataList[mDataList.Count - 1].okAct != null)
 			mDataList[mDataList.Count - 1].okAct();
 
@@ -45,7 +47,7 @@ public class UI_MsgBox1Btn : UISingleton<UI_MsgBox1Btn>
 			if (mDataList.Count > 1)
 			{
 				Show(false);
-				mCurMsgContent = mDataList[mDataList.Count - 1];
+				mCurMsgContent = mDataList[shown];
 				mDataList.Remove(mCurMsgContent);
 				Show(true);
 			}

@@ -69,7 +69,7 @@ public sealed class Stage : IDisposable
 	/// <summary>The game server stand-in, listening on each address given (127.0.0.1 by default).</summary>
 	public void StartGameServer(params string[] listen)
 	{
-		List<string> args = new List<string>();
+		List<string> args = new List<string> { "--data", Path.Combine(Repo, "data") };
 		foreach (string ip in listen.Length > 0 ? listen : new[] { "127.0.0.1" })
 		{
 			args.Add("--listen");

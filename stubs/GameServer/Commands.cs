@@ -4,6 +4,14 @@
 //   close ACCOUNT [STAT]              1,10 u8 stat (close/maintenance box, CommonStr 100+stat)
 //   newday ACCOUNT                    roll the account's day over, then 1,11 and its new daily data
 //   drop ACCOUNT                      cut the client's connection (reset)
+//   mark ACCOUNT ID...                set mission / tutorial marks (sent at the next login), as
+//                                     the game's own GM mark command (99,9) does
+//   set ACCOUNT KEY VALUE ...         role values for a test (Guild.cs, Handlers.AreaCommand)
+//   notice ACCOUNT TITLE PRA1 PRA2 [KIND P1 P2]...  a notice in the mailbox (Mail.cs)
+//   card ACCOUNT KIND NUMBER PASSWORD GEMS   issue a prepaid card on the account's server (Gacha.cs)
+//   code ACCOUNT CODE KIND PRA1 PRA2         issue an exchange code giving that reward (Exchange.cs)
+//   activity ACCOUNT ID on|off               switch an activity on the account's server (Activity.cs)
+//   boss ACCOUNT leave                       the account's raid boss gets away now (Boss.cs)
 //   quit
 // ACCOUNT is the account name the client logged in with (e.g. "<device id>@udid"); a command
 // applies to that account on every server that has it.
@@ -97,8 +105,17 @@ namespace GameServer
 				case "drop":
 					if (Online(cmd, a, s)) s.Drop();
 					break;
+				case "mark":
+					for (int i = 2; i < p.Length; i++) a.SetMark(int.Parse(p[i], CultureInfo.InvariantCulture), true);
+					Log.Line("mark acc=" + a.Name + " srv=" + w.Address + " ids=" + string.Join(",", p, 2, p.Length - 2));
+					break;
+				case "notice": Handlers.NoticeCommand(p, a); break;
+				case "card": Handlers.CardCommand(p, w); break;
+				case "code": Handlers.CodeCommand(p, w); break;
+				case "activity": Handlers.ActivityCommand(p, w); break;
+				case "boss": Handlers.BossCommand(p, a); break;
 				default:
-					Log.Line("cmd error: unknown " + cmd);
+					if (!Handlers.AreaCommand(cmd, p, w, a, s)) Log.Line("cmd error: unknown " + cmd);
 					break;
 			}
 		}

@@ -84,6 +84,7 @@ namespace GameServer
 				return;
 			}
 			SendRoleData(s);
+			SendMachines(s);
 			s.Send(4, 0, new Writer().U8(0));
 		}
 
@@ -185,9 +186,11 @@ namespace GameServer
 				byte page, slot;
 				a.AddCard(id, out page, out slot);
 			}
+			NewRoleCards(a);
 			Log.Line("create ok acc=" + a.Name + " name=" + fname + " " + gname);
 
 			SendRoleData(s);
+			SendMachines(s);
 			s.Send(2, 2, new Writer().U8(1));
 			s.Send(4, 0, new Writer().U8(0));
 		}

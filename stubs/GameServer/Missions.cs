@@ -1,5 +1,6 @@
 // Part of the game server stand-in: missions and tutorial marks (protocol notes 3.2 "Missions",
-// "Tutorial"): new missions (6,9), progress (6,7), claims (6,8) and mission/guide marks (6,1).
+// "Tutorial"): new missions (6,9), progress (6,7), claims (6,8), mission/guide marks (6,1), and the
+// pushes of a withdrawn mission (6,3) and a mission's story (6,10).
 using System;
 
 namespace GameServer
@@ -78,6 +79,7 @@ namespace GameServer
 			Writer w = new Writer().U8(slot);
 			WriteMission(w, m);
 			s.Send(6, 2, w);
+			SendMissionStory(s, id);
 		}
 
 		static int MissionSlotOf(Account a, ushort id)
@@ -121,9 +123,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// 6,8 claim a done mission: u8 slot, u16 id. Reply 6,8 u8 slot, u16 id (the client clears
-		/// the slot and shows the mission's rewards from its table); the rewards come as 3,0 / 5,8
-		/// and the mission's mark is set.
+		/// 6,8 claim a done mission: u8 slot, u16 id. Reply 6,1 (u16 id, u8 1: the mission's mark),
+		/// then 6,8 u8 slot, u16 id (the client clears the slot and shows the mission's rewards from
+		/// its table); the rewards come as 3,0 / 5,8.
 		/// </summary>
 		[Msg(6, 8)]
 		static void MissionClaim(Session s, Reader r)
@@ -151,6 +153,9 @@ namespace GameServer
 			}
 			a.Missions[slot] = new TRoleMission(true);
 			a.SetMark(id, true);
+			Log.Line("mission " + id + " claimed acc=" + a.Name);
+			// The mark first, so the client's LvUpGetNewMission after 6,8 does not ask for it again.
+			s.Send(6, 1, new Writer().U16(id).U8(1));
 			s.Send(6, 8, new Writer().U8(slot).U16(id));
 			if (row != null)
 			{
@@ -158,8 +163,61 @@ namespace GameServer
 				if (row.RewardExp > 0) GiveReward(s, a, RewardExp, row.RewardExp, 0);
 				for (int i = 0; i < 4; i++)
 				{
-					if (row.RewardKind[i] != 0) GiveReward(s, a, row.RewardKind[i], row.RewardPra1[i], row.RewardPra2[i]);
+					if (row.RewardKind[i] != 0) GiveAnyReward(s, a, row.RewardKind[i], row.RewardPra1[i], row.RewardPra2[i]);
 				}
+			}
+			WithdrawOutgrownMissions(s, a);
+		}
+
+		/// <summary>
+		/// 6,3 (u8 slot, u16 id): a held mission is taken back. After a claim, the missions whose
+		/// limitLv the role has now passed are withdrawn.
+		/// </summary>
+		static void WithdrawOutgrownMissions(Session s, Account a)
+		{
+			for (int i = 1; i < a.Missions.Length; i++)
+			{
+				MissionRow row;
+				ushort id = a.Missions[i].missionId;
+				if (id != 0 && GameData.Missions.TryGetValue(id, out row) && row.LimitLv != 0 && row.LimitLv < a.Role.LV)
+				{
+					a.Missions[i] = new TRoleMission(true);
+					Log.Line("mission " + id + " withdrawn (level " + a.Role.LV + " > " + row.LimitLv + ") acc=" + a.Name);
+					s.Send(6, 3, new Writer().U8(i).U16(id));
+				}
+			}
+		}
+
+		static System.Collections.Generic.Dictionary<ushort, ushort> sMissionStory;
+
+		/// <summary>
+		/// 6,10 (u16 mission id, u16 AVG id): a main-story mission (mainStoryId set) plays its story
+		/// when it is given; the client then goes back to the main story (NetMsg_006_010).
+		/// </summary>
+		static void SendMissionStory(Session s, ushort id)
+		{
+			if (sMissionStory == null)
+			{
+				sMissionStory = new System.Collections.Generic.Dictionary<ushort, ushort>();
+				string path = GameData.Dir == null ? null : System.IO.Path.Combine(GameData.Dir, "Mission.json");
+				if (path != null && System.IO.File.Exists(path))
+				{
+					System.Text.Json.JsonDocumentOptions o = new System.Text.Json.JsonDocumentOptions { CommentHandling = System.Text.Json.JsonCommentHandling.Skip, AllowTrailingCommas = true };
+					foreach (System.Text.Json.JsonElement e in System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(path), o).RootElement.EnumerateArray())
+					{
+						System.Text.Json.JsonElement v;
+						if (e.TryGetProperty("mainStoryId", out v) && v.GetInt32() != 0)
+						{
+							sMissionStory[(ushort)e.GetProperty("missionId").GetInt32()] = (ushort)v.GetInt32();
+						}
+					}
+				}
+			}
+			ushort avg;
+			if (sMissionStory.TryGetValue(id, out avg))
+			{
+				Log.Line("mission " + id + " story avg=" + avg + " acc=" + s.AccName);
+				s.Send(6, 10, new Writer().U16(id).U16(avg));
 			}
 		}
 
@@ -180,6 +238,7 @@ namespace GameServer
 				return;
 			}
 			a.SetMark(id, true);
+			Log.Line("mark " + id + " set acc=" + a.Name);
 			s.Send(6, 1, new Writer().U16(id).U8(1));
 			if (id == GuideReward)
 			{

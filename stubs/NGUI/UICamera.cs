@@ -92,8 +92,9 @@ public class UICamera : MonoBehaviour
 	static public void Type (GameObject go, string text)
 	{
 		if (go == null) return;
+		// On a blank layout the object typed into is the input the real layout has there.
+		UIInput input = Host.IsPadded(go) ? go.GetComponent<UIInput>() : NGUITools.Peek<UIInput>(go);
 		Notify(go, "OnSelect", true);
-		UIInput input = NGUITools.Peek<UIInput>(go);
 		if (input != null) input.OnKeyboardText(text);
 		Notify(go, "OnSelect", false);
 	}

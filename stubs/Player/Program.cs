@@ -12,6 +12,7 @@ namespace Player
 {
 	/// <summary>
 	/// Usage: Player [--streaming DIR] [--persistent DIR] [--device ID] [--speed N]
+	/// [--scene Main|AvgEditor|CharacterView]
 	/// Commands, one a line: click PATH | type PATH TEXT | key escape | pause | resume |
 	/// wait SECONDS | show [PATH] | quit. Each command's output ends with a line "--".
 	/// </summary>
@@ -27,6 +28,7 @@ namespace Player
 			string streaming = "build/streaming";
 			string persistent = "build/persistent";
 			string device = "device-1";
+			string scene = "Main";
 			for (int i = 0; i + 1 < args.Length; i += 2)
 			{
 				switch (args[i])
@@ -35,6 +37,7 @@ namespace Player
 					case "--persistent": persistent = args[i + 1]; break;
 					case "--device": device = args[i + 1]; break;
 					case "--speed": sSpeed = float.Parse(args[i + 1], CultureInfo.InvariantCulture); break;
+					case "--scene": scene = args[i + 1]; break;
 					default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 				}
 			}
@@ -42,7 +45,14 @@ namespace Player
 			Directory.CreateDirectory(persistent);
 			Host.Init(persistent, Path.GetFullPath(streaming), persistent, device);
 			ChildLookupJoin.Apply();
-			Scenes.LoadMain();
+			TownPrefabs.Apply();
+			switch (scene)
+			{
+				case "Main": Scenes.LoadMain(); break;
+				case "AvgEditor": Scenes.LoadAvgEditor(); break;
+				case "CharacterView": Scenes.LoadCharacterView(); break;
+				default: Console.Error.WriteLine("unknown scene " + scene); return 2;
+			}
 
 			Thread reader = new Thread(ReadCommands) { IsBackground = true };
 			reader.Start();

@@ -167,16 +167,32 @@ namespace UnityEngine
         private readonly List<AnimationState> mStates = new List<AnimationState>();
         private readonly Dictionary<string, int> mPlayedFrame = new Dictionary<string, int>();
 
-        public AnimationState this[string name] { get { return mStates.Find(s => s.name == name); } }
+        /// <summary>
+        /// The state of that clip; a blank placeholder model has every clip asked for (a blank one),
+        /// as a blank layout has every child.
+        /// </summary>
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState s = mStates.Find(x => x.name == name);
+                if (s == null && name != null && Host.IsPadded(gameObject))
+                {
+                    s = new AnimationState(new AnimationClip { name = name }, name);
+                    mStates.Add(s);
+                }
+                return s;
+            }
+        }
 
         public void AddClip(AnimationClip clip, string newName)
         {
-            AnimationState s = this[newName];
+            AnimationState s = mStates.Find(x => x.name == newName);
             if (s != null) mStates.Remove(s);
             mStates.Add(new AnimationState(clip, newName));
         }
 
-        public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
+        public AnimationClip GetClip(string name) { AnimationState s = mStates.Find(x => x.name == name); return s != null ? s.clip : null; }
 
         public bool Play(string animation) { mPlayedFrame[animation ?? string.Empty] = Time.frameCount; return true; }
         public void CrossFade(string animation) { Play(animation); }
