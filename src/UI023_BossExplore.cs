@@ -1266,6 +1266,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
         }
         else
         {
+            MonoSingleton<UI_MsgBox2Btn>.Inst.mNextMsg = true;
             string TitleStr = GFunction.GetCommStr(10008);
             string ContentStr = string.Format(GFunction.GetCommStr(10005), (BattleSys.RevivePrice - GData.mRoleData.Gem));
             MonoSingleton<UI_MsgBox2Btn>.Inst.ShowMessage(TitleStr, ContentStr, BuyGemOk);
@@ -1290,6 +1291,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
         }
         else
         {
+            MonoSingleton<UI_MsgBox2Btn>.Inst.mNextMsg = true;
             string TitleStr = GFunction.GetCommStr(10008);
             string ContentStr = string.Format(GFunction.GetCommStr(10005), (BattleSys.PowerRevivePrice - GData.mRoleData.Gem));
             MonoSingleton<UI_MsgBox2Btn>.Inst.ShowMessage(TitleStr, ContentStr, BuyGemOk);

@@ -130,3 +130,12 @@ public class RoleFixture : IDisposable
 
 	public void Dispose() { Stage.Dispose(); }
 }
+
+/// <summary>Runs a class's tests in the order of their names: each goes on from the world the ones before left.</summary>
+public class NameOrder : Xunit.Sdk.ITestCaseOrderer
+{
+	public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : Xunit.Abstractions.ITestCase
+	{
+		return testCases.OrderBy(t => t.TestMethod.Method.Name, StringComparer.Ordinal);
+	}
+}

@@ -42,44 +42,17 @@ public class GuildFixture : IDisposable
 	public void Dispose() { Stage.Dispose(); }
 }
 
-/// <summary>Runs a class's tests in the order of their names.</summary>
-public class GuildOrder : ITestCaseOrderer
-{
-	public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : ITestCase
-	{
-		return testCases.OrderBy(t => t.TestMethod.Method.Name, StringComparer.Ordinal);
-	}
-}
-
 /// <summary>
 /// Issue 11: guilds, each job from the program's start (login, main screen, menu, guild) through
 /// the game's own buttons, against the game server stand-in; other members are other devices.
 /// </summary>
-[TestCaseOrderer("GuildOrder", "Tests")]
+[TestCaseOrderer("NameOrder", "Tests")]
 public class GuildTests : IClassFixture<GuildFixture>
 {
 	private const string Box = "UI_MsgBox1Btn/UI_MsgBox1Btn/L0 = ";
 	private readonly Stage stage;
 
 	public GuildTests(GuildFixture f) { stage = f.Stage; }
-
-	private int Mark()
-	{
-		lock (stage.ServerLog) return stage.ServerLog.Count;
-	}
-
-	/// <summary>Waits until the server logs, after the mark, a line containing the text.</summary>
-	private bool Saw(int mark, string text)
-	{
-		for (DateTime end = DateTime.Now.AddSeconds(10); DateTime.Now < end; System.Threading.Thread.Sleep(50))
-		{
-			lock (stage.ServerLog)
-			{
-				if (stage.ServerLog.Skip(mark).Any(l => l.Contains(text))) return true;
-			}
-		}
-		return false;
-	}
 
 	private Player Start(string device)
 	{
@@ -163,7 +136,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 	[Fact]
 	public void T01_TheLeaderFoundsAGuild()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player p = Start(GuildFixture.Leader))
 		{
 			OpenGuild(p);
@@ -177,13 +150,13 @@ public class GuildTests : IClassFixture<GuildFixture>
 			Assert.Contains(info, l => l.EndsWith("grpGuildInfo/lblGuildLV = 1"));
 			Assert.Contains(info, l => l.EndsWith("grpGuildInfo/lblMemberNow = 1"));
 		}
-		Assert.True(Saw(mark, "guild create ok id=1 name=Sakura acc=" + Flows.Account(GuildFixture.Leader)));
+		Assert.True(stage.SawSince(mark, "guild create ok id=1 name=Sakura acc=" + Flows.Account(GuildFixture.Leader)));
 	}
 
 	[Fact]
 	public void T02_APlayerWithoutAGuildListsTheGuildsAndViewsOne()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player p = Start(GuildFixture.Member))
 		{
 			OpenGuild(p);
@@ -196,23 +169,23 @@ public class GuildTests : IClassFixture<GuildFixture>
 			Assert.DoesNotContain(info, l => l.Contains("btnMemberList"));
 		}
 		string acc = Flows.Account(GuildFixture.Member);
-		Assert.True(Saw(mark, "recv 18,30 len=6 acc=" + acc));
-		Assert.True(Saw(mark, "recv 18,0 len=10 acc=" + acc));
-		Assert.True(Saw(mark, "recv 18,31 len=10 acc=" + acc));
+		Assert.True(stage.SawSince(mark, "recv 18,30 len=6 acc=" + acc));
+		Assert.True(stage.SawSince(mark, "recv 18,0 len=10 acc=" + acc));
+		Assert.True(stage.SawSince(mark, "recv 18,31 len=10 acc=" + acc));
 	}
 
 	[Fact]
 	public void T03_TheLeaderRejectsThenApprovesAJoinRequest()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player lead = Start(GuildFixture.Leader))
 		using (Player member = Start(GuildFixture.Member))
 		{
 			Apply(member);
-			Assert.True(Saw(mark, "send 18,48 len=7 acc=" + Flows.Account(GuildFixture.Leader)));
+			Assert.True(stage.SawSince(mark, "send 18,48 len=7 acc=" + Flows.Account(GuildFixture.Leader)));
 			OpenRequests(lead);
 			lead.Click("UI026_MemberInvite/panItemList/grpItem_0/btnNO_0");
-			Assert.True(Saw(mark, "guild reject"));
+			Assert.True(stage.SawSince(mark, "guild reject"));
 			member.Click("UI026_GuildInfo/btnAdd");
 			Ok(member, "Your request to join was sent.");
 			lead.Click("UI026_MemberInvite/btnClose");
@@ -222,13 +195,13 @@ public class GuildTests : IClassFixture<GuildFixture>
 			lead.Click("UI026_MemberInvite/panItemList/grpItem_0/btnYES_0");
 			Ok(lead, "The player joined your guild.");
 		}
-		Assert.True(Saw(mark, "guild join id=1 acc=" + Flows.Account(GuildFixture.Member)));
+		Assert.True(stage.SawSince(mark, "guild join id=1 acc=" + Flows.Account(GuildFixture.Member)));
 	}
 
 	[Fact]
 	public void T04_TheLeaderPromotesDemotesAndExpelsAMember()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		string acc = Flows.Account(GuildFixture.Member);
 		using (Player lead = Start(GuildFixture.Leader))
 		using (Player member = Start(GuildFixture.Member))
@@ -244,7 +217,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 			Yes(lead, "Make this member a sub-leader?");
 			Ok(lead, "The member is now a sub-leader.");
 			lead.WaitFor("UI017_SocialInfo", "lblPlGuildRank = Sub-leader");
-			Assert.True(Saw(mark, "send 18,47 len=12 acc=" + acc));
+			Assert.True(stage.SawSince(mark, "send 18,47 len=12 acc=" + acc));
 			lead.Click("UI017_SocialInfo/grpFuncBtnGuild/btnSetSubLeader");
 			Yes(lead, "Remove the sub-leader role?");
 			Ok(lead, "The member is now a plain member.");
@@ -255,14 +228,14 @@ public class GuildTests : IClassFixture<GuildFixture>
 			List<string> list = lead.WaitFor("UI026_MemberList", "grpMember/lblNum = 1");
 			Assert.DoesNotContain(list, l => l.Contains("grpItem_0/lblName"));
 		}
-		Assert.True(Saw(mark, "guild rank id=1 plId="));
-		Assert.True(Saw(mark, "guild kick id=1 acc=" + acc));
+		Assert.True(stage.SawSince(mark, "guild rank id=1 plId="));
+		Assert.True(stage.SawSince(mark, "guild kick id=1 acc=" + acc));
 	}
 
 	[Fact]
 	public void T05_AMemberLeavesTheGuild()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player lead = Start(GuildFixture.Leader))
 		using (Player member = Start(GuildFixture.Member))
 		{
@@ -280,13 +253,13 @@ public class GuildTests : IClassFixture<GuildFixture>
 			Ok(member, "You are no longer in a guild.");
 			member.WaitFor("UI001_Menu", "[OpenGuild]");
 		}
-		Assert.True(Saw(mark, "guild leave id=1 acc=" + Flows.Account(GuildFixture.Member)));
+		Assert.True(stage.SawSince(mark, "guild leave id=1 acc=" + Flows.Account(GuildFixture.Member)));
 	}
 
 	[Fact]
 	public void T06_TheLeaderTurnsStatsIntoResourcesAndGivesThemToTheGuild()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player p = Start(GuildFixture.Leader))
 		{
 			OpenGuild(p);
@@ -323,13 +296,13 @@ public class GuildTests : IClassFixture<GuildFixture>
 			List<string> res = p.WaitFor("UI026_GuildResource", "grpInfo/lblSacPoint = 600");
 			for (int i = 1; i <= 3; i++) Assert.Contains(res, l => l.EndsWith("grp" + i + "/lblGuildRes = 200"));
 		}
-		Assert.True(Saw(mark, "guild convert stat=3 amount=200 res=3"));
-		Assert.True(Saw(mark, "guild donate id=1 res=3 amount=200"));
+		Assert.True(stage.SawSince(mark, "guild convert stat=3 amount=200 res=3"));
+		Assert.True(stage.SawSince(mark, "guild donate id=1 res=3 amount=200"));
 	}
 	[Fact]
 	public void T07_TheGuildAndABuildingLevelUpSpedUpForGems()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player p = Start(GuildFixture.Leader))
 		{
 			OpenGuild(p);
@@ -342,8 +315,8 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.WaitFor("UI026_GuildInfo", "grpLvUpTime/lblLvUpTime = 0：00：");
 			p.Click("UI026_GuildInfo/grpDetail/grpLvUpTime/btnGuildLvUpNow");
 			Yes(p, "Take half the build time off for 20 gems?");
-			Assert.True(Saw(mark, "guild rush id=1 slot=0"));
-			Assert.True(Saw(mark, "send 18,49 len=12 acc=" + Flows.Account(GuildFixture.Leader)));
+			Assert.True(stage.SawSince(mark, "guild rush id=1 slot=0"));
+			Assert.True(stage.SawSince(mark, "send 18,49 len=12 acc=" + Flows.Account(GuildFixture.Leader)));
 			p.Click("UI026_GuildInfo/grpDetail/btnCloseDetail");
 			p.Click("UI026_GuildInfo/grpBtn/btnBuild");
 			p.WaitFor("UI026_GuildBuild", "lblBuildName = Hall");
@@ -360,7 +333,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 			Yes(p, "Take half the build time off for 20 gems?");
 			// Each level-up takes a minute; half is taken off, the rest runs out in real time (18,46).
 			p.WaitFor("UI026_GuildBuild", "grpBuildName/lblBuildLv = 2", 400);
-			Assert.True(Saw(mark, "guild levelup done id=1 slot=0 level=2"));
+			Assert.True(stage.SawSince(mark, "guild levelup done id=1 slot=0 level=2"));
 			// The guild's screen, hidden while the level went up, shows it when opened again.
 			p.Click("UI026_GuildBuild/btnClose");
 			p.WaitFor("UI026_GuildInfo", "[BtnCloseClick]");
@@ -368,14 +341,14 @@ public class GuildTests : IClassFixture<GuildFixture>
 			OpenGuild(p);
 			p.WaitFor("UI026_GuildInfo", "grpGuildInfo/lblGuildLV = 2");
 		}
-		Assert.True(Saw(mark, "guild levelup done id=1 slot=0 level=2"));
-		Assert.True(Saw(mark, "guild levelup done id=1 slot=1 level=2"));
+		Assert.True(stage.SawSince(mark, "guild levelup done id=1 slot=0 level=2"));
+		Assert.True(stage.SawSince(mark, "guild levelup done id=1 slot=1 level=2"));
 	}
 
 	[Fact]
 	public void T08_TheLeaderTakesABuildingsBuff()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player p = Start(GuildFixture.Leader))
 		{
 			OpenGuild(p);
@@ -389,13 +362,13 @@ public class GuildTests : IClassFixture<GuildFixture>
 			// The buff's time left (a buff not taken shows its length in minutes).
 			Assert.Contains(buff, l => l.StartsWith("Time: ") && l.Contains("："));
 		}
-		Assert.True(Saw(mark, "guild buff build=101 slot=1 points=5"));
+		Assert.True(stage.SawSince(mark, "guild buff build=101 slot=1 points=5"));
 	}
 
 	[Fact]
 	public void T09_TheLeaderDoesAGuildQuestAndSpeedsItUp()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player p = Start(GuildFixture.Leader))
 		{
 			OpenGuild(p);
@@ -417,19 +390,19 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.Click("UI022_Reward/UI022_Reward");
 			p.WaitFor("UI026_GuildQuest", "grp1/lblPoint = 10");
 		}
-		Assert.True(Saw(mark, "guild quest take chr=1 kind=1"));
-		Assert.True(Saw(mark, "guild quest rush chr=1"));
-		Assert.True(Saw(mark, "guild quest finish chr=1 love=10"));
+		Assert.True(stage.SawSince(mark, "guild quest take chr=1 kind=1"));
+		Assert.True(stage.SawSince(mark, "guild quest rush chr=1"));
+		Assert.True(stage.SawSince(mark, "guild quest finish chr=1 love=10"));
 	}
 
 	[Fact]
 	public void T10_TheLeaderChangesTheGuildsMessageIconAndName()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		string acc = Flows.Account(GuildFixture.Leader);
 		// The second icon opens at guild level 10.
 		stage.Server("set " + acc + " guildlv 10");
-		Assert.True(Saw(mark, "set acc=" + acc + " guildlv=10"));
+		Assert.True(stage.SawSince(mark, "set acc=" + acc + " guildlv=10"));
 		using (Player p = Start(GuildFixture.Leader))
 		{
 			OpenGuild(p);
@@ -455,14 +428,14 @@ public class GuildTests : IClassFixture<GuildFixture>
 			Yes(p, "Rename the guild to Sakurabana for 50 gems?");
 			p.WaitFor("UI026_GuildInfo", "grpGuildInfo/lblGuildName = Sakurabana");
 		}
-		Assert.True(Saw(mark, "guild comment id=1 text=Welcome all"));
-		Assert.True(Saw(mark, "guild icon id=1 icon=2"));
-		Assert.True(Saw(mark, "guild rename id=1 name=Sakurabana"));
+		Assert.True(stage.SawSince(mark, "guild comment id=1 text=Welcome all"));
+		Assert.True(stage.SawSince(mark, "guild icon id=1 icon=2"));
+		Assert.True(stage.SawSince(mark, "guild rename id=1 name=Sakurabana"));
 	}
 	[Fact]
 	public void T11_TheLeaderFightsTheRivalGuildInTheGuildBattle()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player member = Start(GuildFixture.Member))
 		{
 			OpenGuildBattle(member);
@@ -494,32 +467,33 @@ public class GuildTests : IClassFixture<GuildFixture>
 			Assert.Contains(points, new[] { "10", "1" });
 			Assert.Contains(result, l => l.EndsWith("G0/L0 = " + points));
 		}
-		Assert.True(Saw(mark, "guild battle lane id=1 way=1"));
-		Assert.True(Saw(mark, "guild battle fight id=1 way=1 vs=" + Flows.Account(GuildFixture.Rival)));
+		Assert.True(stage.SawSince(mark, "guild battle lane id=1 way=1"));
+		Assert.True(stage.SawSince(mark, "guild battle fight id=1 way=1 vs=" + Flows.Account(GuildFixture.Rival)));
 	}
 
 	[Fact]
 	public void T12_TheGuildBattleRankings()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player p = Start(GuildFixture.Leader))
 		{
 			OpenGuildBattle(p);
 			p.Click("UI023_Activity/G0/Content/B1");
-			List<string> mine = p.WaitFor("UI026_GuildRank", "L0 = Guild Battle (my guild)");
-			Assert.Contains(mine, l => l.EndsWith("/Name = Sakurabana"));
+			p.WaitFor("UI026_GuildRank", "L0 = Guild Battle (my guild)");
+			// Names come through the name cache after the list shows.
+			List<string> mine = p.WaitFor("UI026_GuildRank", "/Name = Sakurabana");
 			Assert.Contains(mine, l => l.EndsWith("/Name = Rivals"));
 			Assert.Contains(mine, l => l.EndsWith("UI026_GuildRank/GuildRank = 1"));
 			p.Click("UI026_GuildRank/Btn/B1");
-			List<string> members = p.WaitFor("UI026_GuildRank", "L0 = Member scores");
-			Assert.Contains(members, l => l.EndsWith("/Name = SatoKen"));
+			p.WaitFor("UI026_GuildRank", "L0 = Member scores");
+			List<string> members = p.WaitFor("UI026_GuildRank", "/Name = SatoKen");
 			Assert.Contains(members, l => l.EndsWith("/Rank = 【Leader】"));
 			p.Click("UI026_GuildRank/Btn/B0");
-			List<string> top = p.WaitFor("UI026_GuildRank", "L0 = Guild Battle (top 20)");
-			Assert.Contains(top, l => l.EndsWith("/Name = Rivals"));
+			p.WaitFor("UI026_GuildRank", "L0 = Guild Battle (top 20)");
+			p.WaitFor("UI026_GuildRank", "/Name = Rivals");
 		}
-		Assert.True(Saw(mark, "guild ranking act=15 list=4"));
-		Assert.True(Saw(mark, "guild ranking act=15 list=6"));
-		Assert.True(Saw(mark, "guild ranking act=15 list=5"));
+		Assert.True(stage.SawSince(mark, "guild ranking act=15 list=4"));
+		Assert.True(stage.SawSince(mark, "guild ranking act=15 list=6"));
+		Assert.True(stage.SawSince(mark, "guild ranking act=15 list=5"));
 	}
 }

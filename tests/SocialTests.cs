@@ -58,25 +58,6 @@ public class SocialTests : IClassFixture<SocialFixture>
 
 	public SocialTests(SocialFixture f) { fx = f; stage = f.Stage; }
 
-	/// <summary>The server log's length now, to look for lines written after it.</summary>
-	private int Mark()
-	{
-		lock (stage.ServerLog) return stage.ServerLog.Count;
-	}
-
-	/// <summary>Waits until the server logs, after the mark, a line containing the text.</summary>
-	private bool Saw(int mark, string text)
-	{
-		for (DateTime end = DateTime.Now.AddSeconds(10); DateTime.Now < end; System.Threading.Thread.Sleep(50))
-		{
-			lock (stage.ServerLog)
-			{
-				if (stage.ServerLog.Skip(mark).Any(l => l.Contains(text))) return true;
-			}
-		}
-		return false;
-	}
-
 	private Player Start(string device)
 	{
 		Player p = stage.Play(device);
@@ -150,7 +131,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 	private void EnsureFriends()
 	{
 		if (fx.Friends) return;
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player a = Start(SocialFixture.A))
 		using (Player b = Start(SocialFixture.B))
 		{
@@ -158,7 +139,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 			Ask(a);
 			OpenFriends(b);
 			Answer(b, "btnYES");
-			Assert.True(Saw(mark, "friends now"));
+			Assert.True(stage.SawSince(mark, "friends now"));
 		}
 		fx.Friends = true;
 	}
@@ -166,7 +147,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 	[Fact]
 	public void FriendListShowsEachFriendByTheNameTheServerGives()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		EnsureFriends();
 		using (Player a = Start(SocialFixture.A))
 		{
@@ -174,14 +155,14 @@ public class SocialTests : IClassFixture<SocialFixture>
 			a.WaitFor("UI017_FriendsList", "grpItem_0/lblName = " + SocialFixture.NameB);
 			Assert.Contains(a.Show("UI017_FriendsList"), l => l.EndsWith("grpItemTop/lblNum = 1"));
 		}
-		Assert.True(Saw(mark, "recv 15,5 len=6 acc=" + Flows.Account(SocialFixture.A)));
-		Assert.True(Saw(mark, "recv 15,0 len=10 acc=" + Flows.Account(SocialFixture.A)));
+		Assert.True(stage.SawSince(mark, "recv 15,5 len=6 acc=" + Flows.Account(SocialFixture.A)));
+		Assert.True(stage.SawSince(mark, "recv 15,0 len=10 acc=" + Flows.Account(SocialFixture.A)));
 	}
 
 	[Fact]
 	public void ASuggestedPlayerIsAskedRejectedAskedAgainAndAccepted()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		if (fx.Friends) RemoveFriend();
 		using (Player a = Start(SocialFixture.A))
 		using (Player b = Start(SocialFixture.B))
@@ -190,7 +171,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 			Ask(a);
 			OpenFriends(b);
 			Answer(b, "btnNO");
-			Assert.True(Saw(mark, "friend request rejected acc=" + fx.IdB + " from=" + fx.IdA));
+			Assert.True(stage.SawSince(mark, "friend request rejected acc=" + fx.IdB + " from=" + fx.IdA));
 			b.Click("UI017_FriendsInvite/btnClose");
 			Ask(a);
 			// The inbox asks the server again only ten seconds after the last time.
@@ -200,14 +181,14 @@ public class SocialTests : IClassFixture<SocialFixture>
 			b.Wait(0.5);
 			Assert.DoesNotContain(b.Show("UI017_FriendsInvite"), l => l.Contains("grpItem_0/lblName"));
 		}
-		Assert.True(Saw(mark, "friends now " + fx.IdB + " and " + fx.IdA));
+		Assert.True(stage.SawSince(mark, "friends now " + fx.IdB + " and " + fx.IdA));
 		fx.Friends = true;
 	}
 
 	[Fact]
 	public void FindingAPlayerByIdOpensTheCardAndAWrongIdSaysSo()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player a = Start(SocialFixture.A))
 		{
 			OpenFriends(a);
@@ -224,14 +205,14 @@ public class SocialTests : IClassFixture<SocialFixture>
 			List<string> card = a.WaitFor("UI017_SocialInfo", "lblName = " + SocialFixture.NameB);
 			Assert.Contains(card, l => l.EndsWith("grpInfo1/lblStPowerDes = 150"));
 		}
-		Assert.True(Saw(mark, "card: no player 99"));
-		Assert.True(Saw(mark, "card: " + fx.IdB + " shown to acc=" + Flows.Account(SocialFixture.A)));
+		Assert.True(stage.SawSince(mark, "card: no player 99"));
+		Assert.True(stage.SawSince(mark, "card: " + fx.IdB + " shown to acc=" + Flows.Account(SocialFixture.A)));
 	}
 
 	/// <summary>A removes B from B's card; B, writing to A meanwhile, is told A is no friend any more.</summary>
 	private void RemoveFriend()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player a = Start(SocialFixture.A))
 		{
 			OpenFriends(a);
@@ -243,14 +224,14 @@ public class SocialTests : IClassFixture<SocialFixture>
 			a.Click("UI_MsgBox2Btn/B0");
 			a.WaitFor("UI017_FriendsList", "grpItemTop/lblNum = 0");
 		}
-		Assert.True(Saw(mark, "friends no more " + fx.IdA + " and " + fx.IdB));
+		Assert.True(stage.SawSince(mark, "friends no more " + fx.IdA + " and " + fx.IdB));
 		fx.Friends = false;
 	}
 
 	[Fact]
 	public void ARemovedFriendLeavesTheListAndCanNoLongerBeWrittenTo()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		EnsureFriends();
 		using (Player b = Start(SocialFixture.B))
 		{
@@ -261,30 +242,30 @@ public class SocialTests : IClassFixture<SocialFixture>
 			b.Click("UI019_MailBox/G3/B0");
 			Message(b, "You can only write to friends and guild members.");
 		}
-		Assert.True(Saw(mark, "send 15,4 len=11 acc=" + Flows.Account(SocialFixture.B)));
-		Assert.True(Saw(mark, "mail send refused ret=1"));
+		Assert.True(stage.SawSince(mark, "send 15,4 len=11 acc=" + Flows.Account(SocialFixture.B)));
+		Assert.True(stage.SawSince(mark, "mail send refused ret=1"));
 	}
 
 	[Fact]
 	public void GreetingsEarnPointsAndFillTheInboxWherePointsBuyATicket()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		EnsureFriends();
 		using (Player b = Start(SocialFixture.B))
 		{
 			OpenFriends(b);
 			b.WaitFor("UI017_FriendsList", "grpItem_0/lblName = " + SocialFixture.NameA);
 			b.Click("UI017_FriendsList/panItemList/grpItem_0/btnHello_0");
-			Assert.True(Saw(mark, "points=1 sp=1"));
+			Assert.True(stage.SawSince(mark, "points=1 sp=1"));
 			for (int n = 2; n <= 5; n++)
 			{
 				// A new day for B (1,11): greetings may go again.
-				int day = Mark();
+				int day = stage.Mark();
 				stage.Server("newday " + Flows.Account(SocialFixture.B));
-				Assert.True(Saw(day, "newday acc=" + Flows.Account(SocialFixture.B)));
+				Assert.True(stage.SawSince(day, "newday acc=" + Flows.Account(SocialFixture.B)));
 				b.Wait(0.5);
 				b.Click("UI017_FriendsList/grpFuncButton/btnSayHello");
-				Assert.True(Saw(day, "points=" + n + " sp=" + n));
+				Assert.True(stage.SawSince(day, "points=" + n + " sp=" + n));
 			}
 		}
 		using (Player a = Start(SocialFixture.A))
@@ -299,13 +280,13 @@ public class SocialTests : IClassFixture<SocialFixture>
 			a.Click("UI_MsgBox2Btn/B0");
 			a.WaitFor("UI017_HelloMsgBox/EffectPos", "lblAddValue = +1");
 		}
-		Assert.True(Saw(mark, "hello spend kind=1 acc=" + fx.IdA + " machine=3 tickets=1"));
+		Assert.True(stage.SawSince(mark, "hello spend kind=1 acc=" + fx.IdA + " machine=3 tickets=1"));
 	}
 
 	[Fact]
 	public void TheProfileCommentIsSavedAndShownOnTheCard()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		using (Player a = Start(SocialFixture.A))
 		{
 			OpenFriends(a);
@@ -319,13 +300,13 @@ public class SocialTests : IClassFixture<SocialFixture>
 			a.Click("UI017_FriendsList/panItemList/grpItemTop/btnCard");
 			a.WaitFor("UI017_SocialInfo", "lblComment = Tennis after class");
 		}
-		Assert.True(Saw(mark, "comment acc=" + fx.IdA + " text=Tennis after class"));
+		Assert.True(stage.SawSince(mark, "comment acc=" + fx.IdA + " text=Tennis after class"));
 	}
 
 	[Fact]
 	public void NoticesAreReadTakenOrRefusedForAFullBagAndDeleted()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		string acc = Flows.Account(SocialFixture.A);
 		using (Player a = Start(SocialFixture.A))
 		{
@@ -352,16 +333,16 @@ public class SocialTests : IClassFixture<SocialFixture>
 			a.Click("UI_MsgBox2Btn/B0");
 			a.WaitFor("UI019_MailBox", "G1/L2 = 0");
 		}
-		Assert.True(Saw(mark, "rewards=1 acc=" + acc));
-		Assert.True(Saw(mark, "send 5,8 len=25 acc=" + acc));
-		Assert.True(Saw(mark, "notice take refused ret=2 idx=2"));
-		Assert.True(Saw(mark, "notice delete 59 of 59 acc=" + acc));
+		Assert.True(stage.SawSince(mark, "rewards=1 acc=" + acc));
+		Assert.True(stage.SawSince(mark, "send 5,8 len=25 acc=" + acc));
+		Assert.True(stage.SawSince(mark, "notice take refused ret=2 idx=2"));
+		Assert.True(stage.SawSince(mark, "notice delete 59 of 59 acc=" + acc));
 	}
 
 	[Fact]
 	public void MailToAFriendIsSentReadAndDeleted()
 	{
-		int mark = Mark();
+		int mark = stage.Mark();
 		EnsureFriends();
 		using (Player b = Start(SocialFixture.B))
 		{
@@ -387,8 +368,8 @@ public class SocialTests : IClassFixture<SocialFixture>
 			a.Click("UI_MsgBox2Btn/B0");
 			a.WaitFor("UI019_MailBox", "G1/L2 = 0");
 		}
-		Assert.True(Saw(mark, "mail send refused ret=2 kind=0 from=" + fx.IdB));
-		Assert.True(Saw(mark, "mail new from=" + fx.IdB + " to=" + fx.IdA));
-		Assert.True(Saw(mark, "mail delete 1 of 1 acc=" + Flows.Account(SocialFixture.A)));
+		Assert.True(stage.SawSince(mark, "mail send refused ret=2 kind=0 from=" + fx.IdB));
+		Assert.True(stage.SawSince(mark, "mail new from=" + fx.IdB + " to=" + fx.IdA));
+		Assert.True(stage.SawSince(mark, "mail delete 1 of 1 acc=" + Flows.Account(SocialFixture.A)));
 	}
 }

@@ -104,6 +104,25 @@ public sealed class Stage : IDisposable
 		return false;
 	}
 
+	/// <summary>The server log's length now, to look for lines written after it.</summary>
+	public int Mark()
+	{
+		lock (ServerLog) return ServerLog.Count;
+	}
+
+	/// <summary>Waits until the server logs, after the mark, a line containing the text.</summary>
+	public bool SawSince(int mark, string text, double seconds = 10)
+	{
+		for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(50))
+		{
+			lock (ServerLog)
+			{
+				if (ServerLog.Skip(mark).Any(l => l.Contains(text))) return true;
+			}
+		}
+		return false;
+	}
+
 	/// <summary>A Player on a device; the same device name keeps its persistent data.</summary>
 	public Player Play(string device = "device-1")
 	{

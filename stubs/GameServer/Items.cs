@@ -3,8 +3,8 @@
 // (14,14), using a card (14,12), and energy cards given as rewards.
 //
 // SHARED FILE. 14,13 and 14,14 carry an item number (u16) and serve several areas: energy and date
-// refills (2-8), bag expansion (9), PK refresh (10), PK cards (11, 12), card re-roll (13), the name
-// change (14), guild rush and rename (18-22) ... To add an item, add one entry to ItemTable below
+// refills (2-8), bag expansion (9), PK refresh (10), PK attempts (11, 12), card re-roll (13), the name
+// change (14), a cheer camp change (15), guild rush and rename (18-22) ... To add an item, add one entry to ItemTable below
 // (its price, the bonus/count numbers its price reply carries, and the Buy step that applies it and
 // returns the tail of its 14,14 reply); nothing else here needs to change. An item with no entry
 // (or no Buy step) is refused (14,14 u8 3), so the client never waits forever.

@@ -62,7 +62,9 @@ namespace GameServer
 				}
 				World w = new World(ip, no);
 				TcpListener l = new TcpListener(IPAddress.Parse(ip), port);
-				l.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+				// SO_REUSEADDR alone (SOL_SOCKET 1, option 2): a restart binds past old connections, while a
+				// second server on the same port still fails (.NET's ReuseAddress would add SO_REUSEPORT).
+				l.Server.SetRawSocketOption(1, 2, BitConverter.GetBytes(1));
 				l.Start();
 				Worlds.Add(w);
 				Thread t = new Thread(() => AcceptLoop(l, w));

@@ -37,8 +37,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Adds role exp. Exp counts within the level (GFunction.GetExpBar: exp / NeedExp of the
-		/// level); reaching the LvUp row's NeedExp moves to the next level that has a row, with that
-		/// row's MaxAct and MaxDate. Pushes 3,0 types 4 LV, 2 MaxAct, 74 MaxDate on a level up, then 3 Exp.
+		/// level); reaching the LvUp row's NeedExp moves to the next level that has a row, whose MaxAct
+		/// and MaxDate rise over the last row's are added. Pushes 3,0 types 4 LV, 2 MaxAct, 74 MaxDate on a level up, then 3 Exp.
 		/// </summary>
 		public static void AddExp(Session s, Account a, uint exp)
 		{
@@ -51,8 +51,9 @@ namespace GameServer
 				a.Role.Exp -= row.NeedExp;
 				a.Role.LV++;
 				LvRow next = GameData.Levels[a.Role.LV];
-				a.Role.MaxAct = next.MaxAct;
-				a.Role.MaxDate = next.MaxDate;
+				// The rows' difference is added, so a cap raised with gems is kept.
+				a.Role.MaxAct = (ushort)(a.Role.MaxAct + next.MaxAct - row.MaxAct);
+				a.Role.MaxDate = (ushort)(a.Role.MaxDate + next.MaxDate - row.MaxDate);
 				up = true;
 			}
 			if (up)
@@ -101,6 +102,7 @@ namespace GameServer
 					break;
 				}
 				default:
+					if (GiveItemReward(s, a, kind, pra1, pra2)) break;
 					Log.Line("reward: kind " + kind + " not kept acc=" + a.Name + " pra=" + pra1 + "," + pra2);
 					break;
 			}
