@@ -64,6 +64,7 @@ public class EditorTests : IClassFixture<EditorTests.Device>
 			p.Click("UI_AvgEditor/btnPlay");
 			p.WaitFor("UI_CharacterView", "Button_Play [BtnPlayMouseClick]");
 			p.Click("UI_CharacterView/Button_Play");
+			p.Click("UI_CharacterView/Button_Talk");
 			p.Wait(1);
 			Assert.DoesNotContain(p.Errors, l => l.Contains("Exception"));
 		}
