@@ -451,21 +451,7 @@ namespace GameServer
 				n = Math.Min(n, Battle.SideSize - 1);
 			}
 			for (int i = 0; i < n; i++) e.Cards.Add(FoeCard(pool[i % pool.Count], lv, 1));
-			List<Account> others = OtherPlayers(a);
-			if (act.Kind != KindBoss && others.Count > 0)
-			{
-				e.HelpRes = 1;
-				for (int i = 1; i < a.Friends.Length; i++)
-				{
-					Account f = a.Friends[i] == 0 ? null : a.World.FindByPlId(a.Friends[i]);
-					if (f != null && others.Contains(f))
-					{
-						e.HelpRes = 2;
-						e.Help = HelpOf(f, (byte)i);
-						break;
-					}
-				}
-			}
+			if (act.Kind != KindBoss) OfferHelp(a, e);
 			return e;
 		}
 
@@ -548,14 +534,7 @@ namespace GameServer
 				k.Hp = k.MaxHp;
 			}
 			if (atk != 1f) b.Boost(true, atk, 1f);
-			Account helper = null;
-			if (!boss && r.Remaining >= 5)
-			{
-				r.U8();
-				uint plId = r.U32();
-				helper = plId != 0 ? a.World.FindByPlId(plId) : e.HelpRes != 0 ? Stranger(a) ?? (OtherPlayers(a).Count > 0 ? OtherPlayers(a)[0] : null) : null;
-				if (helper == a || (helper != null && !OtherPlayers(a).Contains(helper))) helper = null;
-			}
+			Account helper = boss ? null : ReadHelper(a, e, r);
 			if (helper != null)
 			{
 				TBagCardData lead = Team(helper)[0];

@@ -452,47 +452,4 @@ namespace GameServer
 			return f;
 		}
 	}
-
-	/// <summary>Reads rows of the readable tables (data/tables/NAME.json, an array or an object of sections).</summary>
-	public static class TableRows
-	{
-		public static List<JsonElement> Rows(string table, string section)
-		{
-			List<JsonElement> rows = new List<JsonElement>();
-			string path = GameData.Dir == null ? null : Path.Combine(GameData.Dir, table + ".json");
-			if (path == null || !File.Exists(path)) return rows;
-			JsonElement root = JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }).RootElement;
-			if (root.ValueKind == JsonValueKind.Object && section != null && root.TryGetProperty(section, out JsonElement sec))
-			{
-				root = sec;
-			}
-			if (root.ValueKind == JsonValueKind.Array)
-			{
-				foreach (JsonElement e in root.EnumerateArray()) rows.Add(e);
-			}
-			return rows;
-		}
-
-		public static long Num(JsonElement row, string name)
-		{
-			JsonElement v;
-			if (row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number) return v.GetInt64();
-			return 0;
-		}
-
-		public static string Str(JsonElement row, string name)
-		{
-			JsonElement v;
-			if (row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.String) return v.GetString();
-			return string.Empty;
-		}
-
-		/// <summary>Element i of an array field (0 when missing).</summary>
-		public static long At(JsonElement row, string name, int i)
-		{
-			JsonElement a;
-			if (row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out a) && a.ValueKind == JsonValueKind.Array && a.GetArrayLength() > i && a[i].ValueKind == JsonValueKind.Number) return a[i].GetInt64();
-			return 0;
-		}
-	}
 }

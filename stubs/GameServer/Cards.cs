@@ -77,59 +77,59 @@ namespace GameServer
 					Log.Line("cards: no tables directory");
 					return;
 				}
-				foreach (JsonElement r in Section("Card", null))
+				foreach (JsonElement r in TableRows.Rows("Card", null))
 				{
 					CardRow c = new CardRow();
-					c.Id = (ushort)Num(r, "cardId");
-					c.Kind = (byte)Num(r, "cardKind");
-					c.NpcId = (ushort)Num(r, "npcId");
-					c.Rarity = (byte)Num(r, "cardRarity");
+					c.Id = (ushort)TableRows.Num(r, "cardId");
+					c.Kind = (byte)TableRows.Num(r, "cardKind");
+					c.NpcId = (ushort)TableRows.Num(r, "npcId");
+					c.Rarity = (byte)TableRows.Num(r, "cardRarity");
 					Fill(r, "cardMarkAy", c.Marks);
-					c.Groups[0] = (ushort)Num(r, "card2RndGroup1");
-					c.Groups[1] = (ushort)Num(r, "card2RndGroup2");
-					c.Groups[2] = (ushort)Num(r, "card2RndGroup3");
-					c.Flag = (byte)Num(r, "cardFlag");
-					c.UseNum = (byte)Num(r, "useNum");
-					c.Price = (uint)Num(r, "price");
+					c.Groups[0] = (ushort)TableRows.Num(r, "card2RndGroup1");
+					c.Groups[1] = (ushort)TableRows.Num(r, "card2RndGroup2");
+					c.Groups[2] = (ushort)TableRows.Num(r, "card2RndGroup3");
+					c.Flag = (byte)TableRows.Num(r, "cardFlag");
+					c.UseNum = (byte)TableRows.Num(r, "useNum");
+					c.Price = (uint)TableRows.Num(r, "price");
 					Cards[c.Id] = c;
 				}
-				foreach (JsonElement r in Section("CardMark", "mCardMark2DataDic"))
+				foreach (JsonElement r in TableRows.Rows("CardMark", "mCardMark2DataDic"))
 				{
-					Mark2Group[(ushort)Num(r, "markId")] = (ushort)Num(r, "markGroup");
-					Mark2UseRate[(ushort)Num(r, "markId")] = (uint)Num(r, "useRate");
+					Mark2Group[(ushort)TableRows.Num(r, "markId")] = (ushort)TableRows.Num(r, "markGroup");
+					Mark2UseRate[(ushort)TableRows.Num(r, "markId")] = (uint)TableRows.Num(r, "useRate");
 				}
-				foreach (JsonElement r in Section("CardMark", "mCardUpdateDataDic"))
+				foreach (JsonElement r in TableRows.Rows("CardMark", "mCardUpdateDataDic"))
 				{
-					UpdateExp[(byte)Num(r, "cardRarity")] = (uint)Num(r, "Exp");
-					UpdateMoney[(byte)Num(r, "cardRarity")] = (uint)Num(r, "Money");
+					UpdateExp[(byte)TableRows.Num(r, "cardRarity")] = (uint)TableRows.Num(r, "Exp");
+					UpdateMoney[(byte)TableRows.Num(r, "cardRarity")] = (uint)TableRows.Num(r, "Money");
 				}
-				foreach (JsonElement r in Section("CardMark", "mCardExpDataDic"))
+				foreach (JsonElement r in TableRows.Rows("CardMark", "mCardExpDataDic"))
 				{
-					LevelExp[(ushort)Num(r, "level")] = (uint)Num(r, "exp");
+					LevelExp[(ushort)TableRows.Num(r, "level")] = (uint)TableRows.Num(r, "exp");
 				}
-				foreach (JsonElement v in Section("Shop1", "mShopAy")) Shop.Add((ushort)v.GetInt64());
-				foreach (JsonElement v in Section("Shop1", "mGemPriceAy")) GemPrice.Add((uint)v.GetInt64());
-				foreach (JsonElement r in Section("collect", null))
+				foreach (JsonElement v in TableRows.Rows("Shop1", "mShopAy")) Shop.Add((ushort)v.GetInt64());
+				foreach (JsonElement v in TableRows.Rows("Shop1", "mGemPriceAy")) GemPrice.Add((uint)v.GetInt64());
+				foreach (JsonElement r in TableRows.Rows("collect", null))
 				{
 					CollectRow c = new CollectRow();
-					c.Id = (ushort)Num(r, "id");
+					c.Id = (ushort)TableRows.Num(r, "id");
 					Fill(r, "cardid", c.Cards);
-					c.RewardKind = (byte)Num(r, "rewardkind");
-					c.Pra1 = (uint)Num(r, "pra1");
-					c.Pra2 = (uint)Num(r, "pra2");
+					c.RewardKind = (byte)TableRows.Num(r, "rewardkind");
+					c.Pra1 = (uint)TableRows.Num(r, "pra1");
+					c.Pra2 = (uint)TableRows.Num(r, "pra2");
 					Collects[c.Id] = c;
 				}
-				foreach (JsonElement r in Section("Combo", null))
+				foreach (JsonElement r in TableRows.Rows("Combo", null))
 				{
 					ComboRow c = new ComboRow();
-					c.Id = (ushort)Num(r, "comboID");
-					c.Kind = (byte)Num(r, "comboKind");
+					c.Id = (ushort)TableRows.Num(r, "comboID");
+					c.Kind = (byte)TableRows.Num(r, "comboKind");
 					JsonElement items;
 					if (r.TryGetProperty("comboItemAy", out items) && items.ValueKind == JsonValueKind.Array)
 					{
 						foreach (JsonElement it in items.EnumerateArray())
 						{
-							ushort id = (ushort)Num(it, "itemId");
+							ushort id = (ushort)TableRows.Num(it, "itemId");
 							if (id != 0) c.Items.Add(id);
 						}
 					}
@@ -159,22 +159,6 @@ namespace GameServer
 			return rarity == 0 ? 0 : (rarity - 1) / 20;
 		}
 
-		/// <summary>The array (or, with section null, the rows) of a table file.</summary>
-		static List<JsonElement> Section(string table, string section)
-		{
-			List<JsonElement> list = new List<JsonElement>();
-			string path = Path.Combine(GameData.Dir, table + ".json");
-			if (!File.Exists(path)) return list;
-			JsonElement root = JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }).RootElement;
-			JsonElement arr = root;
-			if (section != null && (root.ValueKind != JsonValueKind.Object || !root.TryGetProperty(section, out arr))) return list;
-			if (arr.ValueKind == JsonValueKind.Array)
-			{
-				foreach (JsonElement e in arr.EnumerateArray()) list.Add(e);
-			}
-			return list;
-		}
-
 		static void Fill(JsonElement row, string name, ushort[] into)
 		{
 			JsonElement a;
@@ -185,16 +169,6 @@ namespace GameServer
 				if (i < into.Length && e.ValueKind == JsonValueKind.Number) into[i] = (ushort)e.GetInt64();
 				i++;
 			}
-		}
-
-		static long Num(JsonElement row, string name)
-		{
-			JsonElement v;
-			if (row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number)
-			{
-				return v.GetInt64();
-			}
-			return 0;
 		}
 	}
 

@@ -39,13 +39,12 @@ namespace GameServer
 		{
 			if (sLoaded) return;
 			sLoaded = true;
-			string path = GameData.Dir == null ? null : Path.Combine(GameData.Dir, "Club.json");
-			if (path == null || !File.Exists(path))
+			JsonElement root = TableRows.Root("Club");
+			if (root.ValueKind == JsonValueKind.Undefined)
 			{
 				Log.Line("data: no Club table; training changes no stats");
 				return;
 			}
-			JsonElement root = JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }).RootElement;
 			JsonElement rows;
 			if (root.TryGetProperty("mClubDataDic", out rows))
 			{
@@ -54,7 +53,7 @@ namespace GameServer
 					Club c = new Club();
 					int[] plus = Ints(r, "PlusKindAy");
 					for (int i = 0; i < 2 && i < plus.Length; i++) c.PlusKind[i] = (byte)plus[i];
-					c.MinusKind = (byte)Num(r, "MinusKind");
+					c.MinusKind = (byte)TableRows.Num(r, "MinusKind");
 					int lv = 0;
 					JsonElement prizes;
 					if (r.TryGetProperty("PrizeAy", out prizes))
@@ -64,8 +63,8 @@ namespace GameServer
 							if (lv >= GConstMaxClubLv) break;
 							int[] pv = Ints(p, "PlusValueAy");
 							c.PlusValue[lv] = new ushort[] { (ushort)(pv.Length > 0 ? pv[0] : 0), (ushort)(pv.Length > 1 ? pv[1] : 0) };
-							c.MinusValue[lv] = (ushort)Num(p, "MinusValue");
-							c.PrizeKind[lv] = (byte)Num(p, "PrizeKind");
+							c.MinusValue[lv] = (ushort)TableRows.Num(p, "MinusValue");
+							c.PrizeKind[lv] = (byte)TableRows.Num(p, "PrizeKind");
 							int[] pp = Ints(p, "PrizePraAy");
 							c.PrizePra[lv] = new uint[] { (uint)(pp.Length > 0 ? pp[0] : 0), (uint)(pp.Length > 1 ? pp[1] : 0) };
 							lv++;
@@ -76,22 +75,16 @@ namespace GameServer
 						c.PlusValue[lv] = new ushort[2];
 						c.PrizePra[lv] = new uint[2];
 					}
-					Clubs[(byte)Num(r, "ClubID")] = c;
+					Clubs[(byte)TableRows.Num(r, "ClubID")] = c;
 				}
 			}
 			if (root.TryGetProperty("mClubLVDataDic", out rows))
 			{
 				foreach (JsonElement r in rows.EnumerateArray())
 				{
-					Levels[(byte)Num(r, "LV")] = new Level { NeedExp = (uint)Num(r, "NeedExp"), UseEnergy = (byte)Num(r, "UseEnergy"), GetExp = (ushort)Num(r, "GetExp") };
+					Levels[(byte)TableRows.Num(r, "LV")] = new Level { NeedExp = (uint)TableRows.Num(r, "NeedExp"), UseEnergy = (byte)TableRows.Num(r, "UseEnergy"), GetExp = (ushort)TableRows.Num(r, "GetExp") };
 				}
 			}
-		}
-
-		static long Num(JsonElement row, string name)
-		{
-			JsonElement v;
-			return row.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number ? v.GetInt64() : 0;
 		}
 
 		static int[] Ints(JsonElement row, string name)

@@ -35,7 +35,7 @@ namespace GameServer
 		static TRewardData Reward(JsonElement e)
 		{
 			TRewardData d = new TRewardData(true);
-			d.rewardKind = (byte)ShopData.Num(e, "rewardKind");
+			d.rewardKind = (byte)TableRows.Num(e, "rewardKind");
 			if (e.TryGetProperty("rewardPraAy", out JsonElement pra))
 			{
 				int i = 0;
@@ -53,7 +53,7 @@ namespace GameServer
 			List<ushort> open = new List<ushort>();
 			foreach (JsonElement e in ShopData.Exchanges)
 			{
-				ushort id = (ushort)ShopData.Num(e, "Id");
+				ushort id = (ushort)TableRows.Num(e, "Id");
 				if (ExchangeSecsLeft(id) > 0) open.Add(id);
 			}
 			w.U16(open.Count);
@@ -77,7 +77,7 @@ namespace GameServer
 			bool found = false;
 			foreach (JsonElement e in ShopData.Exchanges)
 			{
-				if (ShopData.Num(e, "Id") == id) { row = e; found = true; }
+				if (TableRows.Num(e, "Id") == id) { row = e; found = true; }
 			}
 			bool daily = id >= 1001 && id <= 1010;
 			byte[] counts = daily ? a.DailyExchange : a.EverExchange;
@@ -93,7 +93,7 @@ namespace GameServer
 			}
 			byte ret = 1;
 			if (!found || ExchangeSecsLeft(id) == 0) ret = 0;
-			else if (counts[ci] >= ShopData.Num(row, "LimitNum")) ret = 3;
+			else if (counts[ci] >= TableRows.Num(row, "LimitNum")) ret = 3;
 			else
 			{
 				foreach (TRewardData d in needs) if (!Has(a, d)) ret = 2;

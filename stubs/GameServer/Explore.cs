@@ -466,8 +466,18 @@ namespace GameServer
 				}
 				for (int i = 0; i < n && pool.Count > 0; i++) e.Cards.Add(FoeCard(pool[i % pool.Count], a.Role.LV, 1));
 			}
-			List<Account> others = OtherPlayers(a);
 			e.HelpRes = 0;
+			OfferHelp(a, e);
+			return e;
+		}
+
+		/// <summary>
+		/// The help a fight offers (TFriendHelpData after ELITE's result): 1 when other players can
+		/// be asked from the helper list, 2 when a friend is among them, who then helps at once.
+		/// </summary>
+		static void OfferHelp(Account a, Encounter e)
+		{
+			List<Account> others = OtherPlayers(a);
 			if (others.Count > 0)
 			{
 				e.HelpRes = 1;
@@ -482,7 +492,19 @@ namespace GameServer
 					}
 				}
 			}
-			return e;
+		}
+
+		/// <summary>
+		/// The helper a fight request names (u8 list index, u32 player id; id 0 takes a stranger
+		/// when the step offered help); null when none, or when the one named can't help.
+		/// </summary>
+		static Account ReadHelper(Account a, Encounter e, Reader r)
+		{
+			if (r.Remaining < 5) return null;
+			r.U8();
+			uint plId = r.U32();
+			Account helper = plId != 0 ? a.World.FindByPlId(plId) : e.HelpRes != 0 ? Stranger(a) ?? (OtherPlayers(a).Count > 0 ? OtherPlayers(a)[0] : null) : null;
+			return helper == a || (helper != null && !OtherPlayers(a).Contains(helper)) ? null : helper;
 		}
 
 		static TBagCardData FoeCard(ushort cardId, ushort level, byte rank)
@@ -635,21 +657,7 @@ namespace GameServer
 			for (int i = 0; i < e.Cards.Count; i++) b.AddEnemy(e.Cards[i], e.Hp[i]);
 			if (atk != 1f) b.Boost(true, atk, 1f);
 
-			Account helper = null;
-			if (r.Remaining >= 5)
-			{
-				byte idx = r.U8();
-				uint plId = r.U32();
-				if (plId != 0)
-				{
-					helper = a.World.FindByPlId(plId);
-					if (helper == a || helper == null || !OtherPlayers(a).Contains(helper)) helper = null;
-				}
-				else if (e.HelpRes != 0)
-				{
-					helper = Stranger(a) ?? (OtherPlayers(a).Count > 0 ? OtherPlayers(a)[0] : null);
-				}
-			}
+			Account helper = ReadHelper(a, e, r);
 			if (helper != null)
 			{
 				TBagCardData lead = Team(helper)[0];

@@ -62,31 +62,31 @@ namespace GameServer
 		{
 			if (sLoaded) return;
 			sLoaded = true;
-			foreach (JsonElement r in Rows("Egg_C", null))
+			foreach (JsonElement r in TableRows.Rows("Egg_C", null))
 			{
 				if (Machines.Count == 8) break;
 				MachineRow m = new MachineRow();
 				m.No = (byte)(Machines.Count + 1);
-				m.Key = (ushort)Num(r, "Key");
-				m.SN = (uint)Num(r, "SN");
+				m.Key = (ushort)TableRows.Num(r, "Key");
+				m.SN = (uint)TableRows.Num(r, "SN");
 				m.Name = r.TryGetProperty("showName", out JsonElement n) ? n.GetString() : string.Empty;
-				m.Consume = (byte)Num(r, "Consume");
-				m.GemCost[0] = (ushort)Num(r, "GemCost_1");
-				m.GemCost[1] = (ushort)Num(r, "GemCost_5");
-				m.GemCost[2] = (ushort)Num(r, "GemCost_10");
+				m.Consume = (byte)TableRows.Num(r, "Consume");
+				m.GemCost[0] = (ushort)TableRows.Num(r, "GemCost_1");
+				m.GemCost[1] = (ushort)TableRows.Num(r, "GemCost_5");
+				m.GemCost[2] = (ushort)TableRows.Num(r, "GemCost_10");
 				m.Open = Date(r, "Available");
 				m.Close = Date(r, "Remove");
 				string[] odds = { "N_Odds", "R_Odds", "SR_Odds", "SSR_Odds", "SSSR_Odds" };
-				for (int i = 0; i < odds.Length; i++) m.Odds[i] = (ushort)Num(r, odds[i]);
+				for (int i = 0; i < odds.Length; i++) m.Odds[i] = (ushort)TableRows.Num(r, odds[i]);
 				if (r.TryGetProperty("CardID", out JsonElement ids))
 				{
 					foreach (JsonElement id in ids.EnumerateArray()) if (id.GetInt32() > 0) m.Cards.Add((ushort)id.GetInt32());
 				}
 				Machines.Add(m);
 			}
-			foreach (JsonElement r in Rows("Card", null)) Rarity[(ushort)Num(r, "cardId")] = (byte)Num(r, "cardRarity");
-			foreach (JsonElement r in Rows("MyCardValue", "IAP")) StorePacks.Add((uint)Num(r, "value"));
-			Exchanges.AddRange(Rows("Exchange_C", null));
+			foreach (JsonElement r in TableRows.Rows("Card", null)) Rarity[(ushort)TableRows.Num(r, "cardId")] = (byte)TableRows.Num(r, "cardRarity");
+			foreach (JsonElement r in TableRows.Rows("MyCardValue", "IAP")) StorePacks.Add((uint)TableRows.Num(r, "value"));
+			Exchanges.AddRange(TableRows.Rows("Exchange_C", null));
 			Log.Line("shop data: machines=" + Machines.Count + " packs=" + StorePacks.Count + " exchanges=" + Exchanges.Count);
 		}
 
@@ -96,29 +96,12 @@ namespace GameServer
 			return no >= 1 && no <= Machines.Count ? Machines[no - 1] : null;
 		}
 
-		/// <summary>A table's rows (data/tables/NAME.json): the array, or the named section's array.</summary>
-		static List<JsonElement> Rows(string table, string section)
-		{
-			List<JsonElement> rows = new List<JsonElement>();
-			string path = Path.Combine(GameData.Dir ?? string.Empty, table + ".json");
-			if (!File.Exists(path)) return rows;
-			JsonElement root = JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }).RootElement;
-			if (section != null && root.ValueKind == JsonValueKind.Object && root.TryGetProperty(section, out JsonElement sec)) root = sec;
-			if (root.ValueKind == JsonValueKind.Array) foreach (JsonElement e in root.EnumerateArray()) rows.Add(e);
-			return rows;
-		}
-
-		public static long Num(JsonElement row, string name)
-		{
-			return row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? v.GetInt64() : 0;
-		}
-
 		/// <summary>A row's Y (years after 2000), M, D, T (hour) fields as a UTC time.</summary>
 		static DateTime Date(JsonElement r, string prefix)
 		{
 			try
 			{
-				return new DateTime(2000 + (int)Num(r, prefix + "Y"), (int)Num(r, prefix + "M"), (int)Num(r, prefix + "D"), (int)Num(r, prefix + "T"), 0, 0, DateTimeKind.Utc);
+				return new DateTime(2000 + (int)TableRows.Num(r, prefix + "Y"), (int)TableRows.Num(r, prefix + "M"), (int)TableRows.Num(r, prefix + "D"), (int)TableRows.Num(r, prefix + "T"), 0, 0, DateTimeKind.Utc);
 			}
 			catch (ArgumentOutOfRangeException)
 			{

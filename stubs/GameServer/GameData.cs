@@ -15,6 +15,8 @@ namespace GameServer
 		public ushort NeedLv;
 		public ushort LimitLv;
 		public ushort PreMissionId;
+		/// <summary>The story a main-story mission plays when it is given (0 none).</summary>
+		public ushort MainStoryId;
 		/// <summary>Three conditions: kind, pra1, pra2 (pra2 is the count to reach).</summary>
 		public byte[] CondKind = new byte[3];
 		public uint[] CondPra1 = new uint[3];
@@ -61,27 +63,28 @@ namespace GameServer
 				Log.Line("data: no tables directory; replies that need table rows use none");
 				return;
 			}
-			foreach (JsonElement r in Rows("Card"))
+			foreach (JsonElement r in TableRows.Rows("Card", null))
 			{
-				CardKind[(ushort)Num(r, "cardId")] = (byte)Num(r, "cardKind");
+				CardKind[(ushort)TableRows.Num(r, "cardId")] = (byte)TableRows.Num(r, "cardKind");
 			}
-			foreach (JsonElement r in Rows("LoginGift"))
+			foreach (JsonElement r in TableRows.Rows("LoginGift", null))
 			{
 				TDailyGiftData g = new TDailyGiftData();
-				g.id = (ushort)Num(r, "id");
-				g.groupid = (byte)Num(r, "groupid");
-				g.rewardkind = (byte)Num(r, "rewardkind");
-				g.rewardpra1 = (uint)Num(r, "rewardpra1");
-				g.rewardpra2 = (uint)Num(r, "rewardpra2");
+				g.id = (ushort)TableRows.Num(r, "id");
+				g.groupid = (byte)TableRows.Num(r, "groupid");
+				g.rewardkind = (byte)TableRows.Num(r, "rewardkind");
+				g.rewardpra1 = (uint)TableRows.Num(r, "rewardpra1");
+				g.rewardpra2 = (uint)TableRows.Num(r, "rewardpra2");
 				Gifts[g.id] = g;
 			}
-			foreach (JsonElement r in Rows("Mission"))
+			foreach (JsonElement r in TableRows.Rows("Mission", null))
 			{
 				MissionRow m = new MissionRow();
-				m.Id = (ushort)Num(r, "missionId");
-				m.NeedLv = (ushort)Num(r, "needLv");
-				m.LimitLv = (ushort)Num(r, "limitLv");
-				m.PreMissionId = (ushort)Num(r, "preMissionId");
+				m.Id = (ushort)TableRows.Num(r, "missionId");
+				m.NeedLv = (ushort)TableRows.Num(r, "needLv");
+				m.LimitLv = (ushort)TableRows.Num(r, "limitLv");
+				m.PreMissionId = (ushort)TableRows.Num(r, "preMissionId");
+				m.MainStoryId = (ushort)TableRows.Num(r, "mainStoryId");
 				JsonElement conds;
 				if (r.TryGetProperty("conditionData", out conds) && conds.ValueKind == JsonValueKind.Array)
 				{
@@ -89,15 +92,15 @@ namespace GameServer
 					foreach (JsonElement c in conds.EnumerateArray())
 					{
 						if (i >= 3) break;
-						m.CondKind[i] = (byte)Num(c, "condKind");
+						m.CondKind[i] = (byte)TableRows.Num(c, "condKind");
 						uint[] pra = Pair(c, "praAy");
 						m.CondPra1[i] = pra[0];
 						m.CondPra2[i] = pra[1];
 						i++;
 					}
 				}
-				m.RewardExp = (uint)Num(r, "rewardExp");
-				m.RewardMoney = (uint)Num(r, "rewardMoney");
+				m.RewardExp = (uint)TableRows.Num(r, "rewardExp");
+				m.RewardMoney = (uint)TableRows.Num(r, "rewardMoney");
 				JsonElement items;
 				if (r.TryGetProperty("rewardItem", out items) && items.ValueKind == JsonValueKind.Array)
 				{
@@ -105,7 +108,7 @@ namespace GameServer
 					foreach (JsonElement it in items.EnumerateArray())
 					{
 						if (i >= 4) break;
-						m.RewardKind[i] = (byte)Num(it, "rewardKind");
+						m.RewardKind[i] = (byte)TableRows.Num(it, "rewardKind");
 						uint[] pra = Pair(it, "rewardPraAy");
 						m.RewardPra1[i] = pra[0];
 						m.RewardPra2[i] = pra[1];
@@ -114,13 +117,13 @@ namespace GameServer
 				}
 				Missions[m.Id] = m;
 			}
-			foreach (JsonElement r in Rows("LvUp"))
+			foreach (JsonElement r in TableRows.Rows("LvUp", null))
 			{
 				LvRow l = new LvRow();
-				l.Lv = (ushort)Num(r, "RoleLv");
-				l.NeedExp = (uint)Num(r, "NeedExp");
-				l.MaxAct = (ushort)Num(r, "MaxAct");
-				l.MaxDate = (ushort)Num(r, "MaxDate");
+				l.Lv = (ushort)TableRows.Num(r, "RoleLv");
+				l.NeedExp = (uint)TableRows.Num(r, "NeedExp");
+				l.MaxAct = (ushort)TableRows.Num(r, "MaxAct");
+				l.MaxDate = (ushort)TableRows.Num(r, "MaxDate");
 				Levels[l.Lv] = l;
 			}
 			Log.Line("data: " + Dir + " cards=" + CardKind.Count + " gifts=" + Gifts.Count + " missions=" + Missions.Count + " levels=" + Levels.Count);
@@ -151,56 +154,61 @@ namespace GameServer
 			return null;
 		}
 
-		static List<JsonElement> Rows(string table)
-		{
-			List<JsonElement> rows = new List<JsonElement>();
-			string path = Path.Combine(Dir, table + ".json");
-			if (!File.Exists(path))
-			{
-				return rows;
-			}
-			JsonElement root = JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }).RootElement;
-			if (root.ValueKind == JsonValueKind.Array)
-			{
-				foreach (JsonElement e in root.EnumerateArray()) rows.Add(e);
-			}
-			else if (root.ValueKind == JsonValueKind.Object)
-			{
-				foreach (JsonProperty p in root.EnumerateObject())
-				{
-					if (p.Value.ValueKind == JsonValueKind.Array)
-					{
-						foreach (JsonElement e in p.Value.EnumerateArray()) rows.Add(e);
-					}
-				}
-			}
-			return rows;
-		}
 
 		/// <summary>The first two numbers of an array field (a fixed uint[2] of a row struct).</summary>
 		static uint[] Pair(JsonElement row, string name)
 		{
-			uint[] v = new uint[2];
-			JsonElement a;
-			if (row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out a) && a.ValueKind == JsonValueKind.Array)
-			{
-				int j = 0;
-				foreach (JsonElement e in a.EnumerateArray())
-				{
-					if (j < 2 && e.ValueKind == JsonValueKind.Number) v[j] = (uint)e.GetInt64();
-					j++;
-				}
-			}
-			return v;
+			return new uint[] { (uint)TableRows.At(row, name, 0), (uint)TableRows.At(row, name, 1) };
 		}
 
-		static long Num(JsonElement row, string name)
+	}
+
+	/// <summary>Reads rows of the readable tables (data/tables/NAME.json, an array or an object of sections).</summary>
+	public static class TableRows
+	{
+		/// <summary>The table file's whole content; Undefined when the file is not there.</summary>
+		public static JsonElement Root(string table)
+		{
+			string path = GameData.Dir == null ? null : Path.Combine(GameData.Dir, table + ".json");
+			if (path == null || !File.Exists(path)) return default(JsonElement);
+			return JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }).RootElement;
+		}
+
+		/// <summary>The rows of the table (section null) or of its named section.</summary>
+		public static List<JsonElement> Rows(string table, string section)
+		{
+			List<JsonElement> rows = new List<JsonElement>();
+			JsonElement root = Root(table);
+			if (root.ValueKind == JsonValueKind.Object && section != null && root.TryGetProperty(section, out JsonElement sec))
+			{
+				root = sec;
+			}
+			if (root.ValueKind == JsonValueKind.Array)
+			{
+				foreach (JsonElement e in root.EnumerateArray()) rows.Add(e);
+			}
+			return rows;
+		}
+
+		public static long Num(JsonElement row, string name)
 		{
 			JsonElement v;
-			if (row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number)
-			{
-				return v.GetInt64();
-			}
+			if (row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number) return v.GetInt64();
+			return 0;
+		}
+
+		public static string Str(JsonElement row, string name)
+		{
+			JsonElement v;
+			if (row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.String) return v.GetString();
+			return string.Empty;
+		}
+
+		/// <summary>Element i of an array field (0 when missing).</summary>
+		public static long At(JsonElement row, string name, int i)
+		{
+			JsonElement a;
+			if (row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out a) && a.ValueKind == JsonValueKind.Array && a.GetArrayLength() > i && a[i].ValueKind == JsonValueKind.Number) return a[i].GetInt64();
 			return 0;
 		}
 	}

@@ -157,59 +157,35 @@ namespace GameServer
 			Dictionary<ushort, TGuildLvUpData> lv = new Dictionary<ushort, TGuildLvUpData>();
 			sBuild = new Dictionary<ushort, TGuildBuildData>();
 			sDirty = new List<string>();
-			foreach (JsonElement r in Rows("Org"))
+			foreach (JsonElement r in TableRows.Rows("Org", null))
 			{
 				TGuildLvUpData d = new TGuildLvUpData(true);
-				d.guildLv = (ushort)Num(r, "guildLv");
-				d.memberMax = (ushort)Num(r, "memberMax");
-				d.subLeaderMax = (byte)Num(r, "subLeaderMax");
+				d.guildLv = (ushort)TableRows.Num(r, "guildLv");
+				d.memberMax = (ushort)TableRows.Num(r, "memberMax");
+				d.subLeaderMax = (byte)TableRows.Num(r, "subLeaderMax");
 				Nums(r, "needResAy", d.needResAy);
-				d.needTime = (ushort)Num(r, "needTime");
+				d.needTime = (ushort)TableRows.Num(r, "needTime");
 				lv[d.guildLv] = d;
 			}
-			foreach (JsonElement r in Rows("OrgBuilding"))
+			foreach (JsonElement r in TableRows.Rows("OrgBuilding", null))
 			{
 				TGuildBuildData d = new TGuildBuildData(true);
-				d.buildID = (ushort)Num(r, "buildID");
+				d.buildID = (ushort)TableRows.Num(r, "buildID");
 				Nums(r, "needResAy", d.needResAy);
-				d.needTime = (ushort)Num(r, "needTime");
-				d.needGuildLv = (ushort)Num(r, "needGuildLv");
-				d.buffMark2ID = (ushort)Num(r, "buffMark2ID");
-				d.buffTime = (ushort)Num(r, "buffTime");
-				d.buffNeedSoul = (ushort)Num(r, "buffNeedSoul");
+				d.needTime = (ushort)TableRows.Num(r, "needTime");
+				d.needGuildLv = (ushort)TableRows.Num(r, "needGuildLv");
+				d.buffMark2ID = (ushort)TableRows.Num(r, "buffMark2ID");
+				d.buffTime = (ushort)TableRows.Num(r, "buffTime");
+				d.buffNeedSoul = (ushort)TableRows.Num(r, "buffNeedSoul");
 				sBuild[d.buildID] = d;
 			}
-			foreach (JsonElement r in Rows("DirtyStr"))
+			foreach (JsonElement r in TableRows.Rows("DirtyStr", null))
 			{
 				JsonElement t;
 				if (r.TryGetProperty("textStr", out t) && t.ValueKind == JsonValueKind.String) sDirty.Add(t.GetString());
 			}
 			sLv = lv;
 			Log.Line("data: guild levels=" + sLv.Count + " buildings=" + sBuild.Count);
-		}
-
-		static JsonElement Root(string table)
-		{
-			string path = GameData.Dir == null ? null : Path.Combine(GameData.Dir, table + ".json");
-			if (path == null || !File.Exists(path)) return default(JsonElement);
-			return JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }).RootElement;
-		}
-
-		static List<JsonElement> Rows(string table)
-		{
-			List<JsonElement> rows = new List<JsonElement>();
-			JsonElement root = Root(table);
-			if (root.ValueKind == JsonValueKind.Array)
-			{
-				foreach (JsonElement e in root.EnumerateArray()) rows.Add(e);
-			}
-			return rows;
-		}
-
-		static long Num(JsonElement row, string name)
-		{
-			JsonElement v;
-			return row.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number ? v.GetInt64() : 0;
 		}
 
 		static void Nums(JsonElement row, string name, uint[] into)

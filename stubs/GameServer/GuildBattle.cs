@@ -66,10 +66,7 @@ namespace GameServer
 		static List<ActivityRow> ReadActivities()
 		{
 			List<ActivityRow> list = new List<ActivityRow>();
-			string path = GameData.Dir == null ? null : Path.Combine(GameData.Dir, "Actions.json");
-			if (path == null || !File.Exists(path)) return list;
-			JsonElement root = JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }).RootElement;
-			foreach (JsonElement r in root.EnumerateArray())
+			foreach (JsonElement r in TableRows.Rows("Actions", null))
 			{
 				ActivityRow a = new ActivityRow();
 				a.ActId = r.GetProperty("ActID").GetUInt16();

@@ -339,27 +339,11 @@ namespace GameServer
 		/// <summary>EGemPrice.ChangeName: the index of the name change in Shop1's mGemPriceAy.</summary>
 		const int EGemPriceChangeName = 8;
 
-		static int[] sShopGemPrices;
-
 		/// <summary>A gem price of the Shop1 table (mGemPriceAy[index], as GData.mGemPriceAy has it), 0 when missing.</summary>
 		public static uint ShopGemPrice(int index)
 		{
-			if (sShopGemPrices == null)
-			{
-				List<int> v = new List<int>();
-				string path = GameData.Dir == null ? null : Path.Combine(GameData.Dir, "Shop1.json");
-				if (path != null && File.Exists(path))
-				{
-					JsonElement root = JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }).RootElement;
-					JsonElement a;
-					if (root.ValueKind == JsonValueKind.Object && root.TryGetProperty("mGemPriceAy", out a) && a.ValueKind == JsonValueKind.Array)
-					{
-						foreach (JsonElement e in a.EnumerateArray()) v.Add(e.GetInt32());
-					}
-				}
-				sShopGemPrices = v.ToArray();
-			}
-			return index >= 0 && index < sShopGemPrices.Length ? (uint)Math.Max(0, sShopGemPrices[index]) : 0;
+			CardTable.Load();
+			return index >= 0 && index < CardTable.GemPrice.Count ? CardTable.GemPrice[index] : 0;
 		}
 
 		/// <summary>

@@ -188,33 +188,15 @@ namespace GameServer
 			}
 		}
 
-		static System.Collections.Generic.Dictionary<ushort, ushort> sMissionStory;
-
 		/// <summary>
 		/// 6,10 (u16 mission id, u16 AVG id): a main-story mission (mainStoryId set) plays its story
 		/// when it is given; the client then goes back to the main story (NetMsg_006_010).
 		/// </summary>
 		static void SendMissionStory(Session s, ushort id)
 		{
-			if (sMissionStory == null)
-			{
-				sMissionStory = new System.Collections.Generic.Dictionary<ushort, ushort>();
-				string path = GameData.Dir == null ? null : System.IO.Path.Combine(GameData.Dir, "Mission.json");
-				if (path != null && System.IO.File.Exists(path))
-				{
-					System.Text.Json.JsonDocumentOptions o = new System.Text.Json.JsonDocumentOptions { CommentHandling = System.Text.Json.JsonCommentHandling.Skip, AllowTrailingCommas = true };
-					foreach (System.Text.Json.JsonElement e in System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(path), o).RootElement.EnumerateArray())
-					{
-						System.Text.Json.JsonElement v;
-						if (e.TryGetProperty("mainStoryId", out v) && v.GetInt32() != 0)
-						{
-							sMissionStory[(ushort)e.GetProperty("missionId").GetInt32()] = (ushort)v.GetInt32();
-						}
-					}
-				}
-			}
-			ushort avg;
-			if (sMissionStory.TryGetValue(id, out avg))
+			MissionRow row;
+			ushort avg = GameData.Missions.TryGetValue(id, out row) ? row.MainStoryId : (ushort)0;
+			if (avg != 0)
 			{
 				Log.Line("mission " + id + " story avg=" + avg + " acc=" + s.AccName);
 				s.Send(6, 10, new Writer().U16(id).U16(avg));

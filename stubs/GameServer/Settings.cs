@@ -172,34 +172,27 @@ namespace GameServer
 				if (sAch == null)
 				{
 					Dictionary<ushort, AchRow> t = new Dictionary<ushort, AchRow>();
-					string path = GameData.Dir == null ? null : Path.Combine(GameData.Dir, "Achievement.json");
-					if (path != null && File.Exists(path))
+					foreach (JsonElement e in TableRows.Rows("Achievement", null))
 					{
-						JsonElement root = JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }).RootElement;
-						foreach (JsonElement e in root.EnumerateArray())
+						AchRow row = new AchRow();
+						row.Id = (ushort)e.GetProperty("achId").GetInt32();
+						JsonElement cond = e.GetProperty("achCond");
+						row.CondKind = (byte)cond.GetProperty("condKind").GetInt32();
+						row.CondPra = (uint)TableRows.At(cond, "praAy", 0);
+						row.Target = (uint)TableRows.At(cond, "praAy", 1);
+						JsonElement rewards;
+						if (e.TryGetProperty("achFinRewardAy", out rewards))
 						{
-							AchRow row = new AchRow();
-							row.Id = (ushort)e.GetProperty("achId").GetInt32();
-							JsonElement cond = e.GetProperty("achCond");
-							row.CondKind = (byte)cond.GetProperty("condKind").GetInt32();
-							uint[] pra = UInts(cond, "praAy");
-							row.CondPra = pra[0];
-							row.Target = pra[1];
-							JsonElement rewards;
-							if (e.TryGetProperty("achFinRewardAy", out rewards))
+							foreach (JsonElement w in rewards.EnumerateArray())
 							{
-								foreach (JsonElement w in rewards.EnumerateArray())
-								{
-									TRewardData d = new TRewardData(true);
-									d.rewardKind = (byte)w.GetProperty("rewardKind").GetInt32();
-									uint[] wp = UInts(w, "rewardPraAy");
-									d.rewardPraAy[0] = wp[0];
-									d.rewardPraAy[1] = wp[1];
-									if (d.rewardKind != 0) row.Rewards.Add(d);
-								}
+								TRewardData d = new TRewardData(true);
+								d.rewardKind = (byte)w.GetProperty("rewardKind").GetInt32();
+								d.rewardPraAy[0] = (uint)TableRows.At(w, "rewardPraAy", 0);
+								d.rewardPraAy[1] = (uint)TableRows.At(w, "rewardPraAy", 1);
+								if (d.rewardKind != 0) row.Rewards.Add(d);
 							}
-							t[row.Id] = row;
 						}
+						t[row.Id] = row;
 					}
 					sAch = t;
 				}
@@ -207,21 +200,6 @@ namespace GameServer
 			}
 		}
 
-		static uint[] UInts(JsonElement e, string name)
-		{
-			uint[] v = new uint[2];
-			JsonElement a;
-			if (e.TryGetProperty(name, out a) && a.ValueKind == JsonValueKind.Array)
-			{
-				int i = 0;
-				foreach (JsonElement x in a.EnumerateArray())
-				{
-					if (i < v.Length) v[i] = (uint)x.GetInt64();
-					i++;
-				}
-			}
-			return v;
-		}
 
 		/// <summary>
 		/// The account's present value for an achievement condition (EAchCondKind), as GAchMgr

@@ -66,34 +66,34 @@ namespace GameServer
 		{
 			if (sLoaded) return;
 			sLoaded = true;
-			foreach (JsonElement r in Rows("Study"))
+			foreach (JsonElement r in TableRows.Rows("Study", null))
 			{
 				Job j = ReadJob(r, "studyId");
 				Stats(r, "rewardStPower", j.RewardStat);
 				Study[j.Id] = j;
 			}
-			foreach (JsonElement r in Rows("Work"))
+			foreach (JsonElement r in TableRows.Rows("Work", null))
 			{
 				Job j = ReadJob(r, "workId");
-				j.Money = (uint)Num(r, "rewardMoney");
-				j.RewardStat[6] = (int)Num(r, "rewardStPower7");
+				j.Money = (uint)TableRows.Num(r, "rewardMoney");
+				j.RewardStat[6] = (int)TableRows.Num(r, "rewardStPower7");
 				Work[j.Id] = j;
 			}
 			// A job's group is the textGroup of its name row (GFunction.GetStudyIdByGroup).
-			JsonElement str = Root("WorkStr");
+			JsonElement str = TableRows.Root("WorkStr");
 			Groups(str, "mStudyStrDic", Study);
 			Groups(str, "mWorkStrDic", Work);
-			foreach (JsonElement r in Rows("Card"))
+			foreach (JsonElement r in TableRows.Rows("Card", null))
 			{
-				CardNpc[(ushort)Num(r, "cardId")] = (ushort)Num(r, "npcId");
+				CardNpc[(ushort)TableRows.Num(r, "cardId")] = (ushort)TableRows.Num(r, "npcId");
 			}
-			foreach (JsonElement r in Rows("CG"))
+			foreach (JsonElement r in TableRows.Rows("CG", null))
 			{
 				JsonElement cgs;
 				if (!r.TryGetProperty("CGNoAy", out cgs) || cgs.ValueKind != JsonValueKind.Array) continue;
 				foreach (JsonElement c in cgs.EnumerateArray())
 				{
-					AvgCg[(ushort)Num(c, "AVGNo")] = (ushort)Num(c, "CGNo");
+					AvgCg[(ushort)TableRows.Num(c, "AVGNo")] = (ushort)TableRows.Num(c, "CGNo");
 				}
 			}
 			Log.Line("data: town study=" + Study.Count + " work=" + Work.Count + " cg=" + AvgCg.Count);
@@ -102,9 +102,9 @@ namespace GameServer
 		static Job ReadJob(JsonElement r, string idName)
 		{
 			Job j = new Job();
-			j.Id = (ushort)Num(r, idName);
-			j.NeedAct = (int)Num(r, "needAct");
-			j.Exp = (uint)Num(r, "rewardExpMin");
+			j.Id = (ushort)TableRows.Num(r, idName);
+			j.NeedAct = (int)TableRows.Num(r, "needAct");
+			j.Exp = (uint)TableRows.Num(r, "rewardExpMin");
 			Stats(r, "needStPowerAy", j.NeedStat);
 			JsonElement cards;
 			if (r.TryGetProperty("rewardCardIdAy", out cards) && cards.ValueKind == JsonValueKind.Array)
@@ -125,32 +125,8 @@ namespace GameServer
 			foreach (JsonElement r in rows.EnumerateArray())
 			{
 				Job j;
-				if (jobs.TryGetValue((ushort)Num(r, "textId"), out j)) j.Group = (byte)Num(r, "textGroup");
+				if (jobs.TryGetValue((ushort)TableRows.Num(r, "textId"), out j)) j.Group = (byte)TableRows.Num(r, "textGroup");
 			}
-		}
-
-		static JsonElement Root(string table)
-		{
-			string path = GameData.Dir == null ? null : Path.Combine(GameData.Dir, table + ".json");
-			if (path == null || !File.Exists(path)) return default(JsonElement);
-			return JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }).RootElement;
-		}
-
-		static List<JsonElement> Rows(string table)
-		{
-			List<JsonElement> rows = new List<JsonElement>();
-			JsonElement root = Root(table);
-			if (root.ValueKind == JsonValueKind.Array)
-			{
-				foreach (JsonElement e in root.EnumerateArray()) rows.Add(e);
-			}
-			return rows;
-		}
-
-		static long Num(JsonElement row, string name)
-		{
-			JsonElement v;
-			return row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Number ? v.GetInt64() : 0;
 		}
 
 		static void Stats(JsonElement row, string name, int[] into)
