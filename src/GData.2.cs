@@ -35,23 +35,13 @@ public static partial class GData
 			dicts[i].Clear();
 		}
 
-		WWW www = new WWW(RMSGlobal.GetDataUrl(name + RMSGlobal.DATA_EXT));
-		yield return www;
-
-		if (www.error == null && www.bytes != null)
+		return LoadDataFile(name, isGoNext, delegate(ref TByteArray buf)
 		{
-			TByteArray buf = NewDataBuffer(www.bytes);
 			for (int i = 0; i < dicts.Length; i++)
 			{
 				ReadSection<K, V>(ref buf, dicts[i]);
 			}
-		}
-		www.Dispose();
-
-		if (isGoNext)
-		{
-			UI001_Update.GoNext();
-		}
+		});
 	}
 
 	/// <summary>

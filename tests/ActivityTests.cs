@@ -22,11 +22,7 @@ public class ActFixture : IDisposable
 			Stage.StartGameServer();
 			using (Player p = Stage.Play(Rival)) Flows.NewRole(p, "Ono", "Rei");
 			using (Player p = Stage.Play(Me)) Flows.NewRole(p);
-			foreach (string d in new[] { Me, Rival })
-			{
-				Stage.Server("mark " + Flows.Account(d) + " " + string.Join(" ", Enumerable.Range(201, 16)));
-				if (!Stage.ServerSaw("mark acc=" + Flows.Account(d))) throw new Exception("the tutorial marks were not set");
-			}
+			foreach (string d in new[] { Me, Rival }) Flows.PassGuides(Stage, d);
 		}
 		catch
 		{
@@ -49,13 +45,6 @@ public class ActivityTests : IClassFixture<ActFixture>
 	private readonly Stage stage;
 
 	public ActivityTests(ActFixture f) { stage = f.Stage; }
-
-	private Player Start(string device = ActFixture.Me)
-	{
-		Player p = stage.Play(device);
-		Flows.Login(p);
-		return p;
-	}
 
 	/// <summary>Waits for a server log line holding every part; returns it.</summary>
 	private string Saw(params string[] parts)
@@ -156,7 +145,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 	[Fact]
 	public void T1_TheListShowsTheActivitiesAndJoiningPaysTheCost()
 	{
-		using (Player p = Start())
+		using (Player p = Flows.LoggedIn(stage, ActFixture.Me))
 		{
 			List<string> list = Activity(p, "Festival Practice");
 			Assert.Contains(list, l => l.EndsWith("Menu/0/lblName = PK Ranking"));
@@ -180,7 +169,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 	[Fact]
 	public void T2_EventStagesWalkFightWithAHelperReviveEscapeAndLeave()
 	{
-		using (Player p = Start())
+		using (Player p = Flows.LoggedIn(stage, ActFixture.Me))
 		{
 			Activity(p, "Festival Practice");
 			p.Click("UI023_Activity/G0/Content/B2");
@@ -226,7 +215,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 	[Fact]
 	public void T3_TheKingGetsAwayAsARaidBossFoughtConfirmedAndHelped()
 	{
-		using (Player p = Start())
+		using (Player p = Flows.LoggedIn(stage, ActFixture.Me))
 		{
 			Activity(p, "School Festival");
 			p.Click("UI023_Activity/G0/Content/B2");
@@ -276,13 +265,13 @@ public class ActivityTests : IClassFixture<ActFixture>
 	[Fact]
 	public void T4_TheCheerChangesCampFightsBanksSetsACardAndResets()
 	{
-		using (Player r = Start(ActFixture.Rival))
+		using (Player r = Flows.LoggedIn(stage, ActFixture.Rival))
 		{
 			Activity(r, "Cheer Battle");
 			r.Click("UI023_Activity/G0/Content/B2");
 			r.WaitFor("UI025_Cheer", "lblCharName = Aya");
 		}
-		using (Player p = Start())
+		using (Player p = Flows.LoggedIn(stage, ActFixture.Me))
 		{
 			Activity(p, "Cheer Battle");
 			p.Click("UI023_Activity/G0/Content/B2");
@@ -331,7 +320,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 	[Fact]
 	public void T5_TheLeaderboardsRankMeTheTopTenFriendsAndACamp()
 	{
-		using (Player p = Start())
+		using (Player p = Flows.LoggedIn(stage, ActFixture.Me))
 		{
 			Activity(p, "School Festival");
 			p.Click("UI023_Activity/G0/Content/B1");
@@ -363,7 +352,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 	[Fact]
 	public void T6_ThePkRankingFightsShowsRecordsTopTenAndBuysAttempts()
 	{
-		using (Player p = Start())
+		using (Player p = Flows.LoggedIn(stage, ActFixture.Me))
 		{
 			Activity(p, "PK Ranking");
 			p.Click("UI023_Activity/G0/Content/B2");
@@ -398,7 +387,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 	{
 		// A girl who likes the player lends her combo (cards 1003 and 1004): the team beats the rival's.
 		Server("set " + Me + " pref4 100", "set acc=" + Me + " pref4=100");
-		using (Player p = Start())
+		using (Player p = Flows.LoggedIn(stage, ActFixture.Me))
 		{
 			Menu(p, "C0/B3");
 			Ok(p, "Opens at level 15.");
@@ -429,7 +418,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 	[Fact]
 	public void T8_TheWebRankingButtonOpensItsPage()
 	{
-		using (Player p = Start())
+		using (Player p = Flows.LoggedIn(stage, ActFixture.Me))
 		{
 			Menu(p, "C1/B5");
 			for (DateTime end = DateTime.Now.AddSeconds(5); ; System.Threading.Thread.Sleep(100))

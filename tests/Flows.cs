@@ -39,6 +39,21 @@ public static class Flows
 		ToMain(p);
 	}
 
+	/// <summary>A Player on the device, logged in with its saved account up to the main screen.</summary>
+	public static Player LoggedIn(Stage stage, string device)
+	{
+		Player p = stage.Play(device);
+		Login(p);
+		return p;
+	}
+
+	/// <summary>Marks the tutorial guides 201-216 done for the device's role, as the game's GM command does.</summary>
+	public static void PassGuides(Stage stage, string device)
+	{
+		stage.Server("mark " + Account(device) + " " + string.Join(" ", Enumerable.Range(201, 16)));
+		if (!stage.ServerSaw("mark acc=" + Account(device))) throw new Exception("the tutorial marks were not set");
+	}
+
 	/// <summary>A later start on the same device: touch to start with the saved account, up to the main screen.</summary>
 	public static List<string> Login(Player p)
 	{
@@ -117,8 +132,7 @@ public class RoleFixture : IDisposable
 			Stage.StartDataServer();
 			Stage.StartGameServer("127.0.0.1", "127.0.0.2");
 			using (Player p = Stage.Play(Flows.Device)) Flows.NewRole(p);
-			Stage.Server("mark " + Flows.Account() + " " + string.Join(" ", Enumerable.Range(201, 16)));
-			if (!Stage.ServerSaw("mark acc=" + Flows.Account())) throw new Exception("the tutorial marks were not set");
+			Flows.PassGuides(Stage, Flows.Device);
 			using (Player p = Stage.Play(Flows.Device)) Flows.Login(p);
 		}
 		catch

@@ -54,13 +54,6 @@ public class GuildTests : IClassFixture<GuildFixture>
 
 	public GuildTests(GuildFixture f) { stage = f.Stage; }
 
-	private Player Start(string device)
-	{
-		Player p = stage.Play(device);
-		Flows.Login(p);
-		return p;
-	}
-
 	/// <summary>Menu, then its guild button (search without a guild, the guild's screen with one).</summary>
 	private static void OpenGuild(Player p)
 	{
@@ -137,7 +130,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 	public void T01_TheLeaderFoundsAGuild()
 	{
 		int mark = stage.Mark();
-		using (Player p = Start(GuildFixture.Leader))
+		using (Player p = Flows.LoggedIn(stage, GuildFixture.Leader))
 		{
 			OpenGuild(p);
 			p.WaitFor("UI026_GuildSearch", "[BtnSetupClick]");
@@ -157,7 +150,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 	public void T02_APlayerWithoutAGuildListsTheGuildsAndViewsOne()
 	{
 		int mark = stage.Mark();
-		using (Player p = Start(GuildFixture.Member))
+		using (Player p = Flows.LoggedIn(stage, GuildFixture.Member))
 		{
 			OpenGuild(p);
 			List<string> list = p.WaitFor("UI026_GuildSearch", "grpItem_0/lblName = Sakura");
@@ -178,8 +171,8 @@ public class GuildTests : IClassFixture<GuildFixture>
 	public void T03_TheLeaderRejectsThenApprovesAJoinRequest()
 	{
 		int mark = stage.Mark();
-		using (Player lead = Start(GuildFixture.Leader))
-		using (Player member = Start(GuildFixture.Member))
+		using (Player lead = Flows.LoggedIn(stage, GuildFixture.Leader))
+		using (Player member = Flows.LoggedIn(stage, GuildFixture.Member))
 		{
 			Apply(member);
 			Assert.True(stage.SawSince(mark, "send 18,48 len=7 acc=" + Flows.Account(GuildFixture.Leader)));
@@ -203,8 +196,8 @@ public class GuildTests : IClassFixture<GuildFixture>
 	{
 		int mark = stage.Mark();
 		string acc = Flows.Account(GuildFixture.Member);
-		using (Player lead = Start(GuildFixture.Leader))
-		using (Player member = Start(GuildFixture.Member))
+		using (Player lead = Flows.LoggedIn(stage, GuildFixture.Leader))
+		using (Player member = Flows.LoggedIn(stage, GuildFixture.Member))
 		{
 			OpenGuild(lead);
 			lead.WaitFor("UI026_GuildInfo", "[BtnMemberListClick]");
@@ -236,8 +229,8 @@ public class GuildTests : IClassFixture<GuildFixture>
 	public void T05_AMemberLeavesTheGuild()
 	{
 		int mark = stage.Mark();
-		using (Player lead = Start(GuildFixture.Leader))
-		using (Player member = Start(GuildFixture.Member))
+		using (Player lead = Flows.LoggedIn(stage, GuildFixture.Leader))
+		using (Player member = Flows.LoggedIn(stage, GuildFixture.Member))
 		{
 			Apply(member);
 			OpenRequests(lead);
@@ -260,7 +253,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 	public void T06_TheLeaderTurnsStatsIntoResourcesAndGivesThemToTheGuild()
 	{
 		int mark = stage.Mark();
-		using (Player p = Start(GuildFixture.Leader))
+		using (Player p = Flows.LoggedIn(stage, GuildFixture.Leader))
 		{
 			OpenGuild(p);
 			p.WaitFor("UI026_GuildInfo", "[BtnResClick]");
@@ -303,7 +296,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 	public void T07_TheGuildAndABuildingLevelUpSpedUpForGems()
 	{
 		int mark = stage.Mark();
-		using (Player p = Start(GuildFixture.Leader))
+		using (Player p = Flows.LoggedIn(stage, GuildFixture.Leader))
 		{
 			OpenGuild(p);
 			p.WaitFor("UI026_GuildInfo", "[BtnShowDetailCLick]");
@@ -349,7 +342,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 	public void T08_TheLeaderTakesABuildingsBuff()
 	{
 		int mark = stage.Mark();
-		using (Player p = Start(GuildFixture.Leader))
+		using (Player p = Flows.LoggedIn(stage, GuildFixture.Leader))
 		{
 			OpenGuild(p);
 			p.WaitFor("UI026_GuildInfo", "[BtnBuffClick]");
@@ -369,7 +362,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 	public void T09_TheLeaderDoesAGuildQuestAndSpeedsItUp()
 	{
 		int mark = stage.Mark();
-		using (Player p = Start(GuildFixture.Leader))
+		using (Player p = Flows.LoggedIn(stage, GuildFixture.Leader))
 		{
 			OpenGuild(p);
 			p.WaitFor("UI026_GuildInfo", "[BtnGQuestClick]");
@@ -403,7 +396,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 		// The second icon opens at guild level 10.
 		stage.Server("set " + acc + " guildlv 10");
 		Assert.True(stage.SawSince(mark, "set acc=" + acc + " guildlv=10"));
-		using (Player p = Start(GuildFixture.Leader))
+		using (Player p = Flows.LoggedIn(stage, GuildFixture.Leader))
 		{
 			OpenGuild(p);
 			p.WaitFor("UI026_GuildInfo", "[BtnCommentEditClick]");
@@ -436,19 +429,19 @@ public class GuildTests : IClassFixture<GuildFixture>
 	public void T11_TheLeaderFightsTheRivalGuildInTheGuildBattle()
 	{
 		int mark = stage.Mark();
-		using (Player member = Start(GuildFixture.Member))
+		using (Player member = Flows.LoggedIn(stage, GuildFixture.Member))
 		{
 			OpenGuildBattle(member);
 			member.Click("UI023_Activity/G0/Content/B2");
 			Ok(member, "Join a guild first.");
 		}
-		using (Player rival = Start(GuildFixture.Rival))
+		using (Player rival = Flows.LoggedIn(stage, GuildFixture.Rival))
 		{
 			OpenGuild(rival);
 			Found(rival, "Rivals");
 			Ok(rival, "Your guild is founded!");
 		}
-		using (Player p = Start(GuildFixture.Leader))
+		using (Player p = Flows.LoggedIn(stage, GuildFixture.Leader))
 		{
 			OpenGuildBattle(p);
 			p.Click("UI023_Activity/G0/Content/B2");
@@ -475,7 +468,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 	public void T12_TheGuildBattleRankings()
 	{
 		int mark = stage.Mark();
-		using (Player p = Start(GuildFixture.Leader))
+		using (Player p = Flows.LoggedIn(stage, GuildFixture.Leader))
 		{
 			OpenGuildBattle(p);
 			p.Click("UI023_Activity/G0/Content/B1");

@@ -58,13 +58,6 @@ public class SocialTests : IClassFixture<SocialFixture>
 
 	public SocialTests(SocialFixture f) { fx = f; stage = f.Stage; }
 
-	private Player Start(string device)
-	{
-		Player p = stage.Play(device);
-		Flows.Login(p);
-		return p;
-	}
-
 	/// <summary>Opens the menu (the main screen takes no taps while its scene still loads) and taps a button.</summary>
 	private static void Menu(Player p, string button)
 	{
@@ -132,8 +125,8 @@ public class SocialTests : IClassFixture<SocialFixture>
 	{
 		if (fx.Friends) return;
 		int mark = stage.Mark();
-		using (Player a = Start(SocialFixture.A))
-		using (Player b = Start(SocialFixture.B))
+		using (Player a = Flows.LoggedIn(stage, SocialFixture.A))
+		using (Player b = Flows.LoggedIn(stage, SocialFixture.B))
 		{
 			OpenFriends(a);
 			Ask(a);
@@ -149,7 +142,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 	{
 		int mark = stage.Mark();
 		EnsureFriends();
-		using (Player a = Start(SocialFixture.A))
+		using (Player a = Flows.LoggedIn(stage, SocialFixture.A))
 		{
 			OpenFriends(a);
 			a.WaitFor("UI017_FriendsList", "grpItem_0/lblName = " + SocialFixture.NameB);
@@ -164,8 +157,8 @@ public class SocialTests : IClassFixture<SocialFixture>
 	{
 		int mark = stage.Mark();
 		if (fx.Friends) RemoveFriend();
-		using (Player a = Start(SocialFixture.A))
-		using (Player b = Start(SocialFixture.B))
+		using (Player a = Flows.LoggedIn(stage, SocialFixture.A))
+		using (Player b = Flows.LoggedIn(stage, SocialFixture.B))
 		{
 			OpenFriends(a);
 			Ask(a);
@@ -189,7 +182,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 	public void FindingAPlayerByIdOpensTheCardAndAWrongIdSaysSo()
 	{
 		int mark = stage.Mark();
-		using (Player a = Start(SocialFixture.A))
+		using (Player a = Flows.LoggedIn(stage, SocialFixture.A))
 		{
 			OpenFriends(a);
 			a.Click("UI017_FriendsList/grpFuncButton/btnSearch");
@@ -213,7 +206,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 	private void RemoveFriend()
 	{
 		int mark = stage.Mark();
-		using (Player a = Start(SocialFixture.A))
+		using (Player a = Flows.LoggedIn(stage, SocialFixture.A))
 		{
 			OpenFriends(a);
 			a.WaitFor("UI017_FriendsList", "grpItem_0/lblName = " + SocialFixture.NameB);
@@ -233,7 +226,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 	{
 		int mark = stage.Mark();
 		EnsureFriends();
-		using (Player b = Start(SocialFixture.B))
+		using (Player b = Flows.LoggedIn(stage, SocialFixture.B))
 		{
 			Compose(b);
 			RemoveFriend();
@@ -251,7 +244,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 	{
 		int mark = stage.Mark();
 		EnsureFriends();
-		using (Player b = Start(SocialFixture.B))
+		using (Player b = Flows.LoggedIn(stage, SocialFixture.B))
 		{
 			OpenFriends(b);
 			b.WaitFor("UI017_FriendsList", "grpItem_0/lblName = " + SocialFixture.NameA);
@@ -268,7 +261,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 				Assert.True(stage.SawSince(day, "points=" + n + " sp=" + n));
 			}
 		}
-		using (Player a = Start(SocialFixture.A))
+		using (Player a = Flows.LoggedIn(stage, SocialFixture.A))
 		{
 			OpenFriends(a);
 			a.Click("UI017_FriendsList/grpFuncButton/btnHelloRecord");
@@ -287,7 +280,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 	public void TheProfileCommentIsSavedAndShownOnTheCard()
 	{
 		int mark = stage.Mark();
-		using (Player a = Start(SocialFixture.A))
+		using (Player a = Flows.LoggedIn(stage, SocialFixture.A))
 		{
 			OpenFriends(a);
 			a.Click("UI017_FriendsList/panItemList/grpItemTop/btnCard");
@@ -308,7 +301,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 	{
 		int mark = stage.Mark();
 		string acc = Flows.Account(SocialFixture.A);
-		using (Player a = Start(SocialFixture.A))
+		using (Player a = Flows.LoggedIn(stage, SocialFixture.A))
 		{
 			stage.Server("notice " + acc + " 1 1006 1 4 1006 1");
 			stage.Server("notice " + acc + " 1 1001 60 4 1001 60");
@@ -344,7 +337,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 	{
 		int mark = stage.Mark();
 		EnsureFriends();
-		using (Player b = Start(SocialFixture.B))
+		using (Player b = Flows.LoggedIn(stage, SocialFixture.B))
 		{
 			Compose(b);
 			b.Do("type UI019_MailBox/G3/G1/I1 Club");
@@ -354,7 +347,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 			b.Click("UI019_MailBox/G3/B0");
 			Message(b, "Mail sent.");
 		}
-		using (Player a = Start(SocialFixture.A))
+		using (Player a = Flows.LoggedIn(stage, SocialFixture.A))
 		{
 			OpenMail(a);
 			a.Click("UI019_MailBox/G1/G0/B1");
