@@ -74,6 +74,22 @@ public static class GameObjectUtil
         return null;
     }
 
+    /// <summary>
+    /// Clones a list's row 0 as row i, placed gap lower per row under the same parent, and renames
+    /// the clone's button btnName_0 to btnName_i: the clone keeps row 0's button message, and the
+    /// click reads the row index from the button name.
+    /// </summary>
+    public static GameObject CloneListRow(GameObject fstObj, int i, float gap, string btnName)
+    {
+        GameObject gObj = Object.Instantiate(fstObj) as GameObject;
+        gObj.name = "item_" + i.ToString();
+        gObj.transform.parent = fstObj.transform.parent;
+        gObj.transform.localScale = Vector3.one;
+        gObj.transform.localPosition = new Vector3(fstObj.transform.localPosition.x, fstObj.transform.localPosition.y - gap * i, fstObj.transform.localPosition.z);
+        FindChildGameObjectByName(gObj, btnName + "_0").name = btnName + "_" + i.ToString();
+        return gObj;
+    }
+
     public static void SetGobjActive(this GameObject gObj, bool isActive)
     {
         if (gObj != null)

@@ -118,17 +118,9 @@ public class UI023_PK : UISingleton<UI023_PK>
         while (mRoleItemList.Count <= idx)
         {
             int i = mRoleItemList.Count;
-            GameObject fstObj = mRoleItemList[0].gObj;
             TRoleItem item = new TRoleItem();
-            item.gObj = Instantiate(fstObj) as GameObject;
-            item.gObj.name = "item_" + i.ToString();
-            item.gObj.transform.parent = fstObj.transform.parent;
-            item.gObj.transform.localScale = Vector3.one;
-            item.gObj.transform.localPosition = new Vector3(fstObj.transform.localPosition.x, fstObj.transform.localPosition.y - ROLE_ROW_GAP * i, fstObj.transform.localPosition.z);
-            // The clone keeps row 0's button message (same screen, same method), and BtnFightClick
-            // reads the row index from the button name.
-            GameObject btnObj = GameObjectUtil.FindChildGameObjectByName(item.gObj, "btnFight_0");
-            btnObj.name = "btnFight_" + i.ToString();
+            // BtnFightClick reads the row index from the button name.
+            item.gObj = GameObjectUtil.CloneListRow(mRoleItemList[0].gObj, i, ROLE_ROW_GAP, "btnFight");
             item.lblName = GameObjectUtil.FindChildGameObjectByName(item.gObj, "lblName").GetComponent<UILabel>();
             item.lblPower = GameObjectUtil.FindChildGameObjectByName(item.gObj, "lblPower").GetComponent<UILabel>();
             item.imgHead = GameObjectUtil.FindChildGameObjectByName(item.gObj, "imgHead").GetComponent<UITexture>();
@@ -142,17 +134,9 @@ public class UI023_PK : UISingleton<UI023_PK>
         while (mRewardItemList.Count <= idx)
         {
             int i = mRewardItemList.Count;
-            GameObject fstObj = mRewardItemList[0].gObj;
             TRewardItem item = new TRewardItem();
-            item.gObj = Instantiate(fstObj) as GameObject;
-            item.gObj.name = "item_" + i.ToString();
-            item.gObj.transform.parent = fstObj.transform.parent;
-            item.gObj.transform.localScale = Vector3.one;
-            item.gObj.transform.localPosition = new Vector3(fstObj.transform.localPosition.x, fstObj.transform.localPosition.y - REWARD_ROW_GAP * i, fstObj.transform.localPosition.z);
-            // As for the opponent rows, the clone keeps row 0's button message.
-            GameObject btnObj = GameObjectUtil.FindChildGameObjectByName(item.gObj, "btnGet_0");
-            btnObj.name = "btnGet_" + i.ToString();
-            item.btnGet = btnObj.GetComponent<UIButton>();
+            item.gObj = GameObjectUtil.CloneListRow(mRewardItemList[0].gObj, i, REWARD_ROW_GAP, "btnGet");
+            item.btnGet = GameObjectUtil.FindChildGameObjectByName(item.gObj, "btnGet_" + i.ToString()).GetComponent<UIButton>();
             item.lblCost = GameObjectUtil.FindChildGameObjectByName(item.gObj, "lblCost").GetComponent<UILabel>();
             item.rewardObjAy = new GameObject[3];
             for (int j = 0; j < item.rewardObjAy.Length; j++)

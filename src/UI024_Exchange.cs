@@ -55,18 +55,10 @@ public class UI024_Exchange : UISingleton<UI024_Exchange>
         while (mItemList.Count <= idx)
         {
             int i = mItemList.Count;
-            GameObject fstObj = mItemList[0].gObj;
             TOneItem item = new TOneItem();
-            item.gObj = Instantiate(fstObj) as GameObject;
-            item.gObj.name = "item_" + i.ToString();
-            item.gObj.transform.parent = fstObj.transform.parent;
-            item.gObj.transform.localScale = Vector3.one;
-            item.gObj.transform.localPosition = new Vector3(fstObj.transform.localPosition.x, fstObj.transform.localPosition.y - ROW_GAP * i, fstObj.transform.localPosition.z);
-            // The clone keeps row 0's button message (same screen, same method), and BtnExchangeClick
-            // reads the row index from the button name.
-            GameObject btnObj = GameObjectUtil.FindChildGameObjectByName(item.gObj, "btnExchange_0");
-            btnObj.name = "btnExchange_" + i.ToString();
-            item.btnExchange = btnObj.GetComponent<UIButton>();
+            // BtnExchangeClick reads the row index from the button name.
+            item.gObj = GameObjectUtil.CloneListRow(mItemList[0].gObj, i, ROW_GAP, "btnExchange");
+            item.btnExchange = GameObjectUtil.FindChildGameObjectByName(item.gObj, "btnExchange_" + i.ToString()).GetComponent<UIButton>();
             item.lblName = GameObjectUtil.FindChildGameObjectByName(item.gObj, "lblName").GetComponent<UILabel>();
             item.lblTime = GameObjectUtil.FindChildGameObjectByName(item.gObj, "lblTime").GetComponent<UILabel>();
             item.lblLimit = GameObjectUtil.FindChildGameObjectByName(item.gObj, "lblLimit").GetComponent<UILabel>();
