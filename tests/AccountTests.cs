@@ -13,13 +13,6 @@ public class AccountTests : IClassFixture<RoleFixture>
 
 	public AccountTests(RoleFixture f) { stage = f.Stage; }
 
-	/// <summary>The text of the label whose path ends with the given one.</summary>
-	private static string Text(List<string> shown, string path)
-	{
-		string line = shown.FirstOrDefault(l => l.Contains(path + " = "));
-		return line == null ? null : line.Substring(line.IndexOf(path + " = ") + path.Length + 3);
-	}
-
 	/// <summary>The server log after the last line containing the text.</summary>
 	private List<string> LogAfter(string text)
 	{
@@ -47,11 +40,11 @@ public class AccountTests : IClassFixture<RoleFixture>
 		{
 			Flows.NewRole(p, "Mori", "Aki");
 			List<string> main = p.Show("UI001_Main");
-			Assert.Equal("1", Text(main, "UI001_Main/L1"));
-			Assert.Equal("1,000", Text(main, "UI001_Main/L0"));
-			Assert.Equal("10", Text(main, "UI001_Main/B6/L0"));
-			Assert.Equal("30", Text(main, "UI001_Main/B4/L0"));
-			Assert.Equal("30", Text(main, "UI001_Main/B4/L1"));
+			Assert.Equal("1", Flows.Text(main, "UI001_Main/L1"));
+			Assert.Equal("1,000", Flows.Text(main, "UI001_Main/L0"));
+			Assert.Equal("10", Flows.Text(main, "UI001_Main/B6/L0"));
+			Assert.Equal("30", Flows.Text(main, "UI001_Main/B4/L0"));
+			Assert.Equal("30", Flows.Text(main, "UI001_Main/B4/L1"));
 			p.Click("UI001_Main/B2");
 			p.WaitFor("UI001_Menu", "[PlayerInfo]");
 			p.Click("UI001_Menu/Menu/C0/B0");
@@ -88,7 +81,7 @@ public class AccountTests : IClassFixture<RoleFixture>
 			Flows.Pick(p, "UI015_Create/G0/L0");
 			Flows.Pick(p, "UI015_Create/G0/L1");
 			page = p.Show("UI015_Create");
-			Assert.Equal("Too long: 8 characters at most.", Text(page, "G0/L2"));
+			Assert.Equal("Too long: 8 characters at most.", Flows.Text(page, "G0/L2"));
 			Assert.DoesNotContain(page, l => l.EndsWith("[GoToP1]"));
 		}
 		Assert.DoesNotContain(stage.ServerLog.ToArray(), l => l.Contains("create") && l.Contains("device-5"));
@@ -241,8 +234,8 @@ public class AccountTests : IClassFixture<RoleFixture>
 			p.WaitFor("UI001_Start", "[TouchScreenClick]", 90);
 			p.Click("UI001_Start/B2");
 			List<string> news = Flows.ToMain(p, "UI001_News/UI001_News/btnClose [BtnCloseClick]");
-			Assert.Equal("Welcome", Text(news, "grpTitle/lblTitle"));
-			Assert.Equal("Welcome to Sakura Academy! Have fun.", Text(news, "panInfo/lblInfo"));
+			Assert.Equal("Welcome", Flows.Text(news, "grpTitle/lblTitle"));
+			Assert.Equal("Welcome to Sakura Academy! Have fun.", Flows.Text(news, "panInfo/lblInfo"));
 			p.Click("UI001_News/btnNext");
 			p.WaitFor("UI001_News", "lblTitle = Star Gacha");
 			p.Click("UI001_News/btnClose");

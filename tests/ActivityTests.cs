@@ -68,18 +68,6 @@ public class ActivityTests : IClassFixture<ActFixture>
 		Saw(logged);
 	}
 
-	private static void Ok(Player p, string text)
-	{
-		p.WaitFor("UI_MsgBox1Btn", "L0 = " + text);
-		p.Click("UI_MsgBox1Btn/B0");
-	}
-
-	private static void Yes(Player p, string text, bool yes = true)
-	{
-		p.WaitFor("UI_MsgBox2Btn", "L0 = " + text);
-		p.Click(yes ? "UI_MsgBox2Btn/B0" : "UI_MsgBox2Btn/B1");
-	}
-
 	/// <summary>The screens that pop up over a stage (level up, stories, rewards) and what closes them.</summary>
 	private static readonly string[] Pops = { "UI022_LvUp/S0", "UI022_Reward/UI022_Reward", "UI_GetCard/Shield", "UI012_AvgMode/panChat" };
 
@@ -153,7 +141,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 			Server("activity " + Me + " 5 off", "activity switch id=5 on=0");
 			p.Wait(1);
 			p.Click("UI023_Activity/G0/Content/B2");
-			Ok(p, "The event is over.");
+			Flows.Ok(p, "The event is over.");
 			Server("activity " + Me + " 5 on", "activity switch id=5 on=1");
 
 			Activity(p, "School Festival");
@@ -190,12 +178,12 @@ public class ActivityTests : IClassFixture<ActFixture>
 			// Reviving takes gems the role does not have yet.
 			See(p, "UI023_BossExplore/G1/G1", "Continue/B0 [B_Revive]");
 			p.Click("UI023_BossExplore/G1/G1/Continue/B0");
-			Yes(p, "Spend 30 gems for Revive?");
-			Yes(p, "You need 20 more gems.", false);
+			Flows.Yes(p, "Spend 30 gems for Revive?");
+			Flows.Yes(p, "You need 20 more gems.", false);
 			Server("set " + Me + " gem 100", "set acc=" + Me + " gem=100");
 			p.Wait(1);
 			p.Click("UI023_BossExplore/G1/G1/Continue/B0");
-			Yes(p, "Spend 30 gems for Revive?");
+			Flows.Yes(p, "Spend 30 gems for Revive?");
 			Battle(p);
 			Saw("event revive acc=" + Me + " stage=3009 paid=gems");
 			See(p, "UI023_BossExplore/G1/G1", "B1 [B_Escape]");
@@ -205,7 +193,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 			// A closed event sends the player back to the activities.
 			Server("activity " + Me + " 5 off", "activity switch id=5 on=0");
 			p.Click("UI023_BossExplore/G1/G3");
-			Ok(p, "This stage is not open to you.");
+			Flows.Ok(p, "This stage is not open to you.");
 			p.WaitFor("UI023_Activity", "[B_ActivityInfo]");
 			Server("activity " + Me + " 5 on", "activity switch id=5 on=1");
 		}
@@ -241,7 +229,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 			Assert.NotEqual("0", score);
 			p.WaitFor("UI023_BossChallenge", "List/L0 = " + score);
 			p.Click("UI023_BossChallenge/List/G0/BAsk");
-			Ok(p, "You asked your friends for help.");
+			Flows.Ok(p, "You asked your friends for help.");
 			Saw("raid help asked sn=1 acc=" + Me);
 
 			// Its time runs out: the list shows it gone, the player confirms.
@@ -278,8 +266,8 @@ public class ActivityTests : IClassFixture<ActFixture>
 			p.WaitFor("UI025_Cheer", "lblCharName = Mei");
 			p.Click("UI025_Cheer/grpCheerSwitch/btnSel3");
 			p.Click("UI025_Cheer/grpInfoSet/btnChange");
-			Yes(p, "Change your side?");
-			Ok(p, "You changed your side.");
+			Flows.Yes(p, "Change your side?");
+			Flows.Ok(p, "You changed your side.");
 			p.Click("UI025_Cheer/btnAlbum");
 			p.WaitFor("UI025_CheerPK", "btn/B1 [B_Fight]");
 			p.Click("UI025_CheerPK/btn/B1");
@@ -291,13 +279,13 @@ public class ActivityTests : IClassFixture<ActFixture>
 			p.Click("UI025_CheerPK/G2/btnFinish");
 			if (won)
 			{
-				Yes(p, "Use your score now?");
-				Ok(p, "Score banked.");
+				Flows.Yes(p, "Use your score now?");
+				Flows.Ok(p, "Score banked.");
 				Saw("cheer bank acc=" + Me + " banked=10 total=10 camp=3");
 			}
 			else
 			{
-				Ok(p, "No score to use.");
+				Flows.Ok(p, "No score to use.");
 			}
 
 			p.Click("UI025_CheerPK/btn/B3");
@@ -310,7 +298,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 			p.WaitFor("UI025_CheerPK/P1", "btnClose [CloseSetCard]");
 			p.Click("UI025_CheerPK/P1/btnClose");
 			p.Click("UI025_CheerPK/btn/B2");
-			Yes(p, "Reset for 200 coins?");
+			Flows.Yes(p, "Reset for 200 coins?");
 			Saw("cheer reset acc=" + Me);
 			p.Click("UI025_CheerPK/btnClose");
 			p.WaitFor("UI025_Cheer", "lblCharName = Rin");
@@ -375,7 +363,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 			p.Click(main + "grpSelf/btnPkTimes");
 			p.WaitFor("UI011_Energy", "G3/G1/B0 [B_UseEnergy7]");
 			p.Click("UI011_Energy/G3/G1/B0");
-			Yes(p, "Spend 5 gems for PK attempts?");
+			Flows.Yes(p, "Spend 5 gems for PK attempts?");
 			p.WaitFor(main + "grpSelf", "lblPkTimes = 20");
 		}
 		Saw("item buy ok item=11 price=5");
@@ -390,7 +378,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 		using (Player p = Flows.LoggedIn(stage, ActFixture.Me))
 		{
 			Menu(p, "C0/B3");
-			Ok(p, "Opens at level 15.");
+			Flows.Ok(p, "Opens at level 15.");
 			Server("set " + Me + " lv 15", "set acc=" + Me + " lv=15");
 			p.Wait(1);
 			p.Click("UI001_Menu/Menu/C0/B3");
@@ -408,7 +396,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 			p.WaitFor("UI023_PK/grpInfo", "lblWinTimes = 0");
 
 			p.Click("UI023_PK/grpInfo/btnRefresh");
-			Yes(p, "Refresh the list for 5 gems?");
+			Flows.Yes(p, "Refresh the list for 5 gems?");
 			Saw("pk duel list acc=" + Me + " ver=2 (bought)");
 		}
 		Saw("pk duel acc=" + Me + " vs=" + Flows.Account(ActFixture.Rival) + " earned=1 wins=1");

@@ -37,15 +37,9 @@ public class CardTests : IClassFixture<CardFixture>
 
 	public CardTests(CardFixture f) { stage = f.Stage; }
 
-	private static string Text(List<string> shown, string path)
-	{
-		string line = shown.FirstOrDefault(l => l.Contains(path + " = "));
-		return line == null ? null : line.Substring(line.IndexOf(path + " = ") + path.Length + 3);
-	}
-
 	private static int Num(Player p, string path)
 	{
-		return int.Parse(Text(p.Show(path), path).Replace(",", ""));
+		return int.Parse(Flows.Text(p.Show(path), path).Replace(",", ""));
 	}
 
 	/// <summary>Logs in and opens a menu button (page C0/C1), retrying the main screen's menu button until the menu shows.</summary>
@@ -69,7 +63,7 @@ public class CardTests : IClassFixture<CardFixture>
 		for (int i = 1; i <= 15; i++)
 		{
 			p.Click(Bag + "CARD" + i);
-			if (Text(p.Show("UI003_Bag/G1/P2/lblCardName"), "lblCardName") == name) return;
+			if (Flows.Text(p.Show("UI003_Bag/G1/P2/lblCardName"), "lblCardName") == name) return;
 		}
 		throw new Exception("no card " + name + " in the list");
 	}
@@ -97,7 +91,7 @@ public class CardTests : IClassFixture<CardFixture>
 			for (int i = 0; i < 13; i++)
 			{
 				p.Click("UI003_Bag/G1/P1/B1");
-				keys.Add(Text(p.Show(Bag + "Label"), "Label"));
+				keys.Add(Flows.Text(p.Show(Bag + "Label"), "Label"));
 			}
 			Assert.Equal(new HashSet<string> { "Newest first", "Rarity: high to low", "Rarity: low to high", "Power: high to low",
 				"Power: low to high", "Level: high to low", "Level: low to high", "Earth first", "Water first", "Fire first",
@@ -107,11 +101,11 @@ public class CardTests : IClassFixture<CardFixture>
 			List<string> info = p.Show("UI003_Bag/G1/P2");
 			p.Click("UI003_Bag/G1/P2/B1");
 			List<string> detail = p.WaitFor("UI002_CardInfo", "G0/L8 = Damage");
-			Assert.Equal("Aya", Text(detail, "UI002_CardInfo/L1"));
-			Assert.Equal(Text(info, "G1/L9"), Text(detail, "G0/L5"));
-			Assert.Matches(@"^\S.* \+\d+%$", Text(detail, "G0/L6"));
-			Assert.Equal("Cheerful Strike (passive)", Text(detail, "G0/L7"));
-			Assert.Equal("【Characters/Earth】Aya", Text(detail, "UI002_CardInfo/L2"));
+			Assert.Equal("Aya", Flows.Text(detail, "UI002_CardInfo/L1"));
+			Assert.Equal(Flows.Text(info, "G1/L9"), Flows.Text(detail, "G0/L5"));
+			Assert.Matches(@"^\S.* \+\d+%$", Flows.Text(detail, "G0/L6"));
+			Assert.Equal("Cheerful Strike (passive)", Flows.Text(detail, "G0/L7"));
+			Assert.Equal("【Characters/Earth】Aya", Flows.Text(detail, "UI002_CardInfo/L2"));
 
 			// The ability list: every ability of the card's group, each with its effect.
 			p.Click("UI002_CardInfo/G0/B0");
@@ -178,14 +172,14 @@ public class CardTests : IClassFixture<CardFixture>
 
 			p.Click(slot);
 			p.Click(Bag + "CARD1");
-			string name = Text(p.Show("UI003_Bag/G1/P2/lblCardName"), "lblCardName");
+			string name = Flows.Text(p.Show("UI003_Bag/G1/P2/lblCardName"), "lblCardName");
 			p.Click("UI003_Bag/G1/P4/B2");
 			p.WaitFor(slot, "UI_Card/L0 =");
 			Assert.True(stage.ServerSaw("equip acc=" + Flows.Account() + " pos=1 "));
 
 			// The equipped card comes first in the slot's list, chosen; choosing it off empties the slot.
 			p.Click(slot);
-			Assert.Equal(name, Text(p.Show("UI003_Bag/G1/P2/lblCardName"), "lblCardName"));
+			Assert.Equal(name, Flows.Text(p.Show("UI003_Bag/G1/P2/lblCardName"), "lblCardName"));
 			p.Click(Bag + "CARD1");
 			p.Click("UI003_Bag/G1/P4/B2");
 			p.Wait(1);
@@ -223,7 +217,7 @@ public class CardTests : IClassFixture<CardFixture>
 
 			// In type switch mode the support card's share of attack shows.
 			p.Click(role + "panBtn/btnTypeSwitch");
-			Assert.NotEqual("0", Text(p.WaitFor(role + "panSupportInfo", "grpAddVal/lblAtk ="), "grpAddVal/lblAtk"));
+			Assert.NotEqual("0", Flows.Text(p.WaitFor(role + "panSupportInfo", "grpAddVal/lblAtk ="), "grpAddVal/lblAtk"));
 			p.Click(role + "panSupport/grpSupportType/btnType_1");
 			p.Click(role + "panBtn/btnOk");
 			p.WaitFor("UI003_CardSupport", "lblTitle = Support Cards");
@@ -232,7 +226,7 @@ public class CardTests : IClassFixture<CardFixture>
 			p.Click(role + "panBtn/btnComboList");
 			p.WaitFor("UI003_CardSupport", "lblTitle = Combos");
 			p.Click("UI003_CardSupport/grpComboList/panComboList/grpItem_0/btnItem_0");
-			Assert.Equal("Power +5%", Text(p.Show("UI003_CardSupport/grpComboList"), "lblUseEffect"));
+			Assert.Equal("Power +5%", Flows.Text(p.Show("UI003_CardSupport/grpComboList"), "lblUseEffect"));
 
 			// Choosing the support card off takes it back to the bag.
 			p.Click("UI003_CardSupport/panBase/btnClose");
@@ -264,7 +258,7 @@ public class CardTests : IClassFixture<CardFixture>
 
 			p.Click("UI003_Bag/G1/P7/G1/B0");
 			p.Click(Bag + "CARD1");
-			string name = Text(p.Show("UI003_Bag/G1/P2/lblCardName"), "lblCardName");
+			string name = Flows.Text(p.Show("UI003_Bag/G1/P2/lblCardName"), "lblCardName");
 			p.Click("UI003_Bag/G1/P4/B2");
 			p.Click("UI003_Bag/G1/P7/G1/B1");
 			p.Click(Bag + "CARD1");
@@ -275,7 +269,7 @@ public class CardTests : IClassFixture<CardFixture>
 			p.Click("UI_MsgBox2Btn/B0");
 
 			List<string> end = p.WaitFor("UI003_Bag/G1/P7/G3", "[B_QuitUpdateEnd]");
-			Assert.Equal(name, Text(end, "G3/G1/L1"));
+			Assert.Equal(name, Flows.Text(end, "G3/G1/L1"));
 			Assert.Contains("G0/L3 = RANK 1\nLV. 2(", string.Join("\n", end));
 			Assert.True(stage.ServerSaw("levelup acc=" + Flows.Account()));
 			p.Click("UI003_Bag/G1/P7/G3");
@@ -320,7 +314,7 @@ public class CardTests : IClassFixture<CardFixture>
 			p.WaitFor("UI003_Bag/G1/P7/G4/G1/Button", "L7 = 1");
 
 			Evolve(p, false, "Evolve for 100 coins?");
-			Assert.Equal("Evolution done!", Text(p.Show("UI003_Bag/G1/P7/G3/G2"), "G2/L0"));
+			Assert.Equal("Evolution done!", Flows.Text(p.Show("UI003_Bag/G1/P7/G3/G2"), "G2/L0"));
 			Assert.True(stage.ServerSaw("mode=0 rate=100 ok rank=2"));
 			p.Click("UI003_Bag/G1/P7/G3");
 
@@ -328,7 +322,7 @@ public class CardTests : IClassFixture<CardFixture>
 			Evolve(p, true, "Use a shield and evolve for 100 coins?");
 			Assert.True(stage.ServerSaw("eat=5001@") && stage.ServerSaw(" mode=1 rate=50"));
 			p.Click("UI003_Bag/G1/P7/G3");
-			Assert.Equal("0", Text(p.Show("UI003_Bag/G1/P7/G4/G1/Button"), "L7"));
+			Assert.Equal("0", Flows.Text(p.Show("UI003_Bag/G1/P7/G4/G1/Button"), "L7"));
 			Evolve(p, true, "Buy a shield for 4 gems and evolve for 100 coins?");
 			Assert.True(stage.ServerSaw(" mode=2 rate="));
 			p.Click("UI003_Bag/G1/P7/G3");
@@ -355,9 +349,9 @@ public class CardTests : IClassFixture<CardFixture>
 			int price = Num(p, "UI003_Bag/G1/P6/G3/lblCardSellVal");
 			p.Click("UI003_Bag/G1/P6/G2/B2");
 			List<string> box = p.WaitFor("UI_ShopMsgBox", "lblInfo = Sell 1 card(s) for " + price + " coins?");
-			int coins = int.Parse(Text(box, "grpCoin/lblMoney").Replace(",", ""));
+			int coins = int.Parse(Flows.Text(box, "grpCoin/lblMoney").Replace(",", ""));
 			p.Click("UI_ShopMsgBox/grpMoneyInfo/btnOk");
-			Assert.Equal((coins + price).ToString("#,0"), Text(box, "grpCoin/lblNewMoney"));
+			Assert.Equal((coins + price).ToString("#,0"), Flows.Text(box, "grpCoin/lblNewMoney"));
 			p.WaitFor("UI003_Bag/G3", "lblCardNum = " + (cards - 1));
 			Assert.True(stage.ServerSaw("sell acc=" + Flows.Account() + " cards=1 coins=+" + price));
 		}
@@ -385,14 +379,14 @@ public class CardTests : IClassFixture<CardFixture>
 			p.WaitFor("UI003_Bag/P4/Panel", "L0 = Cards");
 			Pick(p, "Aya");
 			p.Click("UI003_Bag/G1/P2/B1");
-			string old = Text(p.WaitFor("UI002_CardInfo", "G0/L5 ="), "G0/L5");
+			string old = Flows.Text(p.WaitFor("UI002_CardInfo", "G0/L5 ="), "G0/L5");
 			p.Click("UI002_CardInfo/G0/B0");
 			p.Click("UI002_CardInfo/Panel/GrpHide/btnRe");
 			p.WaitFor("UI_MsgBox2Btn", "L0 = Resetting costs 2 gems.");
 			p.Click("UI_MsgBox2Btn/B0");
-			string got = Text(p.WaitFor("UI_MsgBox1Btn", "L0 = New ability: "), "L0").Substring("New ability: ".Length);
+			string got = Flows.Text(p.WaitFor("UI_MsgBox1Btn", "L0 = New ability: "), "L0").Substring("New ability: ".Length);
 			Assert.NotEqual(old, got);
-			Assert.Equal(got, Text(p.Show("UI002_CardInfo/G0"), "G0/L5"));
+			Assert.Equal(got, Flows.Text(p.Show("UI002_CardInfo/G0"), "G0/L5"));
 			Assert.True(stage.ServerSaw("new ability acc=" + Flows.Account()));
 		}
 	}
@@ -408,8 +402,8 @@ public class CardTests : IClassFixture<CardFixture>
 			p.Wait(0.5);
 			p.Click("UI001_Menu/Menu/C1/B1");
 			List<string> set = p.WaitFor("UI018_CardCollection/G1/G1/G1-5", "L4NOW = 2");
-			Assert.Equal("Hair Things", Text(set, "G1-5/L0"));
-			Assert.Equal("2", Text(set, "G1-5/L4MAX"));
+			Assert.Equal("Hair Things", Flows.Text(set, "G1-5/L0"));
+			Assert.Equal("2", Flows.Text(set, "G1-5/L4MAX"));
 			p.Click("UI018_CardCollection/G1/G1/G1-5");
 			p.Click("UI018_CardCollection/G1/B3");
 			p.WaitFor("UI022_Reward", "lblRewardNum = x100");
@@ -427,7 +421,7 @@ public class CardTests : IClassFixture<CardFixture>
 			p.WaitFor("UI008_Shop", "lblItemName = Study Notes");
 			p.Click("UI008_Shop/panItemList/grpItem4/item0/btnBuy_8");
 			List<string> box = p.WaitFor("UI_ShopMsgBox", "lblInfo = Spend 20 coins on N Study Notes x1?");
-			Assert.Equal("Buy", Text(box, "lblTitle"));
+			Assert.Equal("Buy", Flows.Text(box, "lblTitle"));
 			p.Click("UI_ShopMsgBox/grpMoneyInfo/btnOk");
 			p.WaitFor("UI008_Shop/grpInfo", "lblMoney = " + (coins - 20).ToString("#,0"));
 			Assert.True(stage.ServerSaw("shop acc=" + Flows.Account() + " card=5501 x1 cost=20"));

@@ -62,6 +62,27 @@ public static class Flows
 		return ToMain(p);
 	}
 
+	/// <summary>The text of the label whose path ends with the given one.</summary>
+	public static string Text(List<string> shown, string path)
+	{
+		string line = shown.FirstOrDefault(l => l.Contains(path + " = "));
+		return line == null ? null : line.Substring(line.IndexOf(path + " = ") + path.Length + 3);
+	}
+
+	/// <summary>Waits for the one-button box with the text and closes it.</summary>
+	public static void Ok(Player p, string text)
+	{
+		p.WaitFor("UI_MsgBox1Btn", "UI_MsgBox1Btn/UI_MsgBox1Btn/L0 = " + text);
+		p.Click("UI_MsgBox1Btn/B0");
+	}
+
+	/// <summary>Waits for the two-button box with the text and answers it: B0 yes, B1 no.</summary>
+	public static void Yes(Player p, string text, bool yes = true)
+	{
+		p.WaitFor("UI_MsgBox2Btn", "L0 = " + text);
+		p.Click(yes ? "UI_MsgBox2Btn/B0" : "UI_MsgBox2Btn/B1");
+	}
+
 	/// <summary>Opens a picker (month or day) and takes its first row: a tap centres it, a second confirms.</summary>
 	public static void Pick(Player p, string label)
 	{

@@ -21,13 +21,6 @@ public class GachaTests : IClassFixture<RoleFixture>
 
 	public GachaTests(RoleFixture f) { stage = f.Stage; }
 
-	/// <summary>The text of the first shown line whose path ends with the given tail.</summary>
-	private static string Text(List<string> shown, string tail)
-	{
-		string line = shown.FirstOrDefault(l => l.Contains(tail + " = "));
-		return line == null ? null : line.Substring(line.IndexOf(" = ") + 3);
-	}
-
 	private int Logged(string start)
 	{
 		lock (stage.ServerLog) return stage.ServerLog.Count(l => l.StartsWith(start));
@@ -86,28 +79,28 @@ public class GachaTests : IClassFixture<RoleFixture>
 			Flows.Login(p);
 			SetGems(p, 300);
 			List<string> machine = OpenMachine(p, 0);
-			Assert.Equal("1", Text(machine, "UI009_Cashapon/L0"));
-			int bag = int.Parse(Text(machine, "UI009_Cashapon/L1"));
+			Assert.Equal("1", Flows.Text(machine, "UI009_Cashapon/L0"));
+			int bag = int.Parse(Flows.Text(machine, "UI009_Cashapon/L1"));
 
 			p.Click("UI009_Cashapon/B0");
 			List<string> result = Roll(p);
 			Assert.Single(result, l => l.EndsWith("[DrawedCardDetail]"));
 			p.Click("UI009_CashaponInfo/List/CardModel(Clone)");
-			Assert.NotEqual("", Text(p.WaitFor("UI002_CardInfo", "[B_Back]"), "UI002_CardInfo/L1"));
+			Assert.NotEqual("", Flows.Text(p.WaitFor("UI002_CardInfo", "[B_Back]"), "UI002_CardInfo/L1"));
 			p.Click("UI002_CardInfo/B0");
 			p.Click("UI009_CashaponInfo/Close/B0");
 			machine = p.WaitFor("UI009_Cashapon", "UI009_Cashapon/L0 = 0");
-			Assert.Equal((bag + 1).ToString(), Text(machine, "UI009_Cashapon/L1"));
+			Assert.Equal((bag + 1).ToString(), Flows.Text(machine, "UI009_Cashapon/L1"));
 
 			p.Click("UI009_Cashapon/G0/S1");
 			p.Click("UI009_Cashapon/B2");
-			Assert.Equal("Spend 270 gems to spin 10 times?", Text(p.WaitFor("UI_MsgBox2Btn", "[DoOK]"), "UI_MsgBox2Btn/L0"));
+			Assert.Equal("Spend 270 gems to spin 10 times?", Flows.Text(p.WaitFor("UI_MsgBox2Btn", "[DoOK]"), "UI_MsgBox2Btn/L0"));
 			p.Click("UI_MsgBox2Btn/B0");
 			result = Roll(p);
 			Assert.Equal(10, result.Count(l => l.EndsWith("[DrawedCardDetail]")));
 			p.Click("UI009_CashaponInfo/Close/B0");
 			machine = p.WaitFor("UI009_Cashapon", "UI009_Cashapon/L0 = 30");
-			Assert.Equal((bag + 11).ToString(), Text(machine, "UI009_Cashapon/L1"));
+			Assert.Equal((bag + 11).ToString(), Flows.Text(machine, "UI009_Cashapon/L1"));
 		}
 		Assert.True(stage.ServerSaw("gacha: draw machine=1 (Friend Gacha) x1"));
 		Assert.True(stage.ServerSaw("gacha: draw machine=2 (Star Gacha) x10"));
@@ -125,15 +118,15 @@ public class GachaTests : IClassFixture<RoleFixture>
 			OpenMachine(p, 0);
 			p.Click("UI009_Cashapon/B2");
 			List<string> box = p.WaitFor("UI_MsgBox1Btn", "[DoOK]");
-			Assert.Equal("No Tickets", Text(box, "UI_MsgBox1Btn/L1"));
-			Assert.Equal("You do not have enough tickets for this machine.", Text(box, "UI_MsgBox1Btn/L0"));
+			Assert.Equal("No Tickets", Flows.Text(box, "UI_MsgBox1Btn/L1"));
+			Assert.Equal("You do not have enough tickets for this machine.", Flows.Text(box, "UI_MsgBox1Btn/L0"));
 			p.Click("UI_MsgBox1Btn/B0");
 
 			p.Click("UI009_Cashapon/G0/S1");
 			p.Click("UI009_Cashapon/B0");
 			box = p.WaitFor("UI_MsgBox2Btn", "[DoOK]");
-			Assert.Equal("Not enough gems", Text(box, "UI_MsgBox2Btn/L1"));
-			Assert.Equal("You need 10 more gems.", Text(box, "UI_MsgBox2Btn/L0"));
+			Assert.Equal("Not enough gems", Flows.Text(box, "UI_MsgBox2Btn/L1"));
+			Assert.Equal("You need 10 more gems.", Flows.Text(box, "UI_MsgBox2Btn/L0"));
 			p.Click("UI_MsgBox2Btn/B1");
 		}
 		Assert.Equal(draws, Logged("recv 14,2 "));
@@ -147,11 +140,11 @@ public class GachaTests : IClassFixture<RoleFixture>
 			Flows.Login(p);
 			SetGems(p, 200);
 			List<string> machine = OpenMachine(p, 2);
-			uint held = uint.Parse(Text(machine, "UI009_Cashapon/L0"));
+			uint held = uint.Parse(Flows.Text(machine, "UI009_Cashapon/L0"));
 
 			p.Click("UI009_Cashapon/B2");
 			List<string> box = p.WaitFor("UI_MsgBox2Btn", "[DoOK]");
-			Assert.Equal("A ticket costs 10 gems. You need " + (10 - held) + " more.", Text(box, "UI_MsgBox2Btn/L0"));
+			Assert.Equal("A ticket costs 10 gems. You need " + (10 - held) + " more.", Flows.Text(box, "UI_MsgBox2Btn/L0"));
 			p.Click("UI_MsgBox2Btn/B0");
 			Assert.Equal(10, Roll(p).Count(l => l.EndsWith("[DrawedCardDetail]")));
 			p.Click("UI009_CashaponInfo/Close/B0");
@@ -159,14 +152,14 @@ public class GachaTests : IClassFixture<RoleFixture>
 
 			p.Click("UI009_Cashapon/B6");
 			List<string> shop = p.WaitFor("UI009_CashaponShop", "G1/B0 [BuyIn]");
-			Assert.Equal("45", Text(shop, "G1/L1"));
+			Assert.Equal("45", Flows.Text(shop, "G1/L1"));
 			p.Click("UI009_CashaponShop/G1/B0");
-			Assert.Equal("Buy 5 tickets for 45 gems?", Text(p.WaitFor("UI_MsgBox2Btn", "[DoOK]"), "UI_MsgBox2Btn/L0"));
+			Assert.Equal("Buy 5 tickets for 45 gems?", Flows.Text(p.WaitFor("UI_MsgBox2Btn", "[DoOK]"), "UI_MsgBox2Btn/L0"));
 			p.Click("UI_MsgBox2Btn/B0");
 			p.WaitFor("UI_MsgBox1Btn/L0", "Tickets bought.");
 			p.Click("UI_MsgBox1Btn/B0");
 			p.Click("UI009_CashaponShop/B0");
-			Assert.Equal("5", Text(p.Show("UI009_Cashapon"), "UI009_Cashapon/L0"));
+			Assert.Equal("5", Flows.Text(p.Show("UI009_Cashapon"), "UI009_Cashapon/L0"));
 		}
 		Assert.True(stage.ServerSaw("gacha: draw machine=3 (Date Gacha) x10"));
 		Assert.True(stage.ServerSaw("gacha: bought 5 tickets for 45 gems (shown 45) machine=3 tickets=5"));
@@ -181,7 +174,7 @@ public class GachaTests : IClassFixture<RoleFixture>
 			OpenMachine(p, 1);
 			p.Click("UI009_Cashapon/B4");
 			List<string> info = p.WaitFor("UI009_CashaponInfo", "[MachineCardDetail]");
-			Assert.Equal(new[] { "50", "35", "12", "3", "0" }, Enumerable.Range(0, 5).Select(i => Text(info, "G0/L" + i)));
+			Assert.Equal(new[] { "50", "35", "12", "3", "0" }, Enumerable.Range(0, 5).Select(i => Flows.Text(info, "G0/L" + i)));
 			Assert.Equal(5, info.Count(l => l.EndsWith("[MachineCardDetail]")));
 			p.Click("UI009_CashaponInfo/Close/Bmain");
 			Flows.ToMain(p);
@@ -191,10 +184,10 @@ public class GachaTests : IClassFixture<RoleFixture>
 			p.Click("UI010_PlayerInfo/B2");
 			List<string> list = p.WaitFor("UI010_CashaponList", "/1 [ToMachine]");
 			Assert.DoesNotContain(list, l => l.EndsWith("/2 [ToMachine]"));
-			string tickets = Text(list, "UI010_CashaponList/1/L1");
+			string tickets = Flows.Text(list, "UI010_CashaponList/1/L1");
 			p.Click("UI010_CashaponList/1");
 			List<string> machine = p.WaitFor("UI009_Cashapon", "B0 [Spin]");
-			Assert.Equal(tickets, Text(machine, "UI009_Cashapon/L0"));
+			Assert.Equal(tickets, Flows.Text(machine, "UI009_Cashapon/L0"));
 			Assert.Contains(machine, l => l.EndsWith("UI009_Cashapon/B6 [BuyIn]"));
 		}
 	}
@@ -205,7 +198,7 @@ public class GachaTests : IClassFixture<RoleFixture>
 		using (Player p = stage.Play(Flows.Device))
 		{
 			Flows.Login(p);
-			uint gems = uint.Parse(Text(FromMain(p, "B6", "UI009_AndroidPrepaid", "[BtnSelectClick]"), "lblPlCrystal").Replace(",", ""));
+			uint gems = uint.Parse(Flows.Text(FromMain(p, "B6", "UI009_AndroidPrepaid", "[BtnSelectClick]"), "lblPlCrystal").Replace(",", ""));
 			p.Click("UI009_AndroidPrepaid/panSelect/btnSelect_1");
 			p.WaitFor("UI009_AndroidPrepaid", "[BtnOkClick]");
 			p.Click("UI009_AndroidPrepaid/panPrePaid/grpInput/btnOk");
@@ -242,12 +235,12 @@ public class GachaTests : IClassFixture<RoleFixture>
 		{
 			Flows.NewRole(p, "Mori", "Aki");
 			List<string> store = FromMain(p, "B6", "UI009_Prepaid", "G2/4 [BuyIn]");
-			Assert.Equal("64 Gems", Text(store, "G2/0/L0").Trim());
-			Assert.Equal("NT$30", Text(store, "G2/0/L2"));
+			Assert.Equal("64 Gems", Flows.Text(store, "G2/0/L0").Trim());
+			Assert.Equal("NT$30", Flows.Text(store, "G2/0/L2"));
 			Assert.True(stage.ServerSaw("recv 14,21"));
 
 			Buy(p);
-			Assert.Equal("That did not go through.", Text(p.WaitFor("UI_MsgBox1Btn", "[DoOK]"), "UI_MsgBox1Btn/L0"));
+			Assert.Equal("That did not go through.", Flows.Text(p.WaitFor("UI_MsgBox1Btn", "[DoOK]"), "UI_MsgBox1Btn/L0"));
 			p.Click("UI_MsgBox1Btn/B0");
 
 			p.Do("billing pays");
@@ -255,12 +248,12 @@ public class GachaTests : IClassFixture<RoleFixture>
 			p.Wait(1);
 			Assert.DoesNotContain(p.Show("UI Root (2D)"), l => l.Contains("UI_MsgBox1Btn/B0 ["));
 			Buy(p);
-			Assert.Equal("A purchase is still pending. Send it again?", Text(p.WaitFor("UI_MsgBox1Btn", "[DoOK]"), "UI_MsgBox1Btn/L0"));
+			Assert.Equal("A purchase is still pending. Send it again?", Flows.Text(p.WaitFor("UI_MsgBox1Btn", "[DoOK]"), "UI_MsgBox1Btn/L0"));
 			for (int i = 0; i < 3; i++)
 			{
 				p.Click("UI_MsgBox1Btn/B0");
 				List<string> box = p.WaitFor("UI_MsgBox1Btn", "The payment server could not be reached.");
-				Assert.Equal("Please try again.", Text(box, "UI_MsgBox1Btn/L0"));
+				Assert.Equal("Please try again.", Flows.Text(box, "UI_MsgBox1Btn/L0"));
 			}
 			p.Click("UI_MsgBox1Btn/B0");
 			p.WaitFor("UI_MsgBox1Btn/L0", "The purchase could not be sent. Please try again later.");
@@ -271,7 +264,7 @@ public class GachaTests : IClassFixture<RoleFixture>
 	private static void Buy(Player p)
 	{
 		p.Click("UI009_Prepaid/G2/0");
-		Assert.Equal("First purchase: 64 gems become 128 gems. Buy now?", Text(p.WaitFor("UI_MsgBox2Btn", "[DoOK]"), "UI_MsgBox2Btn/L0"));
+		Assert.Equal("First purchase: 64 gems become 128 gems. Buy now?", Flows.Text(p.WaitFor("UI_MsgBox2Btn", "[DoOK]"), "UI_MsgBox2Btn/L0"));
 		p.Click("UI_MsgBox2Btn/B0");
 	}
 
@@ -304,8 +297,8 @@ public class GachaTests : IClassFixture<RoleFixture>
 			FromMain(p, "B2", "UI001_Menu", "[Exchange]");
 			p.Click("UI001_Menu/Menu/C1/B4");
 			List<string> list = p.WaitFor("UI024_Exchange", "item_2/lblName = Daily: Power Snack");
-			Assert.Equal("Daily: Energy Drink", Text(list, "item_0/lblName"));
-			Assert.Equal("1/1", Text(list, "item_2/lblLimit"));
+			Assert.Equal("Daily: Energy Drink", Flows.Text(list, "item_0/lblName"));
+			Assert.Equal("1/1", Flows.Text(list, "item_2/lblLimit"));
 
 			p.Click("UI024_Exchange/panList/item_0/btnExchange_0");
 			p.WaitFor("UI_MsgBox1Btn/L0", "You cannot make this exchange.");

@@ -65,20 +65,6 @@ public class GuildTests : IClassFixture<GuildFixture>
 		p.Click("UI001_Menu/Menu/C1/B7");
 	}
 
-	/// <summary>Waits for the one-button box with the text and closes it.</summary>
-	private static void Ok(Player p, string text)
-	{
-		p.WaitFor("UI_MsgBox1Btn", Box + text);
-		p.Click("UI_MsgBox1Btn/B0");
-	}
-
-	/// <summary>Waits for the two-button box with the text and confirms.</summary>
-	private static void Yes(Player p, string text)
-	{
-		p.WaitFor("UI_MsgBox2Btn", "L0 = " + text);
-		p.Click("UI_MsgBox2Btn/B0");
-	}
-
 	/// <summary>Guild search: the setup panel, a name, OK and its confirmation.</summary>
 	private static void Found(Player p, string name)
 	{
@@ -86,7 +72,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 		p.Click("UI026_GuildSearch/btnSetup");
 		p.Do("type UI026_GuildSearch/panSetup/edtGuildName " + name);
 		p.Click("UI026_GuildSearch/panSetup/btnOk");
-		Yes(p, "Found a guild for 300,000 coins?");
+		Flows.Yes(p, "Found a guild for 300,000 coins?");
 	}
 
 	/// <summary>Without a guild: the list's first guild, and its join button.</summary>
@@ -97,7 +83,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 		p.Click("UI026_GuildSearch/panItemList/grpItem_0/btnGuild_0");
 		p.WaitFor("UI026_GuildInfo", "btnAdd [BtnAddGuildClick]");
 		p.Click("UI026_GuildInfo/btnAdd");
-		Ok(p, "Your request to join was sent.");
+		Flows.Ok(p, "Your request to join was sent.");
 	}
 
 	/// <summary>The leader's join requests: guild, member list, requests; the newest is row 0.</summary>
@@ -136,9 +122,9 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.WaitFor("UI026_GuildSearch", "[BtnSetupClick]");
 			p.Click("UI026_GuildSearch/btnSetup");
 			p.Click("UI026_GuildSearch/panSetup/btnOk");
-			Ok(p, "Enter a guild name.");
+			Flows.Ok(p, "Enter a guild name.");
 			Found(p, "Sakura");
-			Ok(p, "Your guild is founded!");
+			Flows.Ok(p, "Your guild is founded!");
 			List<string> info = p.WaitFor("UI026_GuildInfo", "lblGuildName = Sakura");
 			Assert.Contains(info, l => l.EndsWith("grpGuildInfo/lblGuildLV = 1"));
 			Assert.Contains(info, l => l.EndsWith("grpGuildInfo/lblMemberNow = 1"));
@@ -180,13 +166,13 @@ public class GuildTests : IClassFixture<GuildFixture>
 			lead.Click("UI026_MemberInvite/panItemList/grpItem_0/btnNO_0");
 			Assert.True(stage.SawSince(mark, "guild reject"));
 			member.Click("UI026_GuildInfo/btnAdd");
-			Ok(member, "Your request to join was sent.");
+			Flows.Ok(member, "Your request to join was sent.");
 			lead.Click("UI026_MemberInvite/btnClose");
 			lead.Wait(11);
 			lead.Click("UI026_MemberList/grpFuncButton/btnRegNotify");
 			lead.WaitFor("UI026_MemberInvite", "grpItem_0/lblName = " + GuildFixture.MemberName);
 			lead.Click("UI026_MemberInvite/panItemList/grpItem_0/btnYES_0");
-			Ok(lead, "The player joined your guild.");
+			Flows.Ok(lead, "The player joined your guild.");
 		}
 		Assert.True(stage.SawSince(mark, "guild join id=1 acc=" + Flows.Account(GuildFixture.Member)));
 	}
@@ -207,16 +193,16 @@ public class GuildTests : IClassFixture<GuildFixture>
 			lead.Click("UI026_MemberList/panItemList/grpItem_0/btnCard_0");
 			lead.WaitFor("UI017_SocialInfo", "[BtnSetSubLeaderClick]");
 			lead.Click("UI017_SocialInfo/grpFuncBtnGuild/btnSetSubLeader");
-			Yes(lead, "Make this member a sub-leader?");
-			Ok(lead, "The member is now a sub-leader.");
+			Flows.Yes(lead, "Make this member a sub-leader?");
+			Flows.Ok(lead, "The member is now a sub-leader.");
 			lead.WaitFor("UI017_SocialInfo", "lblPlGuildRank = Sub-leader");
 			Assert.True(stage.SawSince(mark, "send 18,47 len=12 acc=" + acc));
 			lead.Click("UI017_SocialInfo/grpFuncBtnGuild/btnSetSubLeader");
-			Yes(lead, "Remove the sub-leader role?");
-			Ok(lead, "The member is now a plain member.");
+			Flows.Yes(lead, "Remove the sub-leader role?");
+			Flows.Ok(lead, "The member is now a plain member.");
 			lead.Click("UI017_SocialInfo/grpFuncBtnGuild/btnKickOff");
-			Yes(lead, "Remove this member from the guild?");
-			Ok(lead, "The member was removed.");
+			Flows.Yes(lead, "Remove this member from the guild?");
+			Flows.Ok(lead, "The member was removed.");
 			member.WaitFor("UI_MsgBox1Btn", Box + "You are no longer in a guild.");
 			List<string> list = lead.WaitFor("UI026_MemberList", "grpMember/lblNum = 1");
 			Assert.DoesNotContain(list, l => l.Contains("grpItem_0/lblName"));
@@ -235,15 +221,15 @@ public class GuildTests : IClassFixture<GuildFixture>
 			Apply(member);
 			OpenRequests(lead);
 			lead.Click("UI026_MemberInvite/panItemList/grpItem_0/btnYES_0");
-			Ok(lead, "The player joined your guild.");
+			Flows.Ok(lead, "The player joined your guild.");
 			member.Click("UI026_GuildInfo/btnMain");
 			OpenGuild(member);
 			member.WaitFor("UI026_GuildInfo", "[BtnMemberListClick]");
 			member.Click("UI026_GuildInfo/grpGuildInfo/btnMemberList");
 			member.WaitFor("UI026_MemberList", "[BtnQuitGuildClick]");
 			member.Click("UI026_MemberList/grpFuncButton/btnQuitGuild");
-			Yes(member, "Leave the guild?");
-			Ok(member, "You are no longer in a guild.");
+			Flows.Yes(member, "Leave the guild?");
+			Flows.Ok(member, "You are no longer in a guild.");
 			member.WaitFor("UI001_Menu", "[OpenGuild]");
 		}
 		Assert.True(stage.SawSince(mark, "guild leave id=1 acc=" + Flows.Account(GuildFixture.Member)));
@@ -263,7 +249,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.WaitFor("UI026_GuildConvert", "type1/lblNum = 400");
 			p.Do("type UI026_GuildConvert/panItemList/grpItem0/type1/edtInput 500");
 			p.Click("UI026_GuildConvert/panItemList/grpItem0/type1/btnConvert_1");
-			Ok(p, "You do not have that many points.");
+			Flows.Ok(p, "You do not have that many points.");
 			// Literature, Art and Sports turn into resources 1, 3 and 2 (GConst.GUILD_STP_CONVERT_TARGET).
 			foreach (int stat in new[] { 1, 3, 4 })
 			{
@@ -279,12 +265,12 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.WaitFor("UI026_GuildResource", "[BtnSacClick]");
 			p.Do("type UI026_GuildResource/panList/grp1/edtInput 300");
 			p.Click("UI026_GuildResource/panList/grp1/btnSac_1");
-			Ok(p, "Not enough resources.");
+			Flows.Ok(p, "Not enough resources.");
 			for (int i = 1; i <= 3; i++)
 			{
 				p.Do("type UI026_GuildResource/panList/grp" + i + "/edtInput 200");
 				p.Click("UI026_GuildResource/panList/grp" + i + "/btnSac_" + i);
-				Ok(p, "You gave 200 points to the guild.");
+				Flows.Ok(p, "You gave 200 points to the guild.");
 			}
 			List<string> res = p.WaitFor("UI026_GuildResource", "grpInfo/lblSacPoint = 600");
 			for (int i = 1; i <= 3; i++) Assert.Contains(res, l => l.EndsWith("grp" + i + "/lblGuildRes = 200"));
@@ -303,27 +289,27 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.Click("UI026_GuildInfo/grpGuildInfo/btnShowDetail");
 			p.WaitFor("UI026_GuildInfo", "[BtnGuildLvUpClick]");
 			p.Click("UI026_GuildInfo/grpDetail/grpLvUpNeed/btnGuildLvUp");
-			Yes(p, "Level up the Guild?");
-			Ok(p, "The Guild level-up has started.");
+			Flows.Yes(p, "Level up the Guild?");
+			Flows.Ok(p, "The Guild level-up has started.");
 			p.WaitFor("UI026_GuildInfo", "grpLvUpTime/lblLvUpTime = 0：00：");
 			p.Click("UI026_GuildInfo/grpDetail/grpLvUpTime/btnGuildLvUpNow");
-			Yes(p, "Take half the build time off for 20 gems?");
+			Flows.Yes(p, "Take half the build time off for 20 gems?");
 			Assert.True(stage.SawSince(mark, "guild rush id=1 slot=0"));
 			Assert.True(stage.SawSince(mark, "send 18,49 len=12 acc=" + Flows.Account(GuildFixture.Leader)));
 			p.Click("UI026_GuildInfo/grpDetail/btnCloseDetail");
 			p.Click("UI026_GuildInfo/grpBtn/btnBuild");
 			p.WaitFor("UI026_GuildBuild", "lblBuildName = Hall");
 			p.Click("UI026_GuildBuild/grpInfo/grpBuildLvUp/btnLvUp");
-			Yes(p, "Level up the Hall?");
-			Ok(p, "The Hall level-up has started.");
+			Flows.Yes(p, "Level up the Hall?");
+			Flows.Ok(p, "The Hall level-up has started.");
 			p.Click("UI026_GuildBuild/grpBtnBuild/btnBuild_2");
 			p.WaitFor("UI026_GuildBuild", "lblBuildName = Library");
 			p.Click("UI026_GuildBuild/grpInfo/grpBuildLvUp/btnLvUp");
-			Ok(p, "Another building is in progress.");
+			Flows.Ok(p, "Another building is in progress.");
 			p.Click("UI026_GuildBuild/grpBtnBuild/btnBuild_1");
 			p.WaitFor("UI026_GuildBuild", "grpBuildTime/lblLvUpTime = 0：00：");
 			p.Click("UI026_GuildBuild/grpInfo/grpBuildTime/btnBuildNow");
-			Yes(p, "Take half the build time off for 20 gems?");
+			Flows.Yes(p, "Take half the build time off for 20 gems?");
 			// Each level-up takes a minute; half is taken off, the rest runs out in real time (18,46).
 			p.WaitFor("UI026_GuildBuild", "grpBuildName/lblBuildLv = 2", 400);
 			Assert.True(stage.SawSince(mark, "guild levelup done id=1 slot=0 level=2"));
@@ -350,7 +336,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.WaitFor("UI026_GuildBuff", "grpBuff0/Buff_0/lblBuffName = Bright Smile");
 			p.Click("UI026_GuildBuff/panItemList/grpBuff0/Buff_0");
 			p.Click("UI026_GuildBuff/btnOK");
-			Ok(p, "The buff is on.");
+			Flows.Ok(p, "The buff is on.");
 			List<string> buff = p.WaitFor("UI026_GuildBuff", "grpInfo/lblSacPoint = 595");
 			// The buff's time left (a buff not taken shows its length in minutes).
 			Assert.Contains(buff, l => l.StartsWith("Time: ") && l.Contains("："));
@@ -374,7 +360,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.WaitFor("UI026_GuildQuest", "grp1/grpTime/lblTime = 59：");
 			Assert.Contains(p.Show("UI026_GuildQuest"), l => l.EndsWith("grpInfo/lblSacPoint = 495"));
 			p.Click("UI026_GuildQuest/panList/grp1/btnSpeed_1");
-			Yes(p, "Finish it now for 20 gems?");
+			Flows.Yes(p, "Finish it now for 20 gems?");
 			p.WaitFor("UI026_GuildQuest", "grp1/btnFinish_1 [BtnFinishClick]");
 			p.Click("UI026_GuildQuest/panList/grp1/btnFinish_1");
 			p.WaitFor("UI026_GuildQuest", "[BtnSureFinishClick]");
@@ -415,10 +401,10 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.Click("UI026_GuildInfo/grpDetail/grpMainDetail/btnEdtName");
 			p.Do("type UI026_GuildInfo/grpEditName/edtGuildName admin");
 			p.Click("UI026_GuildInfo/grpEditName/btnOk");
-			Ok(p, "That name cannot be used.");
+			Flows.Ok(p, "That name cannot be used.");
 			p.Do("type UI026_GuildInfo/grpEditName/edtGuildName Sakurabana");
 			p.Click("UI026_GuildInfo/grpEditName/btnOk");
-			Yes(p, "Rename the guild to Sakurabana for 50 gems?");
+			Flows.Yes(p, "Rename the guild to Sakurabana for 50 gems?");
 			p.WaitFor("UI026_GuildInfo", "grpGuildInfo/lblGuildName = Sakurabana");
 		}
 		Assert.True(stage.SawSince(mark, "guild comment id=1 text=Welcome all"));
@@ -433,13 +419,13 @@ public class GuildTests : IClassFixture<GuildFixture>
 		{
 			OpenGuildBattle(member);
 			member.Click("UI023_Activity/G0/Content/B2");
-			Ok(member, "Join a guild first.");
+			Flows.Ok(member, "Join a guild first.");
 		}
 		using (Player rival = Flows.LoggedIn(stage, GuildFixture.Rival))
 		{
 			OpenGuild(rival);
 			Found(rival, "Rivals");
-			Ok(rival, "Your guild is founded!");
+			Flows.Ok(rival, "Your guild is founded!");
 		}
 		using (Player p = Flows.LoggedIn(stage, GuildFixture.Leader))
 		{

@@ -65,13 +65,6 @@ public class PlayerTests : IClassFixture<RoleFixture>
 		p.Click("UI001_Menu/Menu/" + button);
 	}
 
-	/// <summary>Answers a yes/no box that must show the text.</summary>
-	private static void Yes(Player p, string text)
-	{
-		p.WaitFor("UI_MsgBox2Btn/L0", text);
-		p.Click("UI_MsgBox2Btn/B0");
-	}
-
 	/// <summary>Closes a message box that must show the text.</summary>
 	private static void Told(Player p, string text)
 	{
@@ -88,7 +81,7 @@ public class PlayerTests : IClassFixture<RoleFixture>
 			p.Click("UI016_ClubList/B0");
 			p.WaitFor("UI016_Club/G0/L0", "Tennis Club");
 			p.Click("UI016_Club/B1");
-			Yes(p, "Join this club?");
+			Flows.Yes(p, "Join this club?");
 			Saw("club change acc=" + Acc + " club=1 isChange=0");
 			p.WaitFor("UI016_Club/B1/L0", "Train");
 
@@ -101,7 +94,7 @@ public class PlayerTests : IClassFixture<RoleFixture>
 			p.Click("UI016_ClubList/B1");
 			p.WaitFor("UI016_Club/G0/L0", "Music Club");
 			p.Click("UI016_Club/B1");
-			Yes(p, "Join this club?");
+			Flows.Yes(p, "Join this club?");
 			Saw("club change acc=" + Acc + " club=2 isChange=1");
 			p.Click("UI016_Club/B2");
 			p.WaitFor("UI016_ClubList", "B2 [SelClub]");
@@ -129,12 +122,12 @@ public class PlayerTests : IClassFixture<RoleFixture>
 			Tap(p, "UI001_Main/B4", "UI011_Energy/G1/G0/L2", "= 1");
 			Saw("item price item=8 price=20 acc=" + Acc);
 			p.Click("UI011_Energy/G4/B1");
-			Yes(p, "Spend 20 gems for +5 max action points?");
+			Flows.Yes(p, "Spend 20 gems for +5 max action points?");
 			Told(p, "Not enough gems.");
 
 			Set("gem", 100);
 			p.Click("UI011_Energy/G4/B1");
-			Yes(p, "Spend 20 gems for +5 max action points?");
+			Flows.Yes(p, "Spend 20 gems for +5 max action points?");
 			Told(p, "Max action points are now");
 			Saw("item buy ok item=8 price=20 gem=80 acc=" + Acc);
 
@@ -213,18 +206,18 @@ public class PlayerTests : IClassFixture<RoleFixture>
 			Menu(p, "C0/B0");
 			p.WaitFor("UI010_PlayerInfo", "B4 [B_ChgName]");
 			p.Click("UI010_PlayerInfo/B4");
-			Yes(p, "Changing the name costs 30 gems.");
+			Flows.Yes(p, "Changing the name costs 30 gems.");
 			p.Do("type UI010_PlayerInfo/pEditName/I0 Mori");
 			p.Do("type UI010_PlayerInfo/pEditName/I1 Jun");
 			Flows.Pick(p, "UI010_PlayerInfo/pEditName/L0");
 			Flows.Pick(p, "UI010_PlayerInfo/pEditName/L1");
 			p.Click("UI010_PlayerInfo/pEditName/B0");
-			Yes(p, "Change the name to MoriJun for 30 gems?");
+			Flows.Yes(p, "Change the name to MoriJun for 30 gems?");
 			Told(p, "Not enough gems.");
 
 			Set("gem", 100);
 			p.Click("UI010_PlayerInfo/pEditName/B0");
-			Yes(p, "Change the name to MoriJun for 30 gems?");
+			Flows.Yes(p, "Change the name to MoriJun for 30 gems?");
 			Told(p, "Your name and birthday were changed.");
 			p.WaitFor("UI010_PlayerInfo/G0/L6", "= MoriJun");
 			Saw("name change acc=" + Acc + " name=Mori Jun");
