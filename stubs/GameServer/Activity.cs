@@ -69,17 +69,13 @@ namespace GameServer
 						i.RestrictKind = (byte)TableRows.Num(r, "RestrictKind");
 						i.RestrictPara = (uint)TableRows.Num(r, "RestrictPara");
 						i.Leaderboard = (ushort)TableRows.Num(r, "Leaderboard");
-						JsonElement c;
-						if (r.TryGetProperty("ConsumeAy", out c) && c.ValueKind == JsonValueKind.Array)
+						foreach (JsonElement e in TableRows.Items(r, "ConsumeAy"))
 						{
-							foreach (JsonElement e in c.EnumerateArray())
-							{
-								TRewardData t = new TRewardData(true);
-								t.rewardKind = (byte)TableRows.Num(e, "rewardKind");
-								t.rewardPraAy[0] = (uint)TableRows.At(e, "rewardPraAy", 0);
-								t.rewardPraAy[1] = (uint)TableRows.At(e, "rewardPraAy", 1);
-								if (t.rewardKind != 0) i.Consume.Add(t);
-							}
+							TRewardData t = new TRewardData(true);
+							t.rewardKind = (byte)TableRows.Num(e, "rewardKind");
+							t.rewardPraAy[0] = (uint)TableRows.At(e, "rewardPraAy", 0);
+							t.rewardPraAy[1] = (uint)TableRows.At(e, "rewardPraAy", 1);
+							if (t.rewardKind != 0) i.Consume.Add(t);
 						}
 						d[(ushort)TableRows.Num(r, "ActID")] = i;
 					}

@@ -368,16 +368,12 @@ namespace GameServer
 					c.Id = (ushort)TableRows.Num(r, "comboID");
 					c.Mark2 = (ushort)TableRows.Num(r, "mark2ID");
 					c.Kind = (byte)TableRows.Num(r, "comboKind");
-					JsonElement items;
-					if (r.TryGetProperty("comboItemAy", out items) && items.ValueKind == JsonValueKind.Array)
+					foreach (JsonElement it in TableRows.Items(r, "comboItemAy"))
 					{
-						foreach (JsonElement it in items.EnumerateArray())
-						{
-							ushort id = (ushort)TableRows.Num(it, "itemId");
-							if (id == 0) continue;
-							c.Items.Add(id);
-							c.Love.Add((int)TableRows.Num(it, "needLovePoint"));
-						}
+						ushort id = (ushort)TableRows.Num(it, "itemId");
+						if (id == 0) continue;
+						c.Items.Add(id);
+						c.Love.Add((int)TableRows.Num(it, "needLovePoint"));
 					}
 					// Kinds 2 and 4 are made of stats, not cards: no team makes them.
 					if (c.Kind != 2 && c.Kind != 4) Combos.Add(c);

@@ -84,7 +84,7 @@ namespace GameServer
 					c.Kind = (byte)TableRows.Num(r, "cardKind");
 					c.NpcId = (ushort)TableRows.Num(r, "npcId");
 					c.Rarity = (byte)TableRows.Num(r, "cardRarity");
-					Fill(r, "cardMarkAy", c.Marks);
+					for (int k = 0; k < c.Marks.Length; k++) c.Marks[k] = (ushort)TableRows.At(r, "cardMarkAy", k);
 					c.Groups[0] = (ushort)TableRows.Num(r, "card2RndGroup1");
 					c.Groups[1] = (ushort)TableRows.Num(r, "card2RndGroup2");
 					c.Groups[2] = (ushort)TableRows.Num(r, "card2RndGroup3");
@@ -113,7 +113,7 @@ namespace GameServer
 				{
 					CollectRow c = new CollectRow();
 					c.Id = (ushort)TableRows.Num(r, "id");
-					Fill(r, "cardid", c.Cards);
+					for (int k = 0; k < c.Cards.Length; k++) c.Cards[k] = (ushort)TableRows.At(r, "cardid", k);
 					c.RewardKind = (byte)TableRows.Num(r, "rewardkind");
 					c.Pra1 = (uint)TableRows.Num(r, "pra1");
 					c.Pra2 = (uint)TableRows.Num(r, "pra2");
@@ -124,14 +124,10 @@ namespace GameServer
 					ComboRow c = new ComboRow();
 					c.Id = (ushort)TableRows.Num(r, "comboID");
 					c.Kind = (byte)TableRows.Num(r, "comboKind");
-					JsonElement items;
-					if (r.TryGetProperty("comboItemAy", out items) && items.ValueKind == JsonValueKind.Array)
+					foreach (JsonElement it in TableRows.Items(r, "comboItemAy"))
 					{
-						foreach (JsonElement it in items.EnumerateArray())
-						{
-							ushort id = (ushort)TableRows.Num(it, "itemId");
-							if (id != 0) c.Items.Add(id);
-						}
+						ushort id = (ushort)TableRows.Num(it, "itemId");
+						if (id != 0) c.Items.Add(id);
 					}
 					Combos[c.Id] = c;
 				}
@@ -157,18 +153,6 @@ namespace GameServer
 		public static int RarityIdx(byte rarity)
 		{
 			return rarity == 0 ? 0 : (rarity - 1) / 20;
-		}
-
-		static void Fill(JsonElement row, string name, ushort[] into)
-		{
-			JsonElement a;
-			if (!row.TryGetProperty(name, out a) || a.ValueKind != JsonValueKind.Array) return;
-			int i = 0;
-			foreach (JsonElement e in a.EnumerateArray())
-			{
-				if (i < into.Length && e.ValueKind == JsonValueKind.Number) into[i] = (ushort)e.GetInt64();
-				i++;
-			}
 		}
 	}
 

@@ -45,57 +45,32 @@ namespace GameServer
 				Log.Line("data: no Club table; training changes no stats");
 				return;
 			}
-			JsonElement rows;
-			if (root.TryGetProperty("mClubDataDic", out rows))
+			foreach (JsonElement r in TableRows.Items(root, "mClubDataDic"))
 			{
-				foreach (JsonElement r in rows.EnumerateArray())
+				Club c = new Club();
+				for (int i = 0; i < 2; i++) c.PlusKind[i] = (byte)TableRows.At(r, "PlusKindAy", i);
+				c.MinusKind = (byte)TableRows.Num(r, "MinusKind");
+				int lv = 0;
+				foreach (JsonElement p in TableRows.Items(r, "PrizeAy"))
 				{
-					Club c = new Club();
-					int[] plus = Ints(r, "PlusKindAy");
-					for (int i = 0; i < 2 && i < plus.Length; i++) c.PlusKind[i] = (byte)plus[i];
-					c.MinusKind = (byte)TableRows.Num(r, "MinusKind");
-					int lv = 0;
-					JsonElement prizes;
-					if (r.TryGetProperty("PrizeAy", out prizes))
-					{
-						foreach (JsonElement p in prizes.EnumerateArray())
-						{
-							if (lv >= GConstMaxClubLv) break;
-							int[] pv = Ints(p, "PlusValueAy");
-							c.PlusValue[lv] = new ushort[] { (ushort)(pv.Length > 0 ? pv[0] : 0), (ushort)(pv.Length > 1 ? pv[1] : 0) };
-							c.MinusValue[lv] = (ushort)TableRows.Num(p, "MinusValue");
-							c.PrizeKind[lv] = (byte)TableRows.Num(p, "PrizeKind");
-							int[] pp = Ints(p, "PrizePraAy");
-							c.PrizePra[lv] = new uint[] { (uint)(pp.Length > 0 ? pp[0] : 0), (uint)(pp.Length > 1 ? pp[1] : 0) };
-							lv++;
-						}
-					}
-					for (; lv < GConstMaxClubLv; lv++)
-					{
-						c.PlusValue[lv] = new ushort[2];
-						c.PrizePra[lv] = new uint[2];
-					}
-					Clubs[(byte)TableRows.Num(r, "ClubID")] = c;
+					if (lv >= GConstMaxClubLv) break;
+					c.PlusValue[lv] = new ushort[] { (ushort)TableRows.At(p, "PlusValueAy", 0), (ushort)TableRows.At(p, "PlusValueAy", 1) };
+					c.MinusValue[lv] = (ushort)TableRows.Num(p, "MinusValue");
+					c.PrizeKind[lv] = (byte)TableRows.Num(p, "PrizeKind");
+					c.PrizePra[lv] = new uint[] { (uint)TableRows.At(p, "PrizePraAy", 0), (uint)TableRows.At(p, "PrizePraAy", 1) };
+					lv++;
 				}
-			}
-			if (root.TryGetProperty("mClubLVDataDic", out rows))
-			{
-				foreach (JsonElement r in rows.EnumerateArray())
+				for (; lv < GConstMaxClubLv; lv++)
 				{
-					Levels[(byte)TableRows.Num(r, "LV")] = new Level { NeedExp = (uint)TableRows.Num(r, "NeedExp"), UseEnergy = (byte)TableRows.Num(r, "UseEnergy"), GetExp = (ushort)TableRows.Num(r, "GetExp") };
+					c.PlusValue[lv] = new ushort[2];
+					c.PrizePra[lv] = new uint[2];
 				}
+				Clubs[(byte)TableRows.Num(r, "ClubID")] = c;
 			}
-		}
-
-		static int[] Ints(JsonElement row, string name)
-		{
-			List<int> l = new List<int>();
-			JsonElement v;
-			if (row.TryGetProperty(name, out v) && v.ValueKind == JsonValueKind.Array)
+			foreach (JsonElement r in TableRows.Items(root, "mClubLVDataDic"))
 			{
-				foreach (JsonElement e in v.EnumerateArray()) l.Add(e.GetInt32());
+				Levels[(byte)TableRows.Num(r, "LV")] = new Level { NeedExp = (uint)TableRows.Num(r, "NeedExp"), UseEnergy = (byte)TableRows.Num(r, "UseEnergy"), GetExp = (ushort)TableRows.Num(r, "GetExp") };
 			}
-			return l.ToArray();
 		}
 	}
 

@@ -36,11 +36,8 @@ namespace GameServer
 		{
 			TRewardData d = new TRewardData(true);
 			d.rewardKind = (byte)TableRows.Num(e, "rewardKind");
-			if (e.TryGetProperty("rewardPraAy", out JsonElement pra))
-			{
-				int i = 0;
-				foreach (JsonElement v in pra.EnumerateArray()) if (i < 2) d.rewardPraAy[i++] = (uint)v.GetInt64();
-			}
+			d.rewardPraAy[0] = (uint)TableRows.At(e, "rewardPraAy", 0);
+			d.rewardPraAy[1] = (uint)TableRows.At(e, "rewardPraAy", 1);
 			return d;
 		}
 
@@ -83,13 +80,10 @@ namespace GameServer
 			byte[] counts = daily ? a.DailyExchange : a.EverExchange;
 			int ci = id - (daily ? 1001 : 2001);
 			List<TRewardData> needs = new List<TRewardData>();
-			if (found && row.TryGetProperty("NeedItemAy", out JsonElement needAy))
+			foreach (JsonElement n in TableRows.Items(row, "NeedItemAy"))
 			{
-				foreach (JsonElement n in needAy.EnumerateArray())
-				{
-					TRewardData d = Reward(n.GetProperty("Item"));
-					if (d.rewardKind != 0) needs.Add(d);
-				}
+				TRewardData d = Reward(n.GetProperty("Item"));
+				if (d.rewardKind != 0) needs.Add(d);
 			}
 			byte ret = 1;
 			if (!found || ExchangeSecsLeft(id) == 0) ret = 0;

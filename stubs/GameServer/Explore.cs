@@ -142,9 +142,8 @@ namespace GameServer
 				foreach (JsonElement r in TableRows.Rows("ExploStr", null))
 				{
 					StageRow st;
-					JsonElement texts;
-					if (!stages.TryGetValue((ushort)TableRows.Num(r, "ID"), out st) || !r.TryGetProperty("Cotent", out texts) || texts.ValueKind != JsonValueKind.Array) continue;
-					foreach (JsonElement t in texts.EnumerateArray())
+					if (!stages.TryGetValue((ushort)TableRows.Num(r, "ID"), out st)) continue;
+					foreach (JsonElement t in TableRows.Items(r, "Cotent"))
 					{
 						ushort c = (ushort)TableRows.Num(t, "CardID");
 						if (c != 0 && !st.TextCards.Contains(c)) st.TextCards.Add(c);

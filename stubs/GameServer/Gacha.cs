@@ -78,10 +78,7 @@ namespace GameServer
 				m.Close = Date(r, "Remove");
 				string[] odds = { "N_Odds", "R_Odds", "SR_Odds", "SSR_Odds", "SSSR_Odds" };
 				for (int i = 0; i < odds.Length; i++) m.Odds[i] = (ushort)TableRows.Num(r, odds[i]);
-				if (r.TryGetProperty("CardID", out JsonElement ids))
-				{
-					foreach (JsonElement id in ids.EnumerateArray()) if (id.GetInt32() > 0) m.Cards.Add((ushort)id.GetInt32());
-				}
+				foreach (JsonElement id in TableRows.Items(r, "CardID")) if (id.GetInt32() > 0) m.Cards.Add((ushort)id.GetInt32());
 				Machines.Add(m);
 			}
 			foreach (JsonElement r in TableRows.Rows("Card", null)) Rarity[(ushort)TableRows.Num(r, "cardId")] = (byte)TableRows.Num(r, "cardRarity");

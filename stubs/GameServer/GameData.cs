@@ -85,35 +85,27 @@ namespace GameServer
 				m.LimitLv = (ushort)TableRows.Num(r, "limitLv");
 				m.PreMissionId = (ushort)TableRows.Num(r, "preMissionId");
 				m.MainStoryId = (ushort)TableRows.Num(r, "mainStoryId");
-				JsonElement conds;
-				if (r.TryGetProperty("conditionData", out conds) && conds.ValueKind == JsonValueKind.Array)
+				int i = 0;
+				foreach (JsonElement c in TableRows.Items(r, "conditionData"))
 				{
-					int i = 0;
-					foreach (JsonElement c in conds.EnumerateArray())
-					{
-						if (i >= 3) break;
-						m.CondKind[i] = (byte)TableRows.Num(c, "condKind");
-						uint[] pra = Pair(c, "praAy");
-						m.CondPra1[i] = pra[0];
-						m.CondPra2[i] = pra[1];
-						i++;
-					}
+					if (i >= 3) break;
+					m.CondKind[i] = (byte)TableRows.Num(c, "condKind");
+					uint[] pra = Pair(c, "praAy");
+					m.CondPra1[i] = pra[0];
+					m.CondPra2[i] = pra[1];
+					i++;
 				}
 				m.RewardExp = (uint)TableRows.Num(r, "rewardExp");
 				m.RewardMoney = (uint)TableRows.Num(r, "rewardMoney");
-				JsonElement items;
-				if (r.TryGetProperty("rewardItem", out items) && items.ValueKind == JsonValueKind.Array)
+				i = 0;
+				foreach (JsonElement it in TableRows.Items(r, "rewardItem"))
 				{
-					int i = 0;
-					foreach (JsonElement it in items.EnumerateArray())
-					{
-						if (i >= 4) break;
-						m.RewardKind[i] = (byte)TableRows.Num(it, "rewardKind");
-						uint[] pra = Pair(it, "rewardPraAy");
-						m.RewardPra1[i] = pra[0];
-						m.RewardPra2[i] = pra[1];
-						i++;
-					}
+					if (i >= 4) break;
+					m.RewardKind[i] = (byte)TableRows.Num(it, "rewardKind");
+					uint[] pra = Pair(it, "rewardPraAy");
+					m.RewardPra1[i] = pra[0];
+					m.RewardPra2[i] = pra[1];
+					i++;
 				}
 				Missions[m.Id] = m;
 			}
@@ -210,6 +202,14 @@ namespace GameServer
 			JsonElement a;
 			if (row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out a) && a.ValueKind == JsonValueKind.Array && a.GetArrayLength() > i && a[i].ValueKind == JsonValueKind.Number) return a[i].GetInt64();
 			return 0;
+		}
+
+		/// <summary>The elements of an array field (none when the row is not an object or has no such array).</summary>
+		public static IEnumerable<JsonElement> Items(JsonElement row, string name)
+		{
+			JsonElement a;
+			if (row.ValueKind == JsonValueKind.Object && row.TryGetProperty(name, out a) && a.ValueKind == JsonValueKind.Array) return a.EnumerateArray();
+			return Array.Empty<JsonElement>();
 		}
 	}
 }

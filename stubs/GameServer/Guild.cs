@@ -163,7 +163,7 @@ namespace GameServer
 				d.guildLv = (ushort)TableRows.Num(r, "guildLv");
 				d.memberMax = (ushort)TableRows.Num(r, "memberMax");
 				d.subLeaderMax = (byte)TableRows.Num(r, "subLeaderMax");
-				Nums(r, "needResAy", d.needResAy);
+				for (int k = 0; k < d.needResAy.Length; k++) d.needResAy[k] = (uint)TableRows.At(r, "needResAy", k);
 				d.needTime = (ushort)TableRows.Num(r, "needTime");
 				lv[d.guildLv] = d;
 			}
@@ -171,7 +171,7 @@ namespace GameServer
 			{
 				TGuildBuildData d = new TGuildBuildData(true);
 				d.buildID = (ushort)TableRows.Num(r, "buildID");
-				Nums(r, "needResAy", d.needResAy);
+				for (int k = 0; k < d.needResAy.Length; k++) d.needResAy[k] = (uint)TableRows.At(r, "needResAy", k);
 				d.needTime = (ushort)TableRows.Num(r, "needTime");
 				d.needGuildLv = (ushort)TableRows.Num(r, "needGuildLv");
 				d.buffMark2ID = (ushort)TableRows.Num(r, "buffMark2ID");
@@ -186,17 +186,6 @@ namespace GameServer
 			}
 			sLv = lv;
 			Log.Line("data: guild levels=" + sLv.Count + " buildings=" + sBuild.Count);
-		}
-
-		static void Nums(JsonElement row, string name, uint[] into)
-		{
-			JsonElement a;
-			if (!row.TryGetProperty(name, out a) || a.ValueKind != JsonValueKind.Array) return;
-			int i = 0;
-			foreach (JsonElement e in a.EnumerateArray())
-			{
-				if (i < into.Length) into[i++] = (uint)e.GetInt64();
-			}
 		}
 	}
 

@@ -180,17 +180,13 @@ namespace GameServer
 						row.CondKind = (byte)cond.GetProperty("condKind").GetInt32();
 						row.CondPra = (uint)TableRows.At(cond, "praAy", 0);
 						row.Target = (uint)TableRows.At(cond, "praAy", 1);
-						JsonElement rewards;
-						if (e.TryGetProperty("achFinRewardAy", out rewards))
+						foreach (JsonElement w in TableRows.Items(e, "achFinRewardAy"))
 						{
-							foreach (JsonElement w in rewards.EnumerateArray())
-							{
-								TRewardData d = new TRewardData(true);
-								d.rewardKind = (byte)w.GetProperty("rewardKind").GetInt32();
-								d.rewardPraAy[0] = (uint)TableRows.At(w, "rewardPraAy", 0);
-								d.rewardPraAy[1] = (uint)TableRows.At(w, "rewardPraAy", 1);
-								if (d.rewardKind != 0) row.Rewards.Add(d);
-							}
+							TRewardData d = new TRewardData(true);
+							d.rewardKind = (byte)w.GetProperty("rewardKind").GetInt32();
+							d.rewardPraAy[0] = (uint)TableRows.At(w, "rewardPraAy", 0);
+							d.rewardPraAy[1] = (uint)TableRows.At(w, "rewardPraAy", 1);
+							if (d.rewardKind != 0) row.Rewards.Add(d);
 						}
 						t[row.Id] = row;
 					}

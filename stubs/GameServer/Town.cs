@@ -69,7 +69,7 @@ namespace GameServer
 			foreach (JsonElement r in TableRows.Rows("Study", null))
 			{
 				Job j = ReadJob(r, "studyId");
-				Stats(r, "rewardStPower", j.RewardStat);
+				for (int k = 0; k < j.RewardStat.Length; k++) j.RewardStat[k] = (int)TableRows.At(r, "rewardStPower", k);
 				Study[j.Id] = j;
 			}
 			foreach (JsonElement r in TableRows.Rows("Work", null))
@@ -89,9 +89,7 @@ namespace GameServer
 			}
 			foreach (JsonElement r in TableRows.Rows("CG", null))
 			{
-				JsonElement cgs;
-				if (!r.TryGetProperty("CGNoAy", out cgs) || cgs.ValueKind != JsonValueKind.Array) continue;
-				foreach (JsonElement c in cgs.EnumerateArray())
+				foreach (JsonElement c in TableRows.Items(r, "CGNoAy"))
 				{
 					AvgCg[(ushort)TableRows.Num(c, "AVGNo")] = (ushort)TableRows.Num(c, "CGNo");
 				}
@@ -105,38 +103,17 @@ namespace GameServer
 			j.Id = (ushort)TableRows.Num(r, idName);
 			j.NeedAct = (int)TableRows.Num(r, "needAct");
 			j.Exp = (uint)TableRows.Num(r, "rewardExpMin");
-			Stats(r, "needStPowerAy", j.NeedStat);
-			JsonElement cards;
-			if (r.TryGetProperty("rewardCardIdAy", out cards) && cards.ValueKind == JsonValueKind.Array)
-			{
-				int i = 0;
-				foreach (JsonElement c in cards.EnumerateArray())
-				{
-					if (i < j.Cards.Length) j.Cards[i++] = (uint)c.GetInt64();
-				}
-			}
+			for (int k = 0; k < j.NeedStat.Length; k++) j.NeedStat[k] = (int)TableRows.At(r, "needStPowerAy", k);
+			for (int k = 0; k < j.Cards.Length; k++) j.Cards[k] = (uint)TableRows.At(r, "rewardCardIdAy", k);
 			return j;
 		}
 
 		static void Groups(JsonElement root, string section, Dictionary<ushort, Job> jobs)
 		{
-			JsonElement rows;
-			if (root.ValueKind != JsonValueKind.Object || !root.TryGetProperty(section, out rows) || rows.ValueKind != JsonValueKind.Array) return;
-			foreach (JsonElement r in rows.EnumerateArray())
+			foreach (JsonElement r in TableRows.Items(root, section))
 			{
 				Job j;
 				if (jobs.TryGetValue((ushort)TableRows.Num(r, "textId"), out j)) j.Group = (byte)TableRows.Num(r, "textGroup");
-			}
-		}
-
-		static void Stats(JsonElement row, string name, int[] into)
-		{
-			JsonElement a;
-			if (!row.TryGetProperty(name, out a) || a.ValueKind != JsonValueKind.Array) return;
-			int i = 0;
-			foreach (JsonElement e in a.EnumerateArray())
-			{
-				if (i < into.Length) into[i++] = e.GetInt32();
 			}
 		}
 	}
