@@ -71,10 +71,7 @@ namespace GameServer
 						i.Leaderboard = (ushort)TableRows.Num(r, "Leaderboard");
 						foreach (JsonElement e in TableRows.Items(r, "ConsumeAy"))
 						{
-							TRewardData t = new TRewardData(true);
-							t.rewardKind = (byte)TableRows.Num(e, "rewardKind");
-							t.rewardPraAy[0] = (uint)TableRows.At(e, "rewardPraAy", 0);
-							t.rewardPraAy[1] = (uint)TableRows.At(e, "rewardPraAy", 1);
+							TRewardData t = TableRows.Reward(e);
 							if (t.rewardKind != 0) i.Consume.Add(t);
 						}
 						d[(ushort)TableRows.Num(r, "ActID")] = i;
@@ -508,59 +505,17 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Fights an event encounter and sends 7,1. A boss event's fights carry no helper (kind
-		/// STORY) and its king is a boss challenge (PIRATE) with KingHpTimes its hit points: a king
-		/// left standing gets away as the player's raid boss (Boss.cs) and the step is seen through.
-		/// The other events' fights are as on the road (ELITE, a helper after a loss). A win gives
-		/// coins and exp and sees the step through; a loss keeps the encounter for a revive.
+		/// Fights an event encounter (FightEncounter: a boss event's king is a boss challenge). A
+		/// king left standing gets away as the player's raid boss (Boss.cs) and the step is seen
+		/// through. A win gives coins and exp and sees the step through; a loss keeps the encounter
+		/// for a revive.
 		/// </summary>
 		static void EventBattle(Session s, Account a, Encounter e, Reader r, float atk, string how)
 		{
 			ActivityRow act = EventOf(e.Stage);
 			StageRow st = StageOf(e.Stage);
-			bool boss = act.Kind == KindBoss;
-			bool king = e.Kind == RoadEvent.King && boss;
-			Battle b = new Battle((byte)(king ? EBattleKind.PIRATE : boss ? EBattleKind.STORY : EBattleKind.ELITE), e.Stage);
-			foreach (TBagCardData c in Team(a)) b.AddOwn(c);
-			for (int i = 0; i < e.Cards.Count; i++) b.AddEnemy(e.Cards[i], e.Hp[i]);
-			if (king && e.Hp[0] < 0)
-			{
-				Fighter k = b.Enemy[0];
-				k.MaxHp *= KingHpTimes;
-				k.Hp = k.MaxHp;
-			}
-			if (atk != 1f) b.Boost(true, atk, 1f);
-			Account helper = boss ? null : ReadHelper(a, e, r);
-			if (helper != null)
-			{
-				TBagCardData lead = Team(helper)[0];
-				b.FriendHelp(lead.cardId, lead.ranklv);
-			}
-			uint coins = 0;
-			foreach (TBagCardData c in e.Cards) coins += (uint)c.ranklv * 10;
-			b.Reward(RewardMoney, coins, 0);
-			b.Reward(RewardExp, st.Exp, 0);
-			if (!king)
-			{
-				b.RevivePrice = RevivePrice;
-				b.PowerRevivePrice = PowerRevivePrice;
-			}
-			b.CanContinue = (byte)(king ? 0 : 1);
-			if (!boss)
-			{
-				b.Tail = w =>
-				{
-					if (b.Result == 0)
-					{
-						w.U8(e.HelpRes);
-						if (e.HelpRes == 2) WriteHelp(w, e.Help);
-					}
-				};
-			}
-			b.Fight(a, null);
-			Log.Line("event " + how + " acc=" + a.Name + " stage=" + e.Stage + " vs=" + e.Kind.ToString().ToLowerInvariant()
-				+ (helper != null ? " helper=" + helper.PlId : "") + " " + b.Summary());
-			s.Send(7, 1, b.Report());
+			bool king = e.Kind == RoadEvent.King && act.Kind == KindBoss;
+			Battle b = FightEncounter(s, a, e, r, atk, "event", how, act.Kind == KindBoss);
 			byte type = EventSaveType(act.Kind);
 			if (b.Result == (byte)BattleSys.win_kind.WinKindNormal || king)
 			{

@@ -32,15 +32,6 @@ namespace GameServer
 			return 0;
 		}
 
-		static TRewardData Reward(JsonElement e)
-		{
-			TRewardData d = new TRewardData(true);
-			d.rewardKind = (byte)TableRows.Num(e, "rewardKind");
-			d.rewardPraAy[0] = (uint)TableRows.At(e, "rewardPraAy", 0);
-			d.rewardPraAy[1] = (uint)TableRows.At(e, "rewardPraAy", 1);
-			return d;
-		}
-
 		/// <summary>14,40 (no payload): u16 n x (u16 exchange id, u32 seconds left) of the open exchanges.</summary>
 		[Msg(14, 40)]
 		static void ExchangeList(Session s, Reader r)
@@ -82,7 +73,7 @@ namespace GameServer
 			List<TRewardData> needs = new List<TRewardData>();
 			foreach (JsonElement n in TableRows.Items(row, "NeedItemAy"))
 			{
-				TRewardData d = Reward(n.GetProperty("Item"));
+				TRewardData d = TableRows.Reward(n.GetProperty("Item"));
 				if (d.rewardKind != 0) needs.Add(d);
 			}
 			byte ret = 1;
@@ -102,7 +93,7 @@ namespace GameServer
 			foreach (TRewardData d in needs) Pay(s, a, d);
 			counts[ci]++;
 			s.Send(3, 0, new Writer().U16(daily ? 82 : 83).U8(ci + 1).U8(counts[ci]));
-			TRewardData get = Reward(row.GetProperty("GetItem"));
+			TRewardData get = TableRows.Reward(row.GetProperty("GetItem"));
 			GiveReward(s, a, get.rewardKind, get.rewardPraAy[0], get.rewardPraAy[1]);
 			Log.Line("exchange " + id + " done count=" + counts[ci] + " got kind=" + get.rewardKind + " " + get.rewardPraAy[0] + "," + get.rewardPraAy[1] + " acc=" + a.Name);
 			s.Send(14, 41, new Writer().U8(1).U16(id).U8(1).U8(get.rewardKind).U32(get.rewardPraAy[0]).U32(get.rewardPraAy[1]));

@@ -644,44 +644,68 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Fights the encounter (the own side at full strength, the enemy with what it has left)
-		/// and sends 7,1; a win gives its rewards and sees the step through, a loss keeps the
-		/// encounter for a revive or another fight. The helper comes from the rest of the request.
+		/// Fights a road or event encounter (the own side at full strength, or atk times it on a
+		/// revive; the enemy with what it has left), logs it under the area's name and sends 7,1.
+		/// The helper comes from the rest of the request; coins for the enemy cards and the stage's
+		/// exp are the rewards. A boss event's fights carry no helper (kind STORY) and its king is a
+		/// boss challenge (PIRATE), with KingHpTimes its hit points at first, that can't be revived;
+		/// the other fights are ELITE.
 		/// </summary>
-		static void RoadBattle(Session s, Account a, Encounter e, Reader r, float atk, string how)
+		static Battle FightEncounter(Session s, Account a, Encounter e, Reader r, float atk, string area, string how, bool boss)
 		{
 			StageRow st = StageOf(e.Stage);
-			Battle b = new Battle((byte)EBattleKind.ELITE, e.Stage);
+			bool king = e.Kind == RoadEvent.King && boss;
+			Battle b = new Battle((byte)(king ? EBattleKind.PIRATE : boss ? EBattleKind.STORY : EBattleKind.ELITE), e.Stage);
 			foreach (TBagCardData c in Team(a)) b.AddOwn(c);
 			for (int i = 0; i < e.Cards.Count; i++) b.AddEnemy(e.Cards[i], e.Hp[i]);
+			if (king && e.Hp[0] < 0)
+			{
+				Fighter k = b.Enemy[0];
+				k.MaxHp *= KingHpTimes;
+				k.Hp = k.MaxHp;
+			}
 			if (atk != 1f) b.Boost(true, atk, 1f);
-
-			Account helper = ReadHelper(a, e, r);
+			Account helper = boss ? null : ReadHelper(a, e, r);
 			if (helper != null)
 			{
 				TBagCardData lead = Team(helper)[0];
 				b.FriendHelp(lead.cardId, lead.ranklv);
 			}
-
 			uint coins = 0;
 			foreach (TBagCardData c in e.Cards) coins += (uint)c.ranklv * 10;
 			b.Reward(RewardMoney, coins, 0);
 			b.Reward(RewardExp, st.Exp, 0);
-			b.RevivePrice = RevivePrice;
-			b.PowerRevivePrice = PowerRevivePrice;
-			b.CanContinue = 1;
-			b.Tail = w =>
+			if (!king)
 			{
-				if (b.Result == 0)
+				b.RevivePrice = RevivePrice;
+				b.PowerRevivePrice = PowerRevivePrice;
+			}
+			b.CanContinue = (byte)(king ? 0 : 1);
+			if (!boss)
+			{
+				b.Tail = w =>
 				{
-					w.U8(e.HelpRes);
-					if (e.HelpRes == 2) WriteHelp(w, e.Help);
-				}
-			};
+					if (b.Result == 0)
+					{
+						w.U8(e.HelpRes);
+						if (e.HelpRes == 2) WriteHelp(w, e.Help);
+					}
+				};
+			}
 			b.Fight(a, null);
-			Log.Line("explore " + how + " acc=" + a.Name + " stage=" + e.Stage + " vs=" + e.Kind.ToString().ToLowerInvariant()
+			Log.Line(area + " " + how + " acc=" + a.Name + " stage=" + e.Stage + " vs=" + e.Kind.ToString().ToLowerInvariant()
 				+ (helper != null ? " helper=" + helper.PlId : "") + " " + b.Summary());
 			s.Send(7, 1, b.Report());
+			return b;
+		}
+
+		/// <summary>
+		/// Fights the encounter (FightEncounter); a win gives its rewards and sees the step through,
+		/// a loss keeps the encounter for a revive or another fight.
+		/// </summary>
+		static void RoadBattle(Session s, Account a, Encounter e, Reader r, float atk, string how)
+		{
+			Battle b = FightEncounter(s, a, e, r, atk, "explore", how, false);
 			if (b.Result == (byte)BattleSys.win_kind.WinKindNormal)
 			{
 				a.Road.Meet = null;

@@ -204,6 +204,16 @@ namespace GameServer
 			return 0;
 		}
 
+		/// <summary>A reward entry of a table (rewardKind, rewardPraAy) as the game's TRewardData.</summary>
+		public static TRewardData Reward(JsonElement e)
+		{
+			TRewardData d = new TRewardData(true);
+			d.rewardKind = (byte)Num(e, "rewardKind");
+			d.rewardPraAy[0] = (uint)At(e, "rewardPraAy", 0);
+			d.rewardPraAy[1] = (uint)At(e, "rewardPraAy", 1);
+			return d;
+		}
+
 		/// <summary>The elements of an array field (none when the row is not an object or has no such array).</summary>
 		public static IEnumerable<JsonElement> Items(JsonElement row, string name)
 		{

@@ -182,10 +182,7 @@ namespace GameServer
 						row.Target = (uint)TableRows.At(cond, "praAy", 1);
 						foreach (JsonElement w in TableRows.Items(e, "achFinRewardAy"))
 						{
-							TRewardData d = new TRewardData(true);
-							d.rewardKind = (byte)w.GetProperty("rewardKind").GetInt32();
-							d.rewardPraAy[0] = (uint)TableRows.At(w, "rewardPraAy", 0);
-							d.rewardPraAy[1] = (uint)TableRows.At(w, "rewardPraAy", 1);
+							TRewardData d = TableRows.Reward(w);
 							if (d.rewardKind != 0) row.Rewards.Add(d);
 						}
 						t[row.Id] = row;
