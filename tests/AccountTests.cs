@@ -145,8 +145,7 @@ public class AccountTests : IClassFixture<RoleFixture>
 		using (Player p = stage.Play(Flows.Device))
 		{
 			Flows.Login(p);
-			p.Click("UI001_Main/B3");
-			p.WaitFor("UI004_Story", "[MainCh]");
+			ExploreTests.OpenMap(p);
 			p.Click("UI004_Story/Tween0/1");
 			p.WaitFor("UI004_Explore", "[SetGo]");
 			p.Click("UI004_Explore/G0/LVBtn0");

@@ -57,15 +57,24 @@ public class CardTests : IClassFixture<CardFixture>
 		return p;
 	}
 
-	/// <summary>Clicks the listed cards in order until the detail shows the name.</summary>
+	/// <summary>
+	/// Clicks the listed cards in order until the detail shows the name; a list that is not filled
+	/// yet gets a few more frames.
+	/// </summary>
 	private static void Pick(Player p, string name)
 	{
-		for (int i = 1; i <= 15; i++)
+		List<string> seen = new List<string>();
+		for (int pass = 0; pass < 4; pass++, p.Wait(0.5))
 		{
-			p.Click(Bag + "CARD" + i);
-			if (Flows.Text(p.Show("UI003_Bag/G1/P2/lblCardName"), "lblCardName") == name) return;
+			seen.Clear();
+			for (int i = 1; i <= 15; i++)
+			{
+				p.Click(Bag + "CARD" + i);
+				seen.Add(Flows.Text(p.Show("UI003_Bag/G1/P2/lblCardName"), "lblCardName"));
+				if (seen[i - 1] == name) return;
+			}
 		}
-		throw new Exception("no card " + name + " in the list");
+		throw new Exception("no card " + name + " in the list: " + string.Join(", ", seen));
 	}
 
 	/// <summary>In the coin shop: buys one of the named item and waits for its card to arrive.</summary>

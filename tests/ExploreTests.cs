@@ -23,7 +23,7 @@ public class ExploreTests : IClassFixture<RoleFixture>
 	}
 
 	/// <summary>The main screen's story button, again while the hub still refuses taps (a terrain loading); returns the map.</summary>
-	private static List<string> OpenMap(Player p)
+	internal static List<string> OpenMap(Player p)
 	{
 		Flows.ToMain(p);
 		for (int i = 0; i < 20; i++)
@@ -315,7 +315,7 @@ public class ExploreTests : IClassFixture<RoleFixture>
 			See(p, "UI012_AvgMode", "lblChat = Here it is, under the flower pot!");
 			Flows.Until(p, "UI004_Explore/G1/G5 [B_DoExplo]");
 			Expect("explore story end acc=" + acc + " stage=1001 avg=30122 progress=2/3");
-			Assert.Contains(p.Show("UI004_Explore/G2/G0"), l => l.EndsWith("L8NOW = 2"));
+			p.WaitFor("UI004_Explore/G2/G0", "L8NOW = 2");
 		}
 	}
 }

@@ -51,7 +51,7 @@ public class TownTests : IClassFixture<RoleFixture>
 	/// <summary>Taps through a story, taking the first choice whenever one is offered, back to the main screen.</summary>
 	private static void Through(Player p)
 	{
-		for (int i = 0; i < 200; i++)
+		for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end; )
 		{
 			List<string> shown = p.Show("UI Root (2D)");
 			if (shown.Any(l => l.EndsWith(Choice + "1 [ButtonSel1Click]"))) p.Click(Choice + "1");
