@@ -192,6 +192,7 @@ public class ActivityTests : IClassFixture<ActFixture>
 
 			// A closed event sends the player back to the activities.
 			Server("activity " + Me + " 5 off", "activity switch id=5 on=0");
+			See(p, "UI023_BossExplore/G1", "G3 [B_DoExplo]");
 			p.Click("UI023_BossExplore/G1/G3");
 			Flows.Ok(p, "This stage is not open to you.");
 			p.WaitFor("UI023_Activity", "[B_ActivityInfo]");
