@@ -339,14 +339,30 @@ public class CardTests : IClassFixture<CardFixture>
 			p.Wait(1);
 			p.Click("UI003_Bag/P4/Panel/B0");
 			p.Wait(0.5);
+			// The exchange shop's Cost Down Charm is a new-evolution card: fed to Aya, her cost goes down.
+			Flows.Exchange(p, 4, "Daily: Cost Down Charm");
+			p.Click("UI024_Exchange/btnClose");
+			p.Wait(0.5);
 			p.Click("UI001_Menu/Menu/C1/B6");
 			p.WaitFor("UI003_Bag/P4/Panel", "L0 = New Evolution");
 			Assert.True(stage.ServerSaw("new evolution acc=" + acc));
+			p.Click("UI003_Bag/G1/P7/G4/B3");
+			Pick(p, "Aya");
+			p.Click("UI003_Bag/G1/P4/B2");
+			p.Click("UI003_Bag/G1/P7/G4/B4");
+			Pick(p, "Cost Down Charm");
+			p.Click("UI003_Bag/G1/P4/B2");
+			p.Click("UI003_Bag/G1/P7/G4/B2");
+			Flows.Yes(p, "Evolve for 200 coins?");
+			List<string> end = p.WaitFor("UI003_Bag/G1/P7/G3", "[B_QuitUpdateEnd]");
+			Assert.Equal("COST", Flows.Text(end, "G2/G0/L0"));
+			Assert.Equal(int.Parse(Flows.Text(end, "G2/G0/L1")) - 1, int.Parse(Flows.Text(end, "G2/G0/L3")));
+			Assert.True(stage.ServerSaw("eat=5701@") && stage.ServerSaw("exchange 1005 done count=1 got kind=4 5701,1 acc=" + acc));
 		}
 	}
 
 	[Fact]
-	public void SellACardForCoins()
+	public void SellACardForCoinsAndFragments()
 	{
 		using (Player p = Start("C0/B1"))
 		{
@@ -354,15 +370,26 @@ public class CardTests : IClassFixture<CardFixture>
 			int cards = Num(p, "UI003_Bag/G3/lblCardNum");
 			p.Click("UI003_Bag/G1/P1/B3");
 			p.WaitFor("UI003_Bag/P4/Panel", "L0 = Sell Cards");
+			// The rarest card first: an R character, whose sale gives a Pink Petal.
+			for (int i = 0; i < 3 && Flows.Text(p.Show(Bag + "Label"), "Label") != "Rarity: high to low"; i++) p.Click("UI003_Bag/G1/P1/B1");
 			p.Click(Bag + "CARD1");
 			int price = Num(p, "UI003_Bag/G1/P6/G3/lblCardSellVal");
+			Assert.Equal("1", Flows.Text(p.Show("UI003_Bag/G1/P6/G3"), "lblCardFragmentVal"));
 			p.Click("UI003_Bag/G1/P6/G2/B2");
 			List<string> box = p.WaitFor("UI_ShopMsgBox", "lblInfo = Sell 1 card(s) for " + price + " coins?");
 			int coins = int.Parse(Flows.Text(box, "grpCoin/lblMoney").Replace(",", ""));
+			string petals = (int.Parse(Flows.Text(box, "grpFragment_1/lblFragment")) + 1).ToString();
+			Assert.Equal(petals, Flows.Text(box, "grpFragment_1/lblNewFragment"));
 			p.Click("UI_ShopMsgBox/grpMoneyInfo/btnOk");
 			Assert.Equal((coins + price).ToString("#,0"), Flows.Text(box, "grpCoin/lblNewMoney"));
 			p.WaitFor("UI003_Bag/G3", "lblCardNum = " + (cards - 1));
 			Assert.True(stage.ServerSaw("sell acc=" + Flows.Account() + " cards=1 coins=+" + price));
+
+			// The next sale counts from the petals the server now keeps.
+			p.Click(Bag + "CARD1");
+			p.Click("UI003_Bag/G1/P6/G2/B2");
+			p.WaitFor("UI_ShopMsgBox", "grpFragment_1/lblFragment = " + petals);
+			p.Click("UI_ShopMsgBox/grpMoneyInfo/btnNo");
 		}
 	}
 

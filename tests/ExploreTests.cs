@@ -212,15 +212,20 @@ public class ExploreTests : IClassFixture<RoleFixture>
 	}
 
 	[Fact]
-	public void AHelperIsChosenAndALostFightIsRevivedWithGemsOrLeft()
+	public void AHelperIsChosenAndALostFightIsRevivedWithAContinueCardOrGemsOrLeft()
 	{
 		const string device = "explore-4";
 		using (Player p = stage.Play(device))
 		{
 			string acc = NewRole(p, device, "Help");
-			// Enemies come at the role's level: at 99 the road's first fight is lost.
-			stage.Server("set " + acc + " lv 99");
+			// Enemies come at the role's level: at 250 the road's first fight is lost, and so are both revives.
+			stage.Server("set " + acc + " lv 250");
 			Clear(p);
+			// A continue card from the exchange shop pays the first revive.
+			Flows.ToMain(p);
+			GachaTests.FromMain(p, "B2", "UI001_Menu", "[Exchange]");
+			Flows.Exchange(p, 3, "Daily: Continue Card");
+			p.Click("UI024_Exchange/btnMain");
 			OpenStage(p);
 			Walk(p, acc, "stage=1001 progress=1/3 event=battle");
 			See(p, "UI004_Explore/G1/G0", "B0 [B_Fight]");
@@ -236,7 +241,12 @@ public class ExploreTests : IClassFixture<RoleFixture>
 			Expect("explore fight acc=" + acc + " stage=1001 vs=battle helper=" + helper + " result=lose");
 			See(p, "UI005_Battle", "BEndBattle [EndBattle]", 60);
 			p.Click("UI005_Battle/Panel6/BEndBattle");
-			See(p, "UI004_Explore/G1/G1", "Continue/B0 [B_Revive]");
+			See(p, "UI004_Explore/G1/G1", "Continue/B0/L2 = 1");
+			p.Click("UI004_Explore/G1/G1/Continue/B0");
+			Expect("explore revive acc=" + acc + " stage=1001 paid=continue card 1 left=0");
+			See(p, "UI005_Battle", "BEndBattle [EndBattle]", 60);
+			p.Click("UI005_Battle/Panel6/BEndBattle");
+			See(p, "UI004_Explore/G1/G1", "Continue/B0/L2 = 0");
 			// Ten gems do not pay a revive of thirty.
 			p.Click("UI004_Explore/G1/G1/Continue/B0");
 			See(p, "UI_MsgBox2Btn", "L0 = Spend 30 gems for Revive?");

@@ -83,6 +83,16 @@ public static class Flows
 		p.Click(yes ? "UI_MsgBox2Btn/B0" : "UI_MsgBox2Btn/B1");
 	}
 
+	/// <summary>From the menu: the exchange shop, the exchange of the named row and its reward; the shop stays open.</summary>
+	public static void Exchange(Player p, int row, string name)
+	{
+		p.Click("UI001_Menu/Menu/C1/B4");
+		p.WaitFor("UI024_Exchange", "item_" + row + "/lblName = " + name);
+		p.Click("UI024_Exchange/panList/item_" + row + "/btnExchange_" + row);
+		p.WaitFor("UI022_Reward", "reward1/lblRewardNum = x1");
+		p.Click("UI022_Reward/UI022_Reward");
+	}
+
 	/// <summary>Opens a picker (month or day) and takes its first row: a tap centres it, a second confirms.</summary>
 	public static void Pick(Player p, string label)
 	{

@@ -37,7 +37,7 @@ public class GachaTests : IClassFixture<RoleFixture>
 	/// Taps a main-screen button until the screen shows the text: the hub ignores taps while a
 	/// camera effect, a masked screen or the town's loading is on (UI001_Main.IsCanClickMainUi).
 	/// </summary>
-	private static List<string> FromMain(Player p, string button, string screen, string text)
+	internal static List<string> FromMain(Player p, string button, string screen, string text)
 	{
 		for (int i = 0; i < 40; i++)
 		{
@@ -313,14 +313,20 @@ public class GachaTests : IClassFixture<RoleFixture>
 			p.Click("UI024_Exchange/grpCode/btnCode");
 			p.WaitFor("UI_MsgBox1Btn/L0", "That did not go through.");
 			p.Click("UI_MsgBox1Btn/B0");
-			stage.Server("code " + Acc + " SPRING 6 50 0");
+			// The code gives the five Pink Petals the first exchange needs.
+			stage.Server("code " + Acc + " SPRING 19 1 5");
 			Assert.True(stage.ServerSaw("exchange code SPRING issued"));
 			p.Click("UI024_Exchange/grpCode/btnCode");
 			Assert.True(stage.ServerSaw("exchange code SPRING ret=1"));
 			p.Click("UI024_Exchange/grpCode/btnCode");
 			p.WaitFor("UI_MsgBox1Btn/L0", "You cannot make this exchange.");
+			p.Click("UI_MsgBox1Btn/B0");
+			p.Click("UI024_Exchange/panList/item_0/btnExchange_0");
+			p.WaitFor("UI022_Reward", "reward1/lblRewardNum = x1");
+			p.WaitFor("UI024_Exchange/panList/item_0/lblLimit", "0/1");
 		}
 		Assert.True(stage.ServerSaw("exchange 1001 refused ret=2"));
+		Assert.True(stage.ServerSaw("exchange 1001 done count=1 got kind=4 5401,1"));
 		Assert.True(stage.ServerSaw("exchange 1003 done count=1 got kind=4 5403,1"));
 	}
 }

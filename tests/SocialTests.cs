@@ -303,7 +303,7 @@ public class SocialTests : IClassFixture<SocialFixture>
 		string acc = Flows.Account(SocialFixture.A);
 		using (Player a = Flows.LoggedIn(stage, SocialFixture.A))
 		{
-			stage.Server("notice " + acc + " 1 1006 1 4 1006 1");
+			stage.Server("notice " + acc + " 1 1006 1 4 1006 1 7 2 0");
 			stage.Server("notice " + acc + " 1 1001 60 4 1001 60");
 			for (int i = 0; i < 58; i++) stage.Server("notice " + acc + " 2 0 0");
 			Message(a, "Your notice box is full. Take or delete notices to get new ones.");
@@ -325,8 +325,14 @@ public class SocialTests : IClassFixture<SocialFixture>
 			a.WaitFor("UI_MsgBox2Btn", "Delete this message?");
 			a.Click("UI_MsgBox2Btn/B0");
 			a.WaitFor("UI019_MailBox", "G1/L2 = 0");
+			// The first notice's two tickets join the Friend Gacha's start ticket in the player's ticket list.
+			a.Click("UI019_MailBox/btnClose");
+			Menu(a, "C0/B0");
+			a.WaitFor("UI010_PlayerInfo", "B2 [Coupon]");
+			a.Click("UI010_PlayerInfo/B2");
+			a.WaitFor("UI010_CashaponList", "UI010_CashaponList/0/L1 = 3");
 		}
-		Assert.True(stage.SawSince(mark, "rewards=1 acc=" + acc));
+		Assert.True(stage.SawSince(mark, "rewards=2 acc=" + acc));
 		Assert.True(stage.SawSince(mark, "send 5,8 len=25 acc=" + acc));
 		Assert.True(stage.SawSince(mark, "notice take refused ret=2 idx=2"));
 		Assert.True(stage.SawSince(mark, "notice delete 59 of 59 acc=" + acc));

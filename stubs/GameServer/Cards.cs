@@ -23,6 +23,9 @@ namespace GameServer
 		public byte Flag;
 		public byte UseNum;
 		public uint Price;
+		/// <summary>The fragment a sale gives (0 none) and how many a card of rank 1 gives.</summary>
+		public byte FragmentKind;
+		public ushort FragmentNum;
 	}
 
 	/// <summary>One collect row: a set of cards and the reward for owning all of them.</summary>
@@ -91,6 +94,8 @@ namespace GameServer
 					c.Flag = (byte)TableRows.Num(r, "cardFlag");
 					c.UseNum = (byte)TableRows.Num(r, "useNum");
 					c.Price = (uint)TableRows.Num(r, "price");
+					c.FragmentKind = (byte)TableRows.Num(r, "fragmentKind");
+					c.FragmentNum = (ushort)TableRows.Num(r, "fragmentNum");
 					Cards[c.Id] = c;
 				}
 				foreach (JsonElement r in TableRows.Rows("CardMark", "mCardMark2DataDic"))
@@ -199,10 +204,6 @@ namespace GameServer
 
 	public static partial class Handlers
 	{
-		// ERewardKind values the card jobs give beyond Rewards.cs
-		public const byte RewardNoBoomTicket = 12;
-		public const byte RewardReMark2Ticket = 17;
-
 		/// <summary>Gems for one more bag page (item 9) and for a new ability (item 13).</summary>
 		public const uint BagPagePrice = 3;
 		public const uint ResetMark2Price = 2;
@@ -253,25 +254,6 @@ namespace GameServer
 			InitCard(ref a.CardAt(page, slot));
 			SendNewCard(s, 0, a, page, slot);
 			return true;
-		}
-
-		/// <summary>A reward, with the two card-job kinds Rewards.cs does not keep: shields and new-ability tickets.</summary>
-		public static void GiveCardReward(Session s, Account a, byte kind, uint pra1, uint pra2)
-		{
-			switch (kind)
-			{
-				case RewardNoBoomTicket:
-					a.Role.Shield += pra1;
-					SendStatU32(s, 69, a.Role.Shield);
-					break;
-				case RewardReMark2Ticket:
-					a.ResetMark2 += pra1;
-					SendStatU32(s, 67, a.ResetMark2);
-					break;
-				default:
-					GiveReward(s, a, kind, pra1, pra2);
-					break;
-			}
 		}
 
 		static string CardStr(byte bag, byte slot, ushort id)
@@ -616,7 +598,9 @@ namespace GameServer
 
 		/// <summary>
 		/// 5,31 sell: u8 n, n x (u8 bag, u8 slot, u16 id) of bag cards. Each goes (5,6) for a tenth of
-		/// its price; then 3,0 coins. Nothing valid still answers one 5,6 (an empty slot) to end the wait.
+		/// its price and its fragments (GCardSys.GetCardSellFragment: fragmentNum times the rank
+		/// within 1..5, 3,0 type 80); then 3,0 coins. Nothing valid still answers one 5,6 (an empty
+		/// slot) to end the wait.
 		/// </summary>
 		[Msg(5, 31)]
 		static void CardSell(Session s, Reader r)
@@ -636,8 +620,10 @@ namespace GameServer
 				}
 				CardRow row = CardTable.Card(id);
 				gain += row != null ? row.Price / 10 : 0;
+				uint frags = row != null && row.FragmentKind != 0 ? (uint)row.FragmentNum * (uint)Math.Clamp((int)a.CardAt(bag, slot).rank, 1, 5) : 0;
 				a.CardAt(bag, slot) = new TBagCardData(true);
 				s.Send(5, 6, new Writer().U8(bag).U8(slot).U16(id));
+				if (frags > 0) GiveReward(s, a, RewardFragment, row.FragmentKind, frags);
 				sold++;
 			}
 			if (sold == 0)
@@ -752,7 +738,7 @@ namespace GameServer
 				return;
 			}
 			a.CollectReward[(set - 1) / 8] |= (byte)(1 << ((set - 1) % 8));
-			GiveCardReward(s, a, row.RewardKind, row.Pra1, row.Pra2);
+			GiveReward(s, a, row.RewardKind, row.Pra1, row.Pra2);
 			Log.Line("collect reward acc=" + a.Name + " set=" + set + " kind=" + row.RewardKind + " pra=" + row.Pra1 + "," + row.Pra2);
 			s.Send(5, 41, new Writer().U16(set));
 		}

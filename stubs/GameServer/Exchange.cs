@@ -18,8 +18,6 @@ namespace GameServer
 
 	public static partial class Handlers
 	{
-		// ERewardKind values an exchange may ask for (src/GameDef.cs).
-		const byte RewardFragment = 19;
 		/// <summary>The period of the kept exchanges (2001-2010): 720 hours.</summary>
 		const long EverPeriod = 720 * 3600;
 

@@ -462,7 +462,7 @@ namespace GameServer
 			}
 			a.Coupon[machine]++;
 			Log.Line("hello spend kind=" + sp + " acc=" + a.PlId + " machine=" + machine + " tickets=" + a.Coupon[machine]);
-			s.Send(3, 0, new Writer().U16(68).U8(machine).U32(a.Coupon[machine]));
+			SendTickets(s, machine);
 		}
 	}
 }

@@ -421,9 +421,6 @@ namespace GameServer
 			s.Send(3, 0, new Writer().U16(87).U8(chr).U16(a.GuildQuests[chr - 1].lovePoint));
 		}
 
-		/// <summary>ERewardKind.Relation.</summary>
-		const byte RewardRelation = 5;
-
 		/// <summary>
 		/// 14,14 items 19/21/22, for mGemPriceAy[4]/[6]/[7] gems: u8 character. Finishes that
 		/// character's running quest of kind 1/2/3 at once; the reply tail is the character

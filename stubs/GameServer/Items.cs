@@ -273,29 +273,38 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Energy cards as rewards (ERewardKind 10 EnergyCan, 11 DateEnergyCan, 15 PKCan): pra1 the
-		/// card slot (1-based, as GFunction.SetReward shows it), pra2 the count; pushed as 3,0 type
-		/// 70 / 71 / 77. Returns false for another kind.
+		/// Counted items as rewards: energy cards (ERewardKind 10 EnergyCan, 11 DateEnergyCan, 15
+		/// PKCan), fragments (19), continue cards (20 RebornPotion) and word collections (22). pra1
+		/// is the slot (1-based, as GFunction.SetReward shows it), pra2 the count; pushed as 3,0
+		/// type 70 / 71 / 77 / 80 (u8 slot, u32) or 81 / 86 (u8 slot, u16). Returns false for
+		/// another kind.
 		/// </summary>
 		public static bool GiveItemReward(Session s, Account a, byte kind, uint pra1, uint pra2)
 		{
-			uint[] cards;
+			uint[] cards = null;
+			ushort[] held = null;
 			ushort type;
 			switch (kind)
 			{
 				case 10: cards = a.Role.EgyCard; type = 70; break;
 				case 11: cards = a.Role.DateCard; type = 71; break;
 				case 15: cards = a.Role.PKCard; type = 77; break;
+				case RewardFragment: cards = a.Fragment; type = 80; break;
+				case RewardRebornPotion: held = a.ContinueFightCard; type = 81; break;
+				case RewardWordCollect: held = a.WordCollect; type = 86; break;
 				default: return false;
 			}
-			if (pra1 < 1 || pra1 > cards.Length)
+			if (pra1 < 1 || pra1 > (cards != null ? cards.Length : held.Length))
 			{
-				Log.Line("reward: card slot " + pra1 + " of kind " + kind + " does not exist acc=" + a.Name);
+				Log.Line("reward: slot " + pra1 + " of kind " + kind + " does not exist acc=" + a.Name);
 				return true;
 			}
-			cards[pra1 - 1] += Math.Max(1u, pra2);
-			Log.Line("reward: energy card kind=" + kind + " slot=" + pra1 + " now=" + cards[pra1 - 1] + " acc=" + a.Name);
-			if (s != null) s.Send(3, 0, new Writer().U16(type).U8((byte)pra1).U32(cards[pra1 - 1]));
+			uint n = Math.Max(1u, pra2);
+			Writer w = new Writer().U16(type).U8((byte)pra1);
+			if (cards != null) w.U32(cards[pra1 - 1] += n);
+			else w.U16(held[pra1 - 1] = (ushort)Math.Min(ushort.MaxValue, held[pra1 - 1] + n));
+			Log.Line("reward: kind=" + kind + " slot=" + pra1 + " now=" + (cards != null ? cards[pra1 - 1] : held[pra1 - 1]) + " acc=" + a.Name);
+			if (s != null) s.Send(3, 0, w);
 			return true;
 		}
 

@@ -222,7 +222,7 @@ namespace GameServer
 		static int CardsOf(TRewardData d)
 		{
 			if (d.rewardKind == RewardRankCard) return 1;
-			if (d.rewardKind == RewardNormalCard) return (int)Math.Max(1u, d.rewardPraAy[1]);
+			if (d.rewardKind == RewardNormalCard || d.rewardKind == RewardChashapon) return (int)Math.Max(1u, d.rewardPraAy[1]);
 			return 0;
 		}
 

@@ -1,6 +1,6 @@
 // Part of the game server stand-in: granting a reward (ERewardKind, pra1, pra2 as the game's reward
 // rows carry them) to an account, and pushing the stat updates (3,0) and new cards (5,8) the client
-// reads it from.
+// reads it from. Every kind the client's reward display shows (GFunction.SetReward) is kept.
 using System;
 
 namespace GameServer
@@ -12,7 +12,18 @@ namespace GameServer
 		public const byte RewardExp = 2;
 		public const byte RewardRankCard = 3;
 		public const byte RewardNormalCard = 4;
+		public const byte RewardRelation = 5;
 		public const byte RewardCash = 6;
+		public const byte RewardGachaTicket = 7;
+		public const byte RewardNoBoomTicket = 12;
+		public const byte RewardDateGachaTicket = 13;
+		public const byte RewardEventGachaTicket = 14;
+		public const byte RewardChashapon = 16;
+		public const byte RewardReMark2Ticket = 17;
+		public const byte RewardFragment = 19;
+		public const byte RewardRebornPotion = 20;
+		public const byte RewardGuildRes = 21;
+		public const byte RewardWordCollect = 22;
 
 		/// <summary>3,0 with a u32 value (types 3 Exp, 5 Coin, 7 Gem ...).</summary>
 		public static void SendStatU32(Session s, ushort type, uint value)
@@ -65,11 +76,55 @@ namespace GameServer
 			SendStatU32(s, 3, a.Role.Exp);
 		}
 
-		/// <summary>Adds one reward to the account and tells its client (s may be null when offline).</summary>
+		/// <summary>
+		/// Adds one reward to the account and tells its client. pra1 and pra2 are read as
+		/// GFunction.SetReward shows them: the count in pra1 for coins, exp, gems, shields, new-ability
+		/// tickets and gacha tickets (7 machine 1, 13 machine 3); the girl and the preference for a
+		/// relation; the machine's SN and the count for an event ticket (14); the machine's key and
+		/// the draws for a prize bag (16, cards by the machine's odds); the slot and the count for the
+		/// counted items (Items.cs GiveItemReward) and guild resources.
+		/// </summary>
 		public static void GiveReward(Session s, Account a, byte kind, uint pra1, uint pra2)
 		{
 			switch (kind)
 			{
+				case RewardRelation:
+					if (pra1 < 1 || pra1 > a.Relation.relationAy.Length) goto default;
+					AddPreference(s, a, (byte)pra1, (int)pra2);
+					break;
+				case RewardGachaTicket:
+				case RewardDateGachaTicket:
+				case RewardEventGachaTicket:
+				{
+					ShopData.Load();
+					MachineRow m = kind == RewardEventGachaTicket ? ShopData.Machines.Find(x => x.SN == pra1)
+						: ShopData.Machine(kind == RewardGachaTicket ? NormalTicketMachine : DateTicketMachine);
+					if (m == null) goto default;
+					a.Coupon[m.No] += kind == RewardEventGachaTicket ? pra2 : pra1;
+					SendTickets(s, m.No);
+					break;
+				}
+				case RewardChashapon:
+				{
+					ShopData.Load();
+					MachineRow m = ShopData.Machines.Find(x => x.Key == pra1);
+					if (m == null || m.Cards.Count == 0) goto default;
+					for (uint i = 0; i < Math.Max(1u, pra2); i++) GiveReward(s, a, RewardNormalCard, Roll(a.World.Rng, m), 1);
+					break;
+				}
+				case RewardNoBoomTicket:
+					a.Role.Shield += pra1;
+					SendStatU32(s, 69, a.Role.Shield);
+					break;
+				case RewardReMark2Ticket:
+					a.ResetMark2 += pra1;
+					SendStatU32(s, 67, a.ResetMark2);
+					break;
+				case RewardGuildRes:
+					if (pra1 < 1 || pra1 > a.SelfGuildRes.Length) goto default;
+					a.SelfGuildRes[pra1 - 1] += pra2;
+					SendSelfGuildRes(s, a);
+					break;
 				case RewardMoney:
 					a.Role.Coin += pra1;
 					SendStatU32(s, 5, a.Role.Coin);
