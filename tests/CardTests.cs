@@ -410,9 +410,12 @@ public class CardTests : IClassFixture<CardFixture>
 			p.Click("UI008_Shop/btnClose");
 			p.Wait(0.5);
 			p.Click("UI001_Menu/Menu/C1/B1");
-			List<string> set = p.WaitFor("UI018_CardCollection/G1/G1/G1-5", "L4NOW = 2");
+			List<string> set = p.WaitFor("UI018_CardCollection/G1/G1", "G1-5/L4NOW = 2");
 			Assert.Equal("Hair Things", Flows.Text(set, "G1-5/L0"));
 			Assert.Equal("2", Flows.Text(set, "G1-5/L4MAX"));
+			// The new role's start cards Aya, Mei and Rin count.
+			Assert.Equal("First Friends", Flows.Text(set, "G1-1/L0"));
+			Assert.Equal("3", Flows.Text(set, "G1-1/L4NOW"));
 			p.Click("UI018_CardCollection/G1/G1/G1-5");
 			p.Click("UI018_CardCollection/G1/B3");
 			p.WaitFor("UI022_Reward", "lblRewardNum = x100");

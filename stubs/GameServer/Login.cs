@@ -98,9 +98,9 @@ namespace GameServer
 
 		/// <summary>
 		/// 2,2 create: str familyName, str givenName, u8 month, u8 day, u8 stat[6] [, str invite code].
-		/// Reply on success: the 2,3 blocks, then 2,2 u8 1, then 4,0 u8 0. Otherwise 2,2 u8 ret:
-		/// 0 fail (no login, role exists, empty or too wide name), 2 name taken, 3 birthday,
-		/// 5 stats, 7 unknown invite code.
+		/// Reply on success: the 2,3 blocks, the start cards (5,8), then 2,2 u8 1, then 4,0 u8 0.
+		/// Otherwise 2,2 u8 ret: 0 fail (no login, role exists, empty or too wide name), 2 name
+		/// taken, 3 birthday, 5 stats, 7 unknown invite code.
 		/// </summary>
 		[Msg(2, 2)]
 		static void Create(Session s, Reader r)
@@ -190,6 +190,9 @@ namespace GameServer
 			Log.Line("create ok acc=" + a.Name + " name=" + fname + " " + gname);
 
 			SendRoleData(s);
+			// The start cards (bag page 1 from slot 1) come again as every gained card does (5,8):
+			// the client reports the ones new to its collection (5,40).
+			for (byte slot = 1; slot <= StartState.Cards.Length; slot++) SendNewCard(s, 0, a, 1, slot);
 			SendMachines(s);
 			s.Send(2, 2, new Writer().U8(1));
 			s.Send(4, 0, new Writer().U8(0));
