@@ -159,9 +159,19 @@ public class TownTests : IClassFixture<RoleFixture>
 			Flows.Until(p, Choice + "1/L0 = Agree with her");
 			p.Click(Choice + "1");
 			p.WaitFor("UI012_AvgMode", Chat + "Talking with you is nice.");
+
+			// The date counts for Date Master (the only date of this role).
+			Flows.ToMain(p);
+			Tap(p, "UI001_Main/B2", "[Bag]");
+			p.Click("UI001_Menu/Menu/C1/B2");
+			p.WaitFor("UI020_Achievement/grpInfo", "lblPage2Max = 1");
+			p.Click("UI020_Achievement/grpPageButton/btnPage2");
+			List<string> ach = p.WaitFor("UI020_AchievementInfo/panItemList", "btnItem_0/lblName = Date Master");
+			Assert.Equal("1", Flows.Text(ach, "btnItem_0/grpBar/grpLabel/lblNow"));
 		}
 		Assert.True(Saw("town: date girl 4 result 1 home"));
 		Assert.True(Saw("town: girl 4 preference 140"));
+		Assert.True(Saw("town: achievement count 109 of 4 is 1"));
 	}
 
 	[Fact]
@@ -313,6 +323,7 @@ public class TownTests : IClassFixture<RoleFixture>
 			int liter = int.Parse(study.Single(l => l.Contains("grpStat0 = ")).Split(" = ")[1]);
 			p.Click("UI014_CommSelect/grp1/btnSel1");
 			Assert.True(Saw("town: study 101 done"));
+			Assert.True(Saw("town: achievement count 102 of 1 is "));
 			p.Wait(3);
 			Through(p);
 			Tap(p, "SignStudy1", "grpStat0 = " + (liter + 2));
@@ -323,6 +334,7 @@ public class TownTests : IClassFixture<RoleFixture>
 			Tap(p, "SignWork1", "UI014_CommSelect/lblTitle = Cafe");
 			p.Click("UI014_CommSelect/grp1/btnSel1");
 			Assert.True(Saw("town: work 101 done"));
+			Assert.True(Saw("town: achievement count 101 of 1 is "));
 			p.Click("UI014_CommSelect/btnClose");
 			p.WaitFor("UI001_Main/L0", "= " + (coins + 100).ToString("#,0"));
 		}

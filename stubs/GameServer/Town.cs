@@ -2,8 +2,8 @@
 // (11,1), date (11,2) and their choices (11,3), gifts (11,7), the special date (11,8), break up
 // (11,9), the confession answers (11,11 / 11,12), the scripted event (11,13), home-mode touches
 // (11,14), the info broker (11,20 - 11,22), study (9,2) and part-time work (9,1); with the pushes
-// they bring: relation (3,0 type 55), a love letter (11,10), a collected CG (11,15) and a girl met
-// at a study or work place (11,16).
+// they bring: relation (3,0 type 55), the achievement counts (3,0 types 101, 102, 108, 109), a love
+// letter (11,10), a collected CG (11,15) and a girl met at a study or work place (11,16).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -188,6 +188,19 @@ namespace GameServer
 			a.Relation.relationAy[g - 1] = r;
 		}
 
+		/// <summary>
+		/// Counts one more event of an achievement counter (entry idx, 1-based: a girl, or a study
+		/// or work place) and pushes it: 3,0 u16 type (101 work, 102 study, 108 date, 109 chat), u8
+		/// idx, u32 count.
+		/// </summary>
+		static void AddAchCount(Session s, Account a, ushort type, uint[] counts, byte idx)
+		{
+			if (idx < 1 || idx > counts.Length) return;
+			counts[idx - 1]++;
+			Log.Line("town: achievement count " + type + " of " + idx + " is " + counts[idx - 1] + " acc=" + a.Name);
+			s.Send(3, 0, new Writer().U16(type).U8(idx).U32(counts[idx - 1]));
+		}
+
 		/// <summary>Marks a CG as collected (2,3 block 8 bits) and tells the client (11,15 u16 CG number).</summary>
 		static void UnlockCg(Session s, Account a, ushort avgId)
 		{
@@ -260,23 +273,25 @@ namespace GameServer
 				s.Send(11, 1, new Writer().U8(1));
 				return;
 			}
-			StartChat(a, g);
+			StartChat(s, a, g);
 			Writer w = new Writer().U8(0);
 			foreach (byte o in ChatOpts) w.U8(o);
 			s.Send(11, 1, w);
 		}
 
-		static void StartChat(Account a, byte g)
+		/// <summary>A chat begins (11,1, or meeting her at a study or work place): counted (3,0 type 109).</summary>
+		static void StartChat(Session s, Account a, byte g)
 		{
 			a.ChatDay[g - 1] = a.Today;
 			a.Scene = new TownScene { Girl = g, Round = 1 };
 			Log.Line("town: chat girl " + g + " acc=" + a.Name);
+			AddAchCount(s, a, 109, a.AchValue.chatCount, g);
 		}
 
 		/// <summary>
-		/// 11,2 u8 girl: ask her on a date (one date point). Reply 11,2 u8 0, u16 date story,
-		/// three (u16 choice, i32 coin cost); u8 3 when she refuses (no date point left, or she
-		/// avoids the player).
+		/// 11,2 u8 girl: ask her on a date (one date point), counted (3,0 type 108). Reply 11,2 u8
+		/// 0, u16 date story, three (u16 choice, i32 coin cost); u8 3 when she refuses (no date
+		/// point left, or she avoids the player).
 		/// </summary>
 		[Msg(11, 2)]
 		static void TownDate(Session s, Reader r)
@@ -293,6 +308,7 @@ namespace GameServer
 			}
 			a.Role.Date--;
 			SendStatU16(s, 8, a.Role.Date);
+			AddAchCount(s, a, 108, a.AchValue.dateCount, g);
 			a.Scene = new TownScene { IsDate = true, Girl = g, Round = 1 };
 			Log.Line("town: date girl " + g + " date points " + a.Role.Date + " acc=" + a.Name);
 			Writer w = new Writer().U8(0).U16(GirlAvg(AvgDate, g));
@@ -630,7 +646,8 @@ namespace GameServer
 
 		/// <summary>
 		/// A study or work: needs its action points and stats (Study/Work rows). Pushes 3,0 for
-		/// action points (1), the stats it raises (9-15), coins (5, work) and exp, its cards (5,8),
+		/// action points (1), the stats it raises (9-15), coins (5, work), exp and the place's
+		/// count (101 work, 102 study), its cards (5,8),
 		/// then 9,2 / 9,1 u16 id, u8 bonus (1, no bonus). The first time there, the girl of the place meets the
 		/// player: 3,0 type 55 and 11,16 u8 girl, u16 chat story, three u8 chat choices. Refused,
 		/// it pushes the unchanged action points (3,0 type 1), which ends the client's wait.
@@ -672,6 +689,8 @@ namespace GameServer
 				SendStatU32(s, 5, a.Role.Coin);
 			}
 			AddExp(s, a, j.Exp);
+			if (study) AddAchCount(s, a, 102, a.AchValue.studyCount, j.Group);
+			else AddAchCount(s, a, 101, a.AchValue.workCount, j.Group);
 			foreach (uint c in j.Cards)
 			{
 				if (c != 0) GiveReward(s, a, RewardNormalCard, c, 1);
@@ -685,7 +704,7 @@ namespace GameServer
 				Log.Line("town: girl " + g + " meets the player at " + what + " " + id + " acc=" + a.Name);
 				a.SceneGirl = g;
 				AddPreference(s, a, g, 1);
-				StartChat(a, g);
+				StartChat(s, a, g);
 				Writer w = new Writer().U8(g).U16(GirlAvg(AvgChat, g));
 				foreach (byte o in ChatOpts) w.U8(o);
 				s.Send(11, 16, w);
