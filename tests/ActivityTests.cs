@@ -346,7 +346,9 @@ public class ActivityTests : IClassFixture<ActFixture>
 			Activity(p, "PK Ranking");
 			p.Click("UI023_Activity/G0/Content/B2");
 			string main = "UI023_PKRankAct/grpList/grpMainList/";
-			p.WaitFor(main + "panPkList", "Item0/lblName = OnoRei");
+			List<string> list = p.WaitFor("UI023_PKRankAct/grpList/grpMainList", "Item0/lblName = OnoRei");
+			// Both start teams are the same cards: the own power is the one the rival's row shows.
+			Assert.Equal(Flows.Text(list, "Item0/lblPower"), Flows.Text(list, "grpSelf/lblPower"));
 			p.Click(main + "panPkList/Item0/btnFight_0");
 			Battle(p);
 			bool won = Saw("pk rank fight acc=" + Me).Contains("result=win");

@@ -65,7 +65,6 @@ namespace GameServer
 		public bool HasRole;
 		public TRoleData Role = new TRoleData(true);
 		public byte UnreadHello, UnreadFriendInvite, UnreadMail, UnreadPackage;
-		public ushort PkPower;
 		public uint TotalGemPurchase;
 		public byte IsFirstPurchase = 1;
 		public byte IsActTime;

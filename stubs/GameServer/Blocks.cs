@@ -66,7 +66,7 @@ namespace GameServer
 			Writer w = new Writer().U8(1);
 			w.Struct(a.Role);
 			w.U8(a.UnreadHello).U8(a.UnreadFriendInvite).U8(a.UnreadMail).U8(a.UnreadPackage);
-			w.U16(a.PkPower).U32(a.TotalGemPurchase).U8(a.IsFirstPurchase).Str(a.InviteCode);
+			w.U16(Power(a)).U32(a.TotalGemPurchase).U8(a.IsFirstPurchase).Str(a.InviteCode);
 			w.U8(a.IsActTime).U8(a.BitFlag).U32(a.ResetMark2);
 			foreach (uint v in a.Fragment) w.U32(v);
 			foreach (ushort v in a.ContinueFightCard) w.U16(v);

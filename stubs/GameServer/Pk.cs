@@ -51,13 +51,15 @@ namespace GameServer
 		const ushort PkTimesStep = 5;
 		const int PkListSize = 5, PkTopSize = 10, PkRecordSize = 20;
 
-		/// <summary>A team's power as the PK screens show it: its cards' attack, summed.</summary>
+		/// <summary>
+		/// A team's power as the PK screens show it (the own one comes with the login data): its
+		/// cards' attack, summed.
+		/// </summary>
 		static ushort Power(Account a)
 		{
 			uint sum = 0;
 			foreach (TBagCardData c in Team(a)) sum += CardStats.Make(c).Atk;
-			a.PkPower = (ushort)Math.Min(ushort.MaxValue, sum);
-			return a.PkPower;
+			return (ushort)Math.Min(ushort.MaxValue, sum);
 		}
 
 		/// <summary>The ladder with every player who has a role (newcomers at the bottom, by plId).</summary>
