@@ -36,10 +36,12 @@ public class CoroutineManager : MonoBehaviour
 
     /// <summary>
     /// Stops every coroutine started here, including the one that calls this; that one ends at its
-    /// next yield.
+    /// next yield. RMS's bundle loads run here too, so a load cut off this way no longer holds
+    /// RMS's loading flag for the loads after it.
     /// </summary>
     public static void StopAllCoroutineEx()
     {
         Host.StopAllCoroutines();
+        MonoSingleton<RMS>.Inst.IsAbLoading = false;
     }
 }

@@ -148,9 +148,7 @@ public class CardTests : IClassFixture<CardFixture>
 		p.Click("UI003_Bag/G1/P1/B3");
 		p.WaitFor("UI003_Bag/P4/Panel", "L0 = Sell Cards");
 		int n = p.Show(Bag).Count(l => l.Contains("/UI_Card/L0 = "));
-		// Back stops every coroutine: let the card pictures finish loading first (RMS keeps a
-		// stopped bundle load as in progress, and later loads wait for it).
-		p.Wait(1);
+		// Back at once, while card pictures still load: later loads still run.
 		p.Click("UI003_Bag/P4/Panel/B0");
 		return n;
 	}

@@ -230,6 +230,9 @@ public class PlayerTests : IClassFixture<RoleFixture>
 			p.WaitFor("UI010_PlayerInfo", "B1 [Reset]");
 			p.Click("UI010_PlayerInfo/B1");
 			Saw("head picture reset acc=" + Acc);
+			// OK went back while the list's pictures still loaded: the card screens still open.
+			p.Click("UI010_PlayerInfo/B3");
+			p.WaitFor("UI003_Bag/G1/P3", "CARD1/UI_Card/L0");
 		}
 	}
 
