@@ -183,6 +183,10 @@ public class ExploreTests : IClassFixture<RoleFixture>
 			Walk(p, acc, "stage=1004 progress=2/3 event=king enemies=2001,");
 			List<string> king = See(p, "UI004_Explore/G1/G4", "L0 = You won't get past me!");
 			Assert.DoesNotContain(king, l => l.Contains("[B_Escape]"));
+			// The level-up on the road gave a main-story mission: its story waits for the town, so
+			// neither it nor the main screen it ends on comes over the road.
+			Expect("mission 13 story avg=9610 held (on the road) acc=" + acc);
+			Assert.DoesNotContain(p.Show("UI Root (2D)"), l => l.Contains("UI012_AvgMode/") || l.Contains("UI001_Main/"));
 		}
 	}
 

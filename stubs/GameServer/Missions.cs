@@ -1,10 +1,25 @@
 // Part of the game server stand-in: missions and tutorial marks (protocol notes 3.2 "Missions",
 // "Tutorial"): new missions (6,9), progress (6,7), claims (6,8), mission/guide marks (6,1), and the
 // pushes of a withdrawn mission (6,3) and a mission's story (6,10).
+//
+// The client asks for its new missions on every level-up, wherever the player is, but a story's end
+// opens the main screen (NetMsg_006_010: EUi.MainStory falls to DoOpenUi's default, UI001_Main) or
+// the mission list: a story given on a road (10,x: UI004_Explore, UI023_BossExplore) waits until
+// the player is back in town (a talk, the info broker, study, work or the club, 11,0 / 11,20 / 9,x /
+// 8,x, all sent from the main screen's town) and goes out after that request's reply.
 using System;
+using System.Collections.Generic;
 
 namespace GameServer
 {
+	public sealed partial class Account
+	{
+		/// <summary>The player's last request was a road's (10,x) and none from the town came since.</summary>
+		public bool OnRoad;
+		/// <summary>Missions given on a road whose stories wait, in order.</summary>
+		public readonly List<ushort> HeldStories = new List<ushort>();
+	}
+
 	public static partial class Handlers
 	{
 		/// <summary>Guide (mark) whose 6,1 the client waits on with 6,11 (ENewbieGuide.Reward).</summary>
@@ -196,11 +211,37 @@ namespace GameServer
 		{
 			MissionRow row;
 			ushort avg = GameData.Missions.TryGetValue(id, out row) ? row.MainStoryId : (ushort)0;
-			if (avg != 0)
+			if (avg == 0) return;
+			if (s.Account.OnRoad)
 			{
-				Log.Line("mission " + id + " story avg=" + avg + " acc=" + s.AccName);
-				s.Send(6, 10, new Writer().U16(id).U16(avg));
+				Log.Line("mission " + id + " story avg=" + avg + " held (on the road) acc=" + s.AccName);
+				s.Account.HeldStories.Add(id);
+				return;
 			}
+			Log.Line("mission " + id + " story avg=" + avg + " acc=" + s.AccName);
+			s.Send(6, 10, new Writer().U16(id).U16(avg));
+		}
+
+		/// <summary>
+		/// After each request: a road's marks the player on the road; one from the town takes them off
+		/// it and sends the stories held meanwhile.
+		/// </summary>
+		public static void TrackRoad(Session s, byte k1, byte k2)
+		{
+			Account a = s.Account;
+			if (a == null) return;
+			if (k1 == 10)
+			{
+				a.OnRoad = true;
+				return;
+			}
+			if (k1 != 8 && k1 != 9 && !(k1 == 11 && (k2 == 0 || k2 == 20))) return;
+			a.OnRoad = false;
+			foreach (ushort id in a.HeldStories)
+			{
+				SendMissionStory(s, id);
+			}
+			a.HeldStories.Clear();
 		}
 
 		/// <summary>

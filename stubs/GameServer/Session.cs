@@ -114,6 +114,7 @@ namespace GameServer
 				try
 				{
 					h(this, new Reader(f.Payload));
+					Handlers.TrackRoad(this, f.K1, f.K2);
 				}
 				catch (Exception e)
 				{
