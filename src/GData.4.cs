@@ -36,13 +36,13 @@ public static partial class GData
 
 	/// <summary>
 	/// A friend added (15,2, after a request was accepted on either side): <c>FriendRec</c>.
-	/// Redraws the friend count and the screens showing that player.
+	/// Redraws the screens showing friends, then the friend count (the list counts its rebuilt rows).
 	/// </summary>
 	public static void AddFriend(TByteArray aMsg)
 	{
 		uint plId = ReadFriendRec(ref aMsg);
-		GUIUpdateMag.UpdateUI(UpdateType.FriendsNum, FriendsNum);
 		GUIUpdateMag.UpdateUI(UpdateType.FriendsData, (int)plId);
+		GUIUpdateMag.UpdateUI(UpdateType.FriendsNum, FriendsNum);
 	}
 
 	/// <summary>
@@ -62,8 +62,8 @@ public static partial class GData
 		{
 			mFriendListAy[slot].Clear();
 		}
-		GUIUpdateMag.UpdateUI(UpdateType.FriendsNum, FriendsNum);
 		GUIUpdateMag.UpdateUI(UpdateType.FriendsData, (int)plId);
+		GUIUpdateMag.UpdateUI(UpdateType.FriendsNum, FriendsNum);
 	}
 
 	/// <summary>

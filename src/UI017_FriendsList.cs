@@ -607,8 +607,10 @@ public class UI017_FriendsList : UISingleton<UI017_FriendsList>
             if (plId == 0)
             {
                 ResetForm();
+                ClearItemSet();
                 GetShowData();
                 ShowList();
+                UpdateBtnSayHelloAll();
             }
             else
             {

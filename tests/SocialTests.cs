@@ -173,6 +173,10 @@ public class SocialTests : IClassFixture<SocialFixture>
 			b.WaitFor("UI017_FriendsInvite", "lblNowNum = 1");
 			b.Wait(0.5);
 			Assert.DoesNotContain(b.Show("UI017_FriendsInvite"), l => l.Contains("grpItem_0/lblName"));
+			// A's list, open meanwhile, shows the new friend, the count and a greet-all that takes a tap.
+			a.WaitFor("UI017_FriendsList", "grpItem_0/lblName = " + SocialFixture.NameB);
+			Assert.Contains(a.Show("UI017_FriendsList"), l => l.EndsWith("grpItemTop/lblNum = 1"));
+			Assert.Empty(a.Do("click UI017_FriendsList/grpFuncButton/btnSayHello"));
 		}
 		Assert.True(stage.SawSince(mark, "friends now " + fx.IdB + " and " + fx.IdA));
 		fx.Friends = true;
