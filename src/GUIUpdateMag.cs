@@ -318,6 +318,8 @@ public class GUIUpdateMag {
             MonoSingleton<UI023_PK>.Inst.UpdateShowData((uint)val);
           if (MonoSingleton<UI023_Rank>.IsExist && MonoSingleton<UI023_Rank>.Inst.Visible)
             MonoSingleton<UI023_Rank>.Inst.UpdateShowData((uint)val);
+          if (MonoSingleton<UI023_BossChallenge>.IsExist && MonoSingleton<UI023_BossChallenge>.Inst.Visible)
+            MonoSingleton<UI023_BossChallenge>.Inst.UpdateFriendName((uint)val);
 
           if (MonoSingleton<UI026_MemberList>.IsExist && MonoSingleton<UI026_MemberList>.Inst.Visible)
             MonoSingleton<UI026_MemberList>.Inst.UpdateShowData((uint)val);

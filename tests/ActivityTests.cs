@@ -232,6 +232,17 @@ public class ActivityTests : IClassFixture<ActFixture>
 			p.Click("UI023_BossChallenge/List/G0/BAsk");
 			Flows.Ok(p, "You asked your friends for help.");
 			Saw("raid help asked sn=1 acc=" + Me);
+			// The rival, asked for help, sees the boss under its owner's name.
+			using (Player r = Flows.LoggedIn(stage, ActFixture.Rival))
+			{
+				Activity(r, "School Festival");
+				r.Click("UI023_Activity/G0/Content/B2");
+				r.WaitFor("UI023_Activity/G2", "reward1/lblRewardNum = x100");
+				r.Click("UI023_Activity/G2/B0");
+				r.WaitFor("UI023_BossExplore", "G0/B0 [B_Challenge]");
+				r.Click("UI023_BossExplore/G0/B0");
+				r.WaitFor("UI023_BossChallenge", "LFName = SatoKen");
+			}
 
 			// Its time runs out: the list shows it gone, the player confirms.
 			Server("boss " + Me + " leave", "raid boss leaves sn=1");
