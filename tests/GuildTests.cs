@@ -200,6 +200,8 @@ public class GuildTests : IClassFixture<GuildFixture>
 			lead.Click("UI017_SocialInfo/grpFuncBtnGuild/btnSetSubLeader");
 			Flows.Yes(lead, "Remove the sub-leader role?");
 			Flows.Ok(lead, "The member is now a plain member.");
+			lead.Click("UI017_SocialInfo/grpFuncBtnGuild/btnSetLeader");
+			Flows.Ok(lead, "Only a sub-leader can be made leader.");
 			lead.Click("UI017_SocialInfo/grpFuncBtnGuild/btnKickOff");
 			Flows.Yes(lead, "Remove this member from the guild?");
 			Flows.Ok(lead, "The member was removed.");

@@ -171,6 +171,8 @@ public class TownTests : IClassFixture<RoleFixture>
 		{
 			ToShop(p);
 			Tap(p, "SignWork1", "UI014_CommSelect/lblTitle = Cafe");
+			p.Click("UI014_CommSelect/grp3/btnNoSel3");
+			Flows.Ok(p, "Needed for this job: Science");
 			p.Click("UI014_CommSelect/grp1/btnSel1");
 			Assert.True(Saw("town: work 101 done"));
 			p.Click("UI014_CommSelect/btnClose");
@@ -281,7 +283,7 @@ public class TownTests : IClassFixture<RoleFixture>
 			Flows.Until(p, Choice + "1/L0 = Yes, I will.");
 			p.Click(Choice + "1");
 			Flows.Until(p, "UI_MsgBox1Btn/UI_MsgBox1Btn/B0 [DoOK]");
-			p.Click("UI_MsgBox1Btn/B0");
+			Flows.Ok(p, "Mei is your girlfriend now!");
 			p.Click("UI013_CharInfo/btnMain");
 			Flows.ToMain(p);
 			Tap(p, "Npc10002/CS10002(Clone)", Chat + "Today is special. Let's walk together.");
@@ -316,11 +318,16 @@ public class TownTests : IClassFixture<RoleFixture>
 			p.Wait(3);
 			Through(p);
 			Tap(p, "SignStudy1", "grpStat0 = " + (liter + 2));
+			// A class whose stat is not reached yet tells what it needs.
+			p.Click("UI014_CommSelect/grp3/btnNoSel3");
+			Flows.Ok(p, "Needed for this class: Sports");
 			p.Click("UI014_CommSelect/btnClose");
 
 			ToShop(p);
 			int coins = int.Parse(p.Show("UI001_Main/L0").Single().Split(" = ")[1].Replace(",", ""));
 			Tap(p, "SignWork1", "UI014_CommSelect/lblTitle = Cafe");
+			p.Click("UI014_CommSelect/grp3/btnNoSel3");
+			Flows.Ok(p, "Needed for this job: Science");
 			p.Click("UI014_CommSelect/grp1/btnSel1");
 			Assert.True(Saw("town: work 101 done"));
 			p.Click("UI014_CommSelect/btnClose");
