@@ -43,9 +43,9 @@ public class CardTests : IClassFixture<CardFixture>
 	}
 
 	/// <summary>Logs in and opens a menu button (page C0/C1), retrying the main screen's menu button until the menu shows.</summary>
-	private Player Start(string button)
+	private Player Start(string button, string device = Flows.Device)
 	{
-		Player p = stage.Play(Flows.Device);
+		Player p = stage.Play(device);
 		Flows.Login(p);
 		for (int i = 0; i < 40 && !p.Show("UI001_Menu").Any(l => l.EndsWith("[Bag]")); i++)
 		{
@@ -59,12 +59,13 @@ public class CardTests : IClassFixture<CardFixture>
 
 	/// <summary>
 	/// Clicks the listed cards in order until the detail shows the name; a list that is not filled
-	/// yet gets a few more frames.
+	/// yet gets a few more frames, and a longer one is dragged on (the bag loads the next rows of
+	/// its 15 as it scrolls).
 	/// </summary>
 	private static void Pick(Player p, string name)
 	{
 		List<string> seen = new List<string>();
-		for (int pass = 0; pass < 4; pass++, p.Wait(0.5))
+		for (int pass = 0; pass < 6; pass++, p.Do("drag " + Bag + "CARD8 0 600"), p.Wait(0.5))
 		{
 			seen.Clear();
 			for (int i = 1; i <= 15; i++)
@@ -77,24 +78,44 @@ public class CardTests : IClassFixture<CardFixture>
 		throw new Exception("no card " + name + " in the list: " + string.Join(", ", seen));
 	}
 
-	/// <summary>In the coin shop: buys one of the named item and waits for its card to arrive.</summary>
-	private static void Buy(Player p, string name)
+	/// <summary>
+	/// In the coin shop: buys the named item, ten at once if asked (the number picker's row
+	/// showing 10, tapped to centre it and again to take it), and waits for its cards to arrive.
+	/// </summary>
+	private static void Buy(Player p, string name, int number = 1)
 	{
 		string item = p.WaitFor("UI008_Shop", "lblItemName = " + name).First(l => l.EndsWith("lblItemName = " + name));
 		item = item.Substring(0, item.IndexOf("/lblItemName"));
 		int count = Num(p, "UI008_Shop/grpInfo/lblCardNum");
+		if (number == 10)
+		{
+			string pick = p.Show(item).First(l => l.EndsWith("[BtnNumSelClick]"));
+			p.Click(pick.Substring(0, pick.IndexOf(" [")));
+			string ten = p.WaitFor("UI001_Combobox", "/lblItem = 10").First(l => l.EndsWith("/lblItem = 10"));
+			ten = ten.Substring(0, ten.IndexOf("/lblItem"));
+			p.Click(ten);
+			p.Click(ten);
+		}
 		string buy = p.Show(item).First(l => l.EndsWith("[BtnBuyClick]"));
 		p.Click(buy.Substring(0, buy.IndexOf(" [")));
 		p.WaitFor("UI_ShopMsgBox", "lblInfo = Spend");
 		p.Click("UI_ShopMsgBox/grpMoneyInfo/btnOk");
-		p.WaitFor("UI008_Shop/grpInfo", "lblCardNum = " + (count + 1));
+		p.WaitFor("UI008_Shop/grpInfo", "lblCardNum = " + (count + number));
 	}
 
 	[Fact]
 	public void TheBagSortsByEveryKeyAndShowsACardsDetail()
 	{
-		using (Player p = Start("C0/B1"))
+		// A role of its own (the shared one's bag stays small) buys eleven cards, which put its
+		// first one, Aya, past the 15 that the bag shows at first.
+		using (Player p = stage.Play("device-bag")) Flows.NewRole(p, "Sato", "Bag");
+		using (Player p = Start("C0/B6", "device-bag"))
 		{
+			Buy(p, "Study Notes", 10);
+			Buy(p, "Hair Clip");
+			p.Click("UI008_Shop/btnClose");
+			p.Wait(0.5);
+			p.Click("UI001_Menu/Menu/C0/B1");
 			p.WaitFor("UI003_Bag/P4/Panel", "L0 = Cards");
 			HashSet<string> keys = new HashSet<string>();
 			for (int i = 0; i < 13; i++)
@@ -424,6 +445,7 @@ public class CardTests : IClassFixture<CardFixture>
 	[Fact]
 	public void BuyAnItemInTheShop()
 	{
+		stage.Server("set " + Flows.Account() + " coin 5000");
 		using (Player p = Start("C0/B6"))
 		{
 			int coins = Num(p, "UI008_Shop/grpInfo/lblMoney");
@@ -434,6 +456,12 @@ public class CardTests : IClassFixture<CardFixture>
 			p.Click("UI_ShopMsgBox/grpMoneyInfo/btnOk");
 			p.WaitFor("UI008_Shop/grpInfo", "lblMoney = " + (coins - 20).ToString("#,0"));
 			Assert.True(stage.ServerSaw("shop acc=" + Flows.Account() + " card=5501 x1 cost=20"));
+
+			// Rows 6 to 8 come into the list as it is dragged up.
+			Assert.DoesNotContain(p.Show("UI008_Shop"), l => l.EndsWith("lblItemName = Power Snack"));
+			p.Do("drag UI008_Shop/panItemList/grpItem2/item0/btnItem_4 0 300");
+			Buy(p, "Power Snack");
+			Assert.True(stage.ServerSaw("shop acc=" + Flows.Account() + " card=5403 x1 cost=600"));
 		}
 	}
 }

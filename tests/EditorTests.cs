@@ -63,6 +63,10 @@ public class EditorTests : IClassFixture<EditorTests.Device>
 			p.Do("type UI_AvgEditor/Input 10001");
 			p.Click("UI_AvgEditor/btnPlay");
 			p.WaitFor("UI_CharacterView", "Button_Play [BtnPlayMouseClick]");
+			p.Click("UI_CharacterView/Popup_Emotion");
+			p.WaitFor("UI_CharacterView/Popup_Emotion", "Drop-down List/No Emotion [OnItemClick]");
+			p.Click("UI_CharacterView/Popup_Emotion/Drop-down List/No Emotion");
+			Assert.Equal(new[] { "UI Root (2D)/Camera/UI_CharacterView/UI_CharacterView/Popup_Emotion = No Emotion" }, p.Show("UI_CharacterView/Popup_Emotion"));
 			p.Click("UI_CharacterView/Button_Play");
 			p.Click("UI_CharacterView/Button_Talk");
 			p.Wait(1);

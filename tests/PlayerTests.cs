@@ -243,6 +243,10 @@ public class PlayerTests : IClassFixture<RoleFixture>
 			p.WaitFor("UI021_Setting/P1/G1/G1/L1NumNow", "= 0");
 			Saw("settings open acc=" + Acc);
 			foreach (string s in switches) p.Click("UI021_Setting/P1/G1/" + s.Split('/')[0]);
+			// The music slider, off now: dragged halfway along it turns the music on, back to its start off.
+			p.Do("drag UI021_Setting/P1/G1/Slider0 0.5 0");
+			p.WaitFor("UI021_Setting/P1/G1/B2/L0", "= ON");
+			p.Do("drag UI021_Setting/P1/G1/Slider0 -1 0");
 			var shown = p.Show("UI021_Setting/P1/G1");
 			foreach (string s in switches) Assert.Contains(shown, l => l.EndsWith(s));
 

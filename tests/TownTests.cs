@@ -145,10 +145,19 @@ public class TownTests : IClassFixture<RoleFixture>
 			p.Click(Choice + "1");
 			p.WaitFor("UI012_AvgMode", Chat + "She looks very happy.");
 			Assert.True(Saw("town: girl 4 preference 110"));
-			// She asks him home; with no touch in time home mode ends (11,14 with no point).
+			// She asks him home: a touch on her head pleases her (11,14 point 1; touched again while
+			// her line still shows, before home mode takes touches), and a tap after her reaction
+			// ends home mode.
 			Flows.Until(p, Chat + "Welcome to my room. Make yourself at home.");
 			p.Click("UI012_AvgMode/panChat");
-			Assert.True(Saw("town: home touch 0 girl 4 result 0"));
+			for (int i = 0; i < 10; i++)
+			{
+				p.Click("CB10004(Clone)/Head");
+				if (stage.ServerSaw("town: home touch 1 girl 4 result 1", 1)) break;
+			}
+			Assert.True(Saw("town: girl 4 preference 120"));
+			p.WaitFor("UI012_AvgMode", "objHomeClick [ObjHomeClick]");
+			p.Click("UI012_AvgMode/objHomeClick");
 			Flows.ToMain(p);
 			Assert.NotEqual(dates, p.Show("UI001_Main/B5/L0").Single());
 
@@ -161,7 +170,7 @@ public class TownTests : IClassFixture<RoleFixture>
 			p.WaitFor("UI012_AvgMode", Chat + "Talking with you is nice.");
 		}
 		Assert.True(Saw("town: date girl 4 result 1 home"));
-		Assert.True(Saw("town: girl 4 preference 140"));
+		Assert.True(Saw("town: girl 4 preference 150"));
 	}
 
 	[Fact]

@@ -1,6 +1,6 @@
 // Stand-in for NGUI 2.x UICamera: the event state NGUI keeps (current touch, last hit, the game's
-// patched isHitObj) and Notify. There is no screen to raycast, so the host delivers taps and
-// typing through Click and Type, which send the messages NGUI's camera sends.
+// patched isHitObj) and Notify. There is no screen to raycast, so the host delivers taps, drags
+// and typing through Click, Press/Drag/Release and Type, which send the messages NGUI's camera sends.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -51,14 +51,28 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A tap on the object, as NGUI's camera delivers it on a touch screen: the touch ray hits the
-	/// object's collider (currentTouch, lastHit, isHitObj), then OnPress(true), OnPress(false) and
-	/// OnClick. Without an enabled collider (a disabled UIButton) nothing is hit and false is
-	/// returned, as a finger would not reach it.
+	/// A tap on the object, as NGUI's camera delivers it on a touch screen: a press (Press), then
+	/// OnPress(false) and OnClick. Without an enabled collider (a disabled UIButton) nothing is hit
+	/// and false is returned, as a finger would not reach it.
 	/// </summary>
 	static public bool Click (GameObject go)
 	{
+		if (!Press(go)) return false;
+		Release();
+		return true;
+	}
+
+	/// <summary>
+	/// A finger put down on the object: the touch ray hits the object's collider (currentTouch,
+	/// lastHit, isHitObj), then OnPress(true). On a blank layout an object under a draggable panel
+	/// is a row of the list and carries what the real layout's rows carry, a UIDragPanelContents
+	/// (a slider excepted). False when nothing is hit.
+	/// </summary>
+	static public bool Press (GameObject go)
+	{
 		if (!NGUITools.GetActive(go)) return false;
+		if (Host.IsPadded(go) && NGUITools.Peek<UISlider>(go) == null && NGUITools.FindInParents<UIDraggablePanel>(go) != null)
+			go.GetComponent<UIDragPanelContents>();
 		RaycastHit hit;
 		if (!HitOn(go, out hit)) return false;
 		UICamera cam = FindCameraFor(go);
@@ -77,12 +91,30 @@ public class UICamera : MonoBehaviour
 		isHitObj = true;
 
 		Notify(go, "OnPress", true);
+		return true;
+	}
+
+	/// <summary>The pressed finger moves by delta (screen pixels): OnDrag(delta) to the pressed object.</summary>
+	static public void Drag (Vector2 delta)
+	{
+		MouseOrTouch touch = currentTouch;
+		if (touch.pressed == null) return;
+		touch.pos += delta;
+		touch.dragStarted = true;
+		Notify(touch.pressed, "OnDrag", delta);
+	}
+
+	/// <summary>The finger lifts: OnPress(false), then OnClick unless it was dragged, as NGUI sends no click after a drag.</summary>
+	static public void Release ()
+	{
+		MouseOrTouch touch = currentTouch;
+		GameObject go = touch.pressed;
+		if (go == null) return;
 		Notify(go, "OnPress", false);
-		if (touch.pressed == touch.current) Notify(go, "OnClick", null);
+		if (!touch.dragStarted && touch.pressed == touch.current) Notify(go, "OnClick", null);
 
 		touch.pressed = null;
 		isHitObj = false;
-		return true;
 	}
 
 	/// <summary>

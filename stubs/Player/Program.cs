@@ -13,8 +13,8 @@ namespace Player
 	/// <summary>
 	/// Usage: Player [--streaming DIR] [--persistent DIR] [--device ID] [--speed N]
 	/// [--scene Main|AvgEditor|CharacterView]
-	/// Commands, one a line: click PATH | type PATH TEXT | key escape | pause | resume |
-	/// wait SECONDS | show [PATH] | quit. Each command's output ends with a line "--".
+	/// Commands, one a line: click PATH | drag PATH DX DY | type PATH TEXT | key escape | pause |
+	/// resume | wait SECONDS | show [PATH] | quit. Each command's output ends with a line "--".
 	/// </summary>
 	public static class Program
 	{
@@ -107,6 +107,7 @@ namespace Player
 			switch (parts[0])
 			{
 				case "click": Click(arg); break;
+				case "drag": Drag(arg); break;
 				case "type": Type(arg); break;
 				case "key":
 					if (arg == "escape") Host.PressKey(KeyCode.Escape);
@@ -125,8 +126,9 @@ namespace Player
 		}
 
 		/// <summary>
-		/// A tap: on a 2D widget, as NGUI's camera delivers it; on a 3D object, a touch whose
-		/// raycast hits it.
+		/// A tap: on a 2D widget (under the UI root, on the default layer that the screens' objects
+		/// have), as NGUI's camera delivers it; on a 3D object (the town's, or a touch point of a
+		/// model on a story's stage, on its own layer), a touch whose raycast hits it.
 		/// </summary>
 		private static void Click(string path)
 		{
@@ -136,7 +138,7 @@ namespace Player
 				Console.WriteLine("not found " + path);
 				return;
 			}
-			if (FullPath(go).StartsWith("UI Root (2D)/"))
+			if (FullPath(go).StartsWith("UI Root (2D)/") && go.layer == 0)
 			{
 				if (!UICamera.Click(go)) Console.WriteLine("not clickable " + path);
 			}
@@ -144,6 +146,43 @@ namespace Player
 			{
 				Host.Touch(go);
 			}
+		}
+
+		/// <summary>
+		/// A drag on a 2D widget, as NGUI's camera delivers it: the finger goes down on it, moves by
+		/// DX, DY screen pixels (right and up), at most 20 a frame with one OnDrag a frame, and lifts.
+		/// </summary>
+		private static void Drag(string arg)
+		{
+			string[] parts = arg.Split(' ');
+			float dx = 0f, dy = 0f;
+			NumberStyles num = NumberStyles.Float;
+			if (parts.Length < 3 || !float.TryParse(parts[parts.Length - 2], num, CultureInfo.InvariantCulture, out dx)
+				|| !float.TryParse(parts[parts.Length - 1], num, CultureInfo.InvariantCulture, out dy))
+			{
+				Console.WriteLine("usage: drag PATH DX DY");
+				return;
+			}
+			string path = string.Join(" ", parts, 0, parts.Length - 2);
+			GameObject go = Find(path);
+			if (go == null)
+			{
+				Console.WriteLine("not found " + path);
+				return;
+			}
+			if (!UICamera.Press(go))
+			{
+				Console.WriteLine("not draggable " + path);
+				return;
+			}
+			int steps = Math.Max(1, (int)Math.Ceiling(Math.Max(Math.Abs(dx), Math.Abs(dy)) / 20f));
+			for (int i = 0; i < steps && !Host.QuitRequested; i++)
+			{
+				RunFrame();
+				UICamera.Drag(new Vector2(dx / steps, dy / steps));
+			}
+			RunFrame();
+			UICamera.Release();
 		}
 
 		private static void Type(string arg)
@@ -158,7 +197,10 @@ namespace Player
 			UICamera.Type(go, parts.Length > 1 ? parts[1] : string.Empty);
 		}
 
-		/// <summary>Prints each active label and input under the path, and each button with its handler.</summary>
+		/// <summary>
+		/// Prints each active label and input under the path, each popup list with its selection
+		/// (an open one's items are labels), and each button with its handler.
+		/// </summary>
 		private static void Show(string path)
 		{
 			List<GameObject> tops = new List<GameObject>();
@@ -184,8 +226,10 @@ namespace Player
 			UIInput input = Peek<UIInput>(go);
 			UILabel label = Peek<UILabel>(go);
 			UIButtonMessage button = Peek<UIButtonMessage>(go);
+			UIPopupList popup = Peek<UIPopupList>(go);
 			if (input != null) Console.WriteLine(FullPath(go) + " = " + input.text);
 			else if (label != null) Console.WriteLine(FullPath(go) + " = " + label.text);
+			else if (popup != null) Console.WriteLine(FullPath(go) + " = " + popup.selection);
 			if (button != null) Console.WriteLine(FullPath(go) + " [" + button.functionName + "]");
 			foreach (Transform child in go.transform)
 			{

@@ -1,4 +1,4 @@
-// Stand-in for the game's town prefabs (T_School, T_Shop and the CS##### figures): the objects they hold that the scripts expect and never create themselves.
+// Stand-in for the game's town prefabs (T_School, T_Shop, the CS##### figures and the CB##### models): the objects they hold that the scripts expect and never create themselves.
 using HarmonyLib;
 using UnityEngine;
 
@@ -10,7 +10,10 @@ namespace Player
 	/// work, club and hospital boards (Com_EventController on layer 9 with a Com_SignBoard label).
 	/// The blank art has none of them, so they are added to every copy of a terrain as it is
 	/// made, each with its values set before it wakes, as a prefab's are. A town figure
-	/// (CS#####) sits on layer 11, the layer Com_MainCam takes as a character.
+	/// (CS#####) sits on layer 11, the layer Com_MainCam takes as a character. A girl's model
+	/// (CB#####, CB#####_n) holds her touch points for home mode: a child for each ETouchPoint
+	/// named after it (Head, Hand, Mouth, Breast) on the character layer, with a collider and its
+	/// Com_HomeModeTouchPos.
 	/// </summary>
 	public static class TownPrefabs
 	{
@@ -52,6 +55,13 @@ namespace Player
 			{
 				go.layer = 11;
 			}
+			else if (name.StartsWith("CB") && (name.Length == 7 || name[7] == '_'))
+			{
+				foreach (ETouchPoint point in System.Enum.GetValues(typeof(ETouchPoint)))
+				{
+					if (point != ETouchPoint.None) TouchPoint(go, point);
+				}
+			}
 		}
 
 		/// <summary>An object made inactive, filled, placed, then woken.</summary>
@@ -70,6 +80,14 @@ namespace Player
 			Com_NpcController c = g.AddComponent<Com_NpcController>();
 			c.mNpcId = npcId;
 			c.mEventKind = kind;
+			g.SetActive(true);
+		}
+
+		private static void TouchPoint(GameObject model, ETouchPoint point)
+		{
+			GameObject g = Placed(model, point.ToString(), 11);
+			g.AddComponent<BoxCollider>();
+			g.AddComponent<Com_HomeModeTouchPos>().mTouchPoint = point;
 			g.SetActive(true);
 		}
 
