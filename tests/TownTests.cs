@@ -186,7 +186,8 @@ public class TownTests : IClassFixture<RoleFixture>
 	[Fact]
 	public void AGiftCardFromTheBagGoesToHer()
 	{
-		using (Player p = Start("pref5 10"))
+		// A new role's stats follow its random quiz; Science under 40 keeps Cafe Lv3 closed.
+		using (Player p = Start("pref5 10 tech 30"))
 		{
 			ToShop(p);
 			Tap(p, "SignWork1", "UI014_CommSelect/lblTitle = Cafe");
@@ -328,7 +329,8 @@ public class TownTests : IClassFixture<RoleFixture>
 	[Fact]
 	public void StudyAndWorkRaiseStatsAndCoins()
 	{
-		using (Player p = Start())
+		// Sports and Science under 40 keep the third class and job closed.
+		using (Player p = Start("physic 30 tech 30"))
 		{
 			List<string> study = Tap(p, "SignStudy1", "UI014_CommSelect/lblTitle = Math Class");
 			int liter = int.Parse(study.Single(l => l.Contains("grpStat0 = ")).Split(" = ")[1]);
