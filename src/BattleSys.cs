@@ -479,7 +479,7 @@ public class BattleSys
 						stepData.byte1 = MonoSingleton<Com_Socket>.Inst.Get<byte>(ref mBattleMsg);
 						stepData.uint1 = MonoSingleton<Com_Socket>.Inst.Get<uint>(ref mBattleMsg);
 
-					mCardData.AllCardData[stepData.byte1 - 1].MaxHp = stepData.uint1;
+					mCardData.AllCardData[stepData.byte1 - 1].NowHp = stepData.uint1;
                 break;
                 case (byte)(EBattleFunc.CHR_ADD):
 						stepData.byte1 = MonoSingleton<Com_Socket>.Inst.Get<byte>(ref mBattleMsg);

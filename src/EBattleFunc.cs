@@ -10,7 +10,7 @@
 ///  2 DAMAGE                 u8 attacker, u8 target, u8 attack_result,
 ///                           u32 damage, u32 target hp                    Attack
 ///  3 DODGE                  u8 slot, u32 hp                              ChangeHp
-///  4 RECOVER                u8 slot, u32 max hp                          UseSkillMiss
+///  4 RECOVER                u8 slot, u32 hp                              UseSkillMiss
 ///  5 CHR_ADD                u8 slot, u16 card                            TimeOut (helper card comes in)
 ///  6 SKILL                  u8 slot, u16 skill                           UseSkill
 ///  7 BUFF                   u8 side slot, u16 card                       AddHelp
