@@ -50,10 +50,10 @@ public class CameraEff : MonoSingleton<CameraEff> {
 	}
 
 	/// <summary>
-	/// OnGUI can run several times per frame, and each call advances the timers by Time.deltaTime.
+	/// OnGUI can run several times per frame; only the repaint call advances the timers by Time.deltaTime.
 	/// </summary>
 	void OnGUI() {
-		if (mIsStart) {
+		if (mIsStart && Event.current.type == EventType.Repaint) {
 			UpdateFadeValue();
 			
 			if (mIsUpdateEffValAy) {

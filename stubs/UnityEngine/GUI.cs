@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUISkin, GUIStyle ...): nothing is drawn; the calls give their plain defaults.
+// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUISkin, GUIStyle, Event ...): nothing is drawn; the calls give their plain defaults.
 namespace UnityEngine
 {
     public static class GUI
@@ -30,6 +30,15 @@ namespace UnityEngine
         public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
         public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption(); }
     }
+
+    // The host runs one GUI pass a frame, the repaint, so the current event is always Repaint.
+    public sealed class Event
+    {
+        public static Event current { get; } = new Event();
+        public EventType type { get { return EventType.Repaint; } }
+    }
+
+    public enum EventType { Repaint = 7 }
 
     public sealed class GUILayoutOption
     {
