@@ -35,7 +35,9 @@ public class Com_AvgCam : MonoBehaviour {
 		// ending the pick.
 		if(!mHitObj) { NoTouchAndDisable(); mHitObj = null; return; }
 		if(!GFunction.ChkIsHomeMode()) return;
-		ETouchPoint aTouchPoint = mHitObj.GetComponent<Com_HomeModeTouchPos>().mTouchPoint;
+		Com_HomeModeTouchPos aPos = mHitObj.GetComponent<Com_HomeModeTouchPos>();
+		if(!aPos) { NoTouchAndDisable(); mHitObj = null; return; }
+		ETouchPoint aTouchPoint = aPos.mTouchPoint;
 		MonoSingleton<UI012_AvgMode>.Inst.HomeModeTouch(aTouchPoint);
 		mHitObj = null;
 	}
