@@ -321,7 +321,8 @@ public class Com_Socket : MonoSingleton<Com_Socket>
 					string Data = (string)Info.GetValue( obj );
 					
 					byte[] bytes_ = new byte[len];
-					Array.Copy(Encoding.Unicode.GetBytes( Data ), 0, bytes_, 0, Encoding.Unicode.GetBytes( Data ).Length);
+					byte[] src_ = Encoding.Unicode.GetBytes( Data ?? string.Empty );
+					Array.Copy(src_, 0, bytes_, 0, Math.Min( src_.Length, len ));
 					
 					//보내는 버퍼 채우기
 					Array.Copy( bytes_, 0, mSend_Buffer.Data, mSend_Buffer.Size, bytes_.Length );
@@ -341,7 +342,10 @@ public class Com_Socket : MonoSingleton<Com_Socket>
 			{
 				bool[] Data = (bool[])Info.GetValue( obj );
 								
-				Array.Copy( Data, 0, mSend_Buffer.Data, mSend_Buffer.Size, Data.Length );
+				for(int i = 0; i < Data.Length; i++)
+				{
+					mSend_Buffer.Data[mSend_Buffer.Size + i] = (byte)( Data[i] ? 1 : 0 );
+				}
 				mSend_Buffer.Size += Data.Length;
 				return true;
 			}
@@ -390,9 +394,7 @@ public class Com_Socket : MonoSingleton<Com_Socket>
 					//배열 Type
 					if( fields[j].FieldType.IsArray == true )
 					{
-						object subObj = fields[j].GetValue( Data );
-
-						EncodeArray2( subObj, fields[j] );
+						EncodeArray2( Data, fields[j] );
 					}
 					else
 					{
@@ -422,9 +424,7 @@ public class Com_Socket : MonoSingleton<Com_Socket>
 					//배열 Type
 					if( fields[j].FieldType.IsArray == true )
 					{
-						object subObj = fields[j].GetValue( Data );
-						
-						EncodeArray3( subObj, fields[j] );
+						EncodeArray3( Data, fields[j] );
 					}
 					else
 					{
@@ -454,9 +454,7 @@ public class Com_Socket : MonoSingleton<Com_Socket>
 					//배열 Type
 					if( fields[j].FieldType.IsArray == true )
 					{
-						object subObj = fields[j].GetValue( Data );
-						
-						EncodeArray4( subObj, fields[j] );
+						EncodeArray4( Data, fields[j] );
 					}
 					else
 					{
@@ -828,7 +826,10 @@ public class Com_Socket : MonoSingleton<Com_Socket>
 			{
 				bool[] Data = (bool[])Info.GetValue( obj );
 								
-				Array.Copy( buf.Data, buf.Index, Data, 0, Data.Length );
+				for(int i = 0; i < Data.Length; i++)
+				{
+					Data[i] = ( buf.Data[buf.Index + i] == 1 );
+				}
 				buf.Index += Data.Length;
 				
 				Info.SetValue( obj, Data );
