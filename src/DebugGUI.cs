@@ -15,7 +15,7 @@ public class DebugGUI : MonoBehaviour {
     /// <summary>
     /// 上次 fps 更新時間
     /// </summary>
-    private float mLastInterval = Time.realtimeSinceStartup;
+    private float mLastInterval;
     /// <summary>
     /// fps 計數
     /// </summary>
@@ -86,6 +86,7 @@ public class DebugGUI : MonoBehaviour {
         // This holds the most recently awakened instance. A second DebugGUI would replace the
         // reference.
         Inst = this;
+        mLastInterval = Time.realtimeSinceStartup;
         //場景切換的時候不要刪掉按鈕
         DontDestroyOnLoad(this);
 
