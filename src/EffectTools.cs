@@ -29,8 +29,8 @@ public class CameraFade : MonoSingleton<CameraFade>
 
 	void OnGUI() 
 	{
-		if (mIsStart) {
-			// The fade advances inside OnGUI, so the timing follows GUI events rather than Update.
+		if (mIsStart && Event.current.type == EventType.Repaint) {
+			// The fade advances inside OnGUI, only on the Repaint event, which comes once per frame.
 			UpdateFadeValue() ;
 		}
 		// At zero alpha nothing is drawn, so a finished FadeIn leaves the screen clear.
@@ -189,12 +189,14 @@ public class FadeEft : MonoBehaviour {
 		if (mCurrentScreenOverlayColor != mTargetScreenOverlayColor && mIsFade){
 			// Destroys once the remaining gap is smaller than this frame's step, so alpha never
 			// moves past the target.
-			if (Mathf.Abs(mCurrentScreenOverlayColor.a-mTargetScreenOverlayColor.a) < Mathf.Abs(mDeltaColor.a)*Time.deltaTime){
-				Destroy(this.gameObject);
-			}else{
-				mCurrentScreenOverlayColor+=mDeltaColor*Time.deltaTime;
-				mFadeTexture.SetPixel(0,0,mCurrentScreenOverlayColor);
-				mFadeTexture.Apply();
+			if (Event.current.type == EventType.Repaint){
+				if (Mathf.Abs(mCurrentScreenOverlayColor.a-mTargetScreenOverlayColor.a) < Mathf.Abs(mDeltaColor.a)*Time.deltaTime){
+					Destroy(this.gameObject);
+				}else{
+					mCurrentScreenOverlayColor+=mDeltaColor*Time.deltaTime;
+					mFadeTexture.SetPixel(0,0,mCurrentScreenOverlayColor);
+					mFadeTexture.Apply();
+				}
 			}
 			if (mCurrentScreenOverlayColor.a>0){
 				GUI.depth = -1000;
