@@ -185,11 +185,16 @@ public class GFacebook : MonoBehaviour
 	{
 		Debug.Log("GetSelfInfo");
 		WWW aWWW = new WWW("https://api.facebook.com/method/fql.query?query=SELECT+uid+FROM+user+WHERE+uid%3Dme%28%29&access_token=" + this.mAccessToken);
-		// Stops waiting on either completion or an error, so an error still reaches the parsing
-		// below with whatever text arrived.
+		// Stops waiting on either completion or an error; an error ends the lookup before the
+		// parsing below.
 		while (!aWWW.isDone && aWWW.error == null)
 		{
 			yield return null;
+		}
+		if (aWWW.error != null)
+		{
+			D.log(aWWW.error, new object[0]);
+			yield break;
 		}
 		XmlDocument doc = new XmlDocument();
 		// With no resolver the parser never fetches external DTDs or entities named in the
