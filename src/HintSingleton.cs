@@ -30,7 +30,8 @@ public class HintSingleton<T> : UISingleton<T> where T : HintSingleton<T>
         Vector3 aPos = Input.mousePosition;
         // Looks up the NGUI 2D camera by path on every call; if it is missing, the code falls back
         // to screen space.
-        aCamera = GameObject.Find("UI Root (2D)/Camera").camera;
+        GameObject aCameraObject = GameObject.Find("UI Root (2D)/Camera");
+        aCamera = aCameraObject != null ? aCameraObject.camera : null;
 
         GameObject box = GameObjectUtil.FindBoxInChildGameObjectByName(aUIGameObject);
         // Size comes from the BoxCollider found under the object; a zero size means it cannot be
