@@ -13,6 +13,8 @@ public class MusicBox : MonoSingleton<MusicBox>
 	/// </summary>
 	float mVol = GPlayerPrefs.BGMVol;
 	Observer<float> mObserver = new Observer<float>();
+	Coroutine mLoad;
+	string mLoadName;
 
 	void Awake()
 	{
@@ -50,10 +52,12 @@ public class MusicBox : MonoSingleton<MusicBox>
 		using( WWW www = new WWW( fileName ) )
 		{
 			mBGMusic.clip = www.GetAudioClip( false, true, type );
+			// The clip name is what IsMusicPlaying compares against.
+			mBGMusic.clip.name = mLoadName;
 			// Restores the current music volume, since the fade and StopMusic left it at zero.
 			mBGMusic.volume = mVol;
 
-			while( !mBGMusic.clip.isReadyToPlay ){ yield return www; }	
+			while( !mBGMusic.clip.isReadyToPlay ){ if( !string.IsNullOrEmpty( www.error ) ){ StopMusic( fileName ); yield break; } yield return www; }	
 
 			mBGMusic.loop = false;
 			mBGMusic.Play();
@@ -107,13 +111,19 @@ public class MusicBox : MonoSingleton<MusicBox>
 			return;
 		}
 
+		if( mLoad != null )
+		{
+			StopCoroutine( mLoad );
+		}
+		mLoadName = fileName;
+
 		if( urlPath == string.Empty )
 		{
-			StartCoroutine( LocalLoadBGMusic( fileName, type ) );
+			mLoad = StartCoroutine( LocalLoadBGMusic( fileName, type ) );
 		}
 		else
 		{
-			StartCoroutine( WebLoadBGMusic( urlPath + fileName, type ) );
+			mLoad = StartCoroutine( WebLoadBGMusic( urlPath + fileName, type ) );
 		}
 	}
 
