@@ -401,6 +401,11 @@ public class RMS : MonoSingleton<RMS>
         {
             mIsAbLoading = false;
 
+            if (errorevent != null)
+            {
+                errorevent(1);
+            }
+
             yield break;
         }
 
