@@ -35,7 +35,7 @@ public class SoundBox : MonoBehaviour
 		{
 			mSound.clip = www.GetAudioClip( false, true, type );
 			mSound.volume = mVol;
-			while( !mSound.clip.isReadyToPlay ){ yield return www; }	
+			while( !mSound.clip.isReadyToPlay ){ if( !string.IsNullOrEmpty( www.error ) ){ StopSound(); yield break; } yield return www; }	
 			mSound.Play();
 			mIsPlaying = true;
 			www.Dispose();
