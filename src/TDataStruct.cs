@@ -932,8 +932,8 @@ public struct TGuildData
 		guildIcon = sData.guildIcon;
 		guildLv = sData.guildLv;
 		guildMemberNum = sData.guildMemberNum;
-		guildName = string.Empty;
-		guildComment = string.Empty;
+		guildName = sData.guildName;
+		guildComment = sData.guildComment;
 	}
 }
 
