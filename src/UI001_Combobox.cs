@@ -127,9 +127,9 @@ public class UI001_Combobox : UISingleton<UI001_Combobox>
             }
             else
             {
-                // This test uses two rows, not half a row, so scrolling up and down switch at
-                // different points.
-                if (sub >= gap * 2)
+                // Steps back as soon as the first row's top comes into view: ShowList fills only
+                // downward from the first slot, so a later step leaves the top rows empty.
+                if (sub >= 0)
                 {
                     mTempPosY = mItemAy[mNowFstItemSetIdx].oneItem.transform.localPosition.y;
                     mTempPosY += cGap;
