@@ -92,6 +92,7 @@ public class UI001_MissionHint : UISingleton<UI001_MissionHint>
 		else
 		{
 			CancelInvoke();
+			mIsShowMissionHint = false;
 			// Hiding cancels the pending Invoke chain and drops queued hints, so hints added
 			// before Show(false) are lost.
 			mMissionHintList.Release();
