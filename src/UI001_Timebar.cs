@@ -12,13 +12,14 @@ public class UI001_Timebar : UISingleton<UI001_Timebar> {
 	/// The callback runs once and is cleared, so a later hide does not run it again.
 	/// </summary>
 	private void DoEndFunc() {
-		if(mEndFunc != null) {
-			mEndFunc(mEndFuncPra1);
-			mEndFunc = null;
-		}
+		Action<int> func = mEndFunc;
+		mEndFunc = null;
         mEffClock.Clear(true);
         mEffClock.Stop(true);
 		Show(false);
+		if(func != null) {
+			func(mEndFuncPra1);
+		}
 	}
 
 	protected override void OnLoadComplete() {
@@ -42,6 +43,7 @@ public class UI001_Timebar : UISingleton<UI001_Timebar> {
 		mEndFunc = endFunc;
 		mEndFuncPra1 = funcPra1;
 		Show(true);
+		CancelInvoke("DoEndFunc");
 		Invoke("DoEndFunc", ani_Time);
 	}
 }
