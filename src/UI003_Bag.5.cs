@@ -352,7 +352,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 
 		SetCardBeSelected();
 
-		if (mUIState == 0 && mLastCardIdx - mTopCardIdx + 1 <= 15)             // #5
+		if (mUIState == 0 && mLastCardIdx >= mTopCardIdx && mLastCardIdx - mTopCardIdx + 1 <= 15)             // #5
 		{
 			idx = GetCardIdx((byte)(mLastCardIdx - mTopCardIdx + 1));
 
