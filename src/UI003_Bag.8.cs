@@ -114,8 +114,8 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
             }
         }
 
-        // Every unlocked position starts filled from the saved or default order. Its button is
-        // marked as used, so the next press in DoOrder clears the whole order first.
+        // Every unlocked position starts from the saved or default order. The buttons it holds are
+        // marked as used. Once the order is full, the next press in DoOrder clears it first.
         for (int i = 0; i < mOrderNum; ++i)
         {
             if (tempCardID[i] != 0)
@@ -128,7 +128,8 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
             }
 
             mSetOrder[i] = tempOrder[i];
-            mIsSetOrder[i] = 1;
+            if (tempOrder[i] != 0 && tempOrder[i] <= mOrderNum)
+                mIsSetOrder[tempOrder[i] - 1] = 1;
         }
 
         SetNowOrder();
