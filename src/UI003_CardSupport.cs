@@ -448,7 +448,13 @@ public class UI003_CardSupport : UISingleton<UI003_CardSupport>
                 mImgTypeBg[i].spriteName = GFunction.GetSupportTypeBgPic(GData.mRoleEqSupportData.supportTypeAy[cardIdx]);
                 mTempSubType[i] = GData.mRoleEqSupportData.supportTypeAy[cardIdx];
                 ++mSupTypeNum[mTempSubType[i] - 1];
-            } 
+                GameObjectUtil.SetGobjActive(mImgTypeBg[i].gameObject, true);
+            }
+            else if (GFunction.ChkIdxInAyRange(cardIdx, GData.mRoleEqSupportData.supportTypeAy))
+            {
+                mTempSubType[i] = 0;
+                GameObjectUtil.SetGobjActive(mImgTypeBg[i].gameObject, false);
+            }
         }
     }
 
@@ -477,10 +483,12 @@ public class UI003_CardSupport : UISingleton<UI003_CardSupport>
                 if ( mSupTypeNum[tType] < MAX_SAME_SUPPORT_TYPE )
                 {
                     ++mSupTypeNum[tType];
-                    --mSupTypeNum[sourceType - 1];
+                    if ( sourceType != 0 )
+                        --mSupTypeNum[sourceType - 1];
 
                     mTempSubType[selIdx - 1] = tType + 1;
                     mImgTypeBg[selIdx - 1].spriteName = GFunction.GetSupportTypeBgPic(tType + 1);
+                    GameObjectUtil.SetGobjActive(mImgTypeBg[selIdx - 1].gameObject, true);
 										// Refresh the stat preview after each type change so it
 										// reflects mTempSubType.
 										UpdateSupportInfo();
