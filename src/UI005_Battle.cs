@@ -1159,11 +1159,11 @@ public class UI005_Battle : UISingleton<UI005_Battle> {
 					SetDamageText(0,0,1,mOneHitTime,0);
 				}
 			}
-			// The next step is loaded before the 0.1 s delay, but the call goes to
-			// DoBattleStepEff, so it plays with the new step's kind and sub-step counters.
+			// The next step is loaded before the 0.1 s delay, and DoBattleStep dispatches it
+			// so its sub-step counters start from 0.
 			mStep++;
 			BattleSys.GetData(mStep, ref mStepData, ref mCardData);
-			Invoke("DoBattleStepEff",0.1f);
+			Invoke("DoBattleStep",0.1f);
 			break;
 		case (byte)BattleSys.battle_kind.BattleKindTimeOut:
 			switch(mAtkSkillStep){
