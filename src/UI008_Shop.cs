@@ -155,9 +155,9 @@ public class UI008_Shop : UISingleton<UI008_Shop>
 					itemSetGap = -(int)cGapNoTitle;
 				}
 				
-				// Steps back once the clip has moved up by two rows' height; mTempPosY is placed
+				// Steps back as soon as the first row's top comes into view; mTempPosY is placed
 				// one row above the current first row.
-				if (distFromTopY >= itemSetGap * GConst.SHOP_SHOW_COL_NUM)
+				if (distFromTopY >= 0)
 				{
 					mTempPosY = mItemSetAy[mNowFstItemSetIdx].grpItem.transform.localPosition.y;//在設定要show出來的上個itemSet , pos Y
 					if (mItemSetAy[mNowFstItemSetIdx].grpCateTitle.activeSelf)
