@@ -327,11 +327,11 @@ public class UI012_AvgMode : UISingleton<UI012_AvgMode>
 			ShowImgNextTalk(false);
 			ShowPanSelect(true);
 			
-			// This hides the button just past the last one used; with three options there is no
+			// This hides every button past the last one used; with three options there is no
 			// such button.
-			if (selNum<mBtnSel.Length)
+			for (i=selNum;i<mBtnSel.Length;i++)
 			{
-				GameObjectUtil.SetGobjActive(mBtnSel[selNum], false);
+				GameObjectUtil.SetGobjActive(mBtnSel[i], false);
 			}
 			
 			// Option i is taken from step mAvgNowStep+i, and its text id is praAy[0]; when the
