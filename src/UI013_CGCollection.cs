@@ -63,6 +63,10 @@ public class UI013_CGCollection : UISingleton<UI013_CGCollection>
         for (int i = 0; i < mCurMaxPageNum; i++) {
             mPageList[i].SetCG(i);
         }
+        // With no CG there is no page whose SetCG ends the loading.
+        if (mCurMaxPageNum == 0) {
+            LoadingEff.LoadingEnd();
+        }
     }
 
     //set大CG圖
@@ -103,8 +107,12 @@ public class UI013_CGCollection : UISingleton<UI013_CGCollection>
     {
         // Asynchronous load; the callback may run after the user has switched character and must
         // not assume the page still shows the same CG.
+        byte charIdx = mCharSelIdx;
         RMS.Inst.LoadEx(GetCGName(cgidx), (obj) =>
         {
+            if (charIdx != mCharSelIdx) {
+                return;
+            }
             mPageList[pageidx].SetCG(texidx, obj as Texture);
 
             //如果最後一個texture讀好了，loadingEnd
@@ -174,8 +182,8 @@ public class UI013_CGCollection : UISingleton<UI013_CGCollection>
         mCurMaxPageNum = (int)tempNum;
 
         // Pages are never destroyed; when enough exist the extras are hidden and the view snaps
-        // back to page 0, and otherwise only the missing pages are created.
-        if (TotalPageNum >= mCurMaxPageNum) {
+        // back to page 0, and otherwise the existing pages are shown and the missing ones created.
+        if (TotalPageNum > 0 && TotalPageNum >= mCurMaxPageNum) {
             if (mCenter.centeredObject != mPageList[0].mInst.transform) {
                 mCenter.ReCenter(mPageList[0].mInst.transform);
             }
@@ -190,6 +198,9 @@ public class UI013_CGCollection : UISingleton<UI013_CGCollection>
         }
 
         // New pages are created active, and a growing page count does not recenter to page 0.
+        for (int i = 0; i < TotalPageNum; i++) {
+            GameObjectUtil.SetGobjActive(mPageList[i].mInst, true);
+        }
         for (int i = TotalPageNum; i < mCurMaxPageNum; i++) {
             CGPage page = new CGPage(i);
             mPageList.Add(page);
