@@ -71,7 +71,7 @@ public class UI017_FriendsInvite : UISingleton<UI017_FriendsInvite>
             }
             else if (mPanItemList.clipRange.y > mClipLastY) //往上移動
             {
-                if (clipDistY >= MOVE_DOWN_OFFSET * 4)
+                if (clipDistY >= 0)
                 {
                     if (mNowFstIdxInData > 0)
                     {
@@ -459,6 +459,7 @@ public class UI017_FriendsInvite : UISingleton<UI017_FriendsInvite>
         if (plId == 0)
         {
             ResetForm();
+            ClearItemSet();
             ShowList();
             ShowFriendNum();
         }
