@@ -356,7 +356,7 @@ public class UI017_FriendsSearch : UISingleton<UI017_FriendsSearch>
             else
             {
                 //單一物件
-                for (int i = 0; i < mShowDataList.Count; ++i)
+                for (int i = 0; i < mShowDataList.Count && i < mItemSetAy.Length; ++i)
                 {
                     if (mShowDataList[i].plId == plId)
                     {
