@@ -154,7 +154,7 @@ public class UI017_HelloMsgBox:UISingleton<UI017_HelloMsgBox>
 			else if (mPanItemList.clipRange.y > mClipLastY)
 			{
 // 往下拖
-				if (aActGap >= iGap * 2 &&
+				if (aActGap >= 0 &&
 				   mNowFstIdxInData > 0)
 				{
 					// The row before the current first row is placed one gap above it.
@@ -332,6 +332,11 @@ public class UI017_HelloMsgBox:UISingleton<UI017_HelloMsgBox>
 	void ResetForm()
 	{
 		mDragPanItemList.ResetPosition();
+
+		for (int i = 0; i < mItemSetAy.Length; i++)
+		{
+			GameObjectUtil.SetGobjActive(mItemSetAy[i].grpItem, false);
+		}
 
 		mNowFstIdxInData = 0;
 		mNowFstItemSetIdx = 0;
