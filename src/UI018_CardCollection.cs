@@ -415,7 +415,7 @@ public class UI018_CardCollection : UISingleton<UI018_CardCollection>
     {
         byte max = 0;
         byte now = 0;
-        byte idx = 0;
+        int idx = 0;
         int iGet = 0;
         mCollectData.Clear();
         for (ushort c = 1; c <= GData.mCollectDataDic.Count; c++)
