@@ -925,8 +925,8 @@ public class UI019_MailBox : UISingleton<UI019_MailBox>
         // content, the stored copy is shown directly.
         if (mUIState == 1) //對應的封包點擊
         {
-            // Notice content is keyed by the entry's own idx, while the mail branch below checks
-            // its cache by the 1-based list position.
+            // Notice content is keyed by the entry's own idx, as is the mail cache checked in the
+            // branch below.
             if (!mPackageDataDic.ContainsKey(GData.mPackgeDataList[tIdx - 1].idx))
             {
                 MonoSingleton<Com_Socket>.Inst.Push(GData.mPackgeDataList[tIdx - 1].idx);
@@ -951,7 +951,7 @@ public class UI019_MailBox : UISingleton<UI019_MailBox>
             {
                 return;
             }
-            if (!mMailDataDic.ContainsKey(tIdx))
+            if (!mMailDataDic.ContainsKey(GData.mMailDataList[tIdx - 1].idx))
             {
                 MonoSingleton<Com_Socket>.Inst.Push(GData.mMailDataList[tIdx - 1].idx);
                 MonoSingleton<Com_Socket>.Inst.Push(GData.mMailDataList[tIdx - 1].sn);
@@ -1012,14 +1012,14 @@ public class UI019_MailBox : UISingleton<UI019_MailBox>
             {
                 // Adding or removing only when the state changes keeps the dictionary free of
                 // duplicate keys.
-                if (!mSelectPackgeIdxList.ContainsValue(iPackage))
+                if (!mSelectPackgeIdxList.ContainsKey(iPackage.idx))
                 {
                     mSelectPackgeIdxList.Add(iPackage.idx, iPackage);
                 }
             }
             else
             {
-                if (mSelectPackgeIdxList.ContainsValue(iPackage))
+                if (mSelectPackgeIdxList.ContainsKey(iPackage.idx))
                 {
                     mSelectPackgeIdxList.Remove(iPackage.idx);
                 }
@@ -1030,14 +1030,14 @@ public class UI019_MailBox : UISingleton<UI019_MailBox>
             TMailMsgData iMail = GData.mMailDataList[tIdx - 1];
             if (isChk)
             {
-                if (!mSelectMailIdxList.ContainsValue(iMail))
+                if (!mSelectMailIdxList.ContainsKey(iMail.idx))
                 {
                     mSelectMailIdxList.Add(iMail.idx, iMail);
                 }
             }
             else
             {
-                if (mSelectMailIdxList.ContainsValue(iMail))
+                if (mSelectMailIdxList.ContainsKey(iMail.idx))
                 {
                     mSelectMailIdxList.Remove(iMail.idx);
                 }
@@ -1065,9 +1065,7 @@ public class UI019_MailBox : UISingleton<UI019_MailBox>
             }
             for (int i = 0; i < iLoopNum; i++)
             {
-                // ContainsValue compares the whole entry, so an entry whose fields changed since
-                // it was selected shows as unchecked.
-                mBMailSelect[i].isChecked = mSelectPackgeIdxList.ContainsValue(GData.mPackgeDataList[mSelPackgeIdx[i] - 1]);
+                mBMailSelect[i].isChecked = mSelectPackgeIdxList.ContainsKey(GData.mPackgeDataList[mSelPackgeIdx[i] - 1].idx);
             }
         }
         else if (mUIState == 2)
@@ -1082,7 +1080,7 @@ public class UI019_MailBox : UISingleton<UI019_MailBox>
             }
             for (int i = 0; i < iLoopNum; i++)
             {
-                mBMailSelect[i].isChecked = mSelectMailIdxList.ContainsValue(GData.mMailDataList[mSelPackgeIdx[i] - 1]);
+                mBMailSelect[i].isChecked = mSelectMailIdxList.ContainsKey(GData.mMailDataList[mSelPackgeIdx[i] - 1].idx);
             }
         }
     }
