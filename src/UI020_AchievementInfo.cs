@@ -145,9 +145,9 @@ public class UI020_AchievementInfo : UISingleton<UI020_AchievementInfo> {
                     }
                 }
             } else if (mPanItemList.clipRange.y > mClipLastY) {
-                // Moving back shifts only after twice the row spacing (about -160 for cGap 80).
-                // The lag keeps a small reversal from shifting back and forth.
-                if (nowClipYDropInt >= (gap * 2)) {
+                // Moving back shifts as soon as the top row's upper edge comes into view, since
+                // ShowList fills only downward from the top row.
+                if (nowClipYDropInt >= 0) {
                     if (mNowFstIdxInData > 0) {
                         // The row that was on top moves down one position, so the new top row goes
                         // one cGap above it.
