@@ -180,7 +180,7 @@ public class UI023_Activity : UISingleton<UI023_Activity>
 
     void UpdateListInfo(int idx, byte onoff)
     {
-        if (onoff > 1) return;
+        if (onoff > 1 || idx >= ActivityNum) return;
 
         mCurIdx = idx;
         GameObjectUtil.SetGobjActive(mLeaderBoardBtn, !(ActivityKind != ActivityKind.EKING &&
@@ -374,7 +374,7 @@ public class UI023_Activity : UISingleton<UI023_Activity>
         }
         else
         {
-            return new TRewardData[5];
+            return new TRewardBag(true).PrizeAy;
         }
     }
 
