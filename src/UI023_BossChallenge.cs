@@ -308,6 +308,8 @@ public class UI023_BossChallenge : UISingleton<UI023_BossChallenge>
                         GameObjectUtil.SetGobjActive(mMyBossObj, false);
                         mCDLabelList.RemoveAt(mCurFightIdx);
                         mBossDataList.RemoveAt(mCurFightIdx);
+                        System.Array.Copy(mSecs, mCurFightIdx + 1, mSecs, mCurFightIdx, mSecs.Length - mCurFightIdx - 1);
+                        for (int i = 0; i < mFBossList.Count; i++) GameObjectUtil.FindChildGameObjectByName(mFBossList[i], (i + 1).ToString()).name = i.ToString();
                     }
                 }
                 else
@@ -332,6 +334,7 @@ public class UI023_BossChallenge : UISingleton<UI023_BossChallenge>
                         mFBossList.RemoveAt(k);
                         mCDLabelList.RemoveAt(mCurFightIdx);
                         mBossDataList.RemoveAt(mCurFightIdx);
+                        System.Array.Copy(mSecs, mCurFightIdx + 1, mSecs, mCurFightIdx, mSecs.Length - mCurFightIdx - 1);
 
                         for (int i = 0; i < mFBossList.Count; i++)
                         {
