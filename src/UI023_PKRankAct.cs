@@ -470,13 +470,18 @@ public class UI023_PKRankAct : UISingleton<UI023_PKRankAct>
         if(mIsCanPk)
         {
             byte cnt = Com_Socket.Inst.Get<byte>(ref aMsg);
-            for(int i=0; i<cnt; ++i)
+            int i = 0;
+            for(; i<cnt; ++i)
             {
                 GData.mPkRoleListAy[i].pkRank = Com_Socket.Inst.Get<uint>(ref aMsg);
                 GData.mPkRoleListAy[i].playerID = Com_Socket.Inst.Get<uint>(ref aMsg);
                 GData.mPkRoleListAy[i].headID = Com_Socket.Inst.Get<ushort>(ref aMsg);
                 GData.mPkRoleListAy[i].headLv = Com_Socket.Inst.Get<ushort>(ref aMsg);
                 GData.mPkRoleListAy[i].pkPower = Com_Socket.Inst.Get<ushort>(ref aMsg);
+            }
+            for(int j=i; j<GData.mPkRoleListAy.Length; ++j)
+            {
+                GData.mPkRoleListAy[j].Clear();
             }
         }
         // On the first arrival, Show builds the screen. When it is already visible, the PK tab is
