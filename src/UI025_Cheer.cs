@@ -67,13 +67,15 @@ public class UI025_Cheer : UISingleton<UI025_Cheer>
         // In normal mode the slot is a rank, so the entry holding that rank supplies the server
         // index. In blind mode the list is unsorted and the slot is already the index.
         byte idx = mData[mNowSelectIdx - 1].Idx;
+        ushort cardId = mData[mNowSelectIdx - 1].CardId;
         if (!mIsBlind)
         {
-            for (byte i = 0; i < mBRole.Length; ++i)
+            for (byte i = 0; i < mData.Count; ++i)
             {
                 if (mData[i].Rank == mNowSelectIdx)
                 {
                     idx = mData[i].Idx;
+                    cardId = mData[i].CardId;
                     break;
                 }
             }
@@ -87,7 +89,7 @@ public class UI025_Cheer : UISingleton<UI025_Cheer>
         // Field order must match what the server reads for message 16/31: server index, then card
         // id. Every Push must come before SendMsg.
         MonoSingleton<Com_Socket>.Inst.Push<byte>(idx);
-        MonoSingleton<Com_Socket>.Inst.Push<ushort>(mData[idx - 1].CardId);
+        MonoSingleton<Com_Socket>.Inst.Push<ushort>(cardId);
         MonoSingleton<Com_Socket>.Inst.SendMsg(16, 31);
         MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(16, 31);
     }
@@ -179,6 +181,7 @@ public class UI025_Cheer : UISingleton<UI025_Cheer>
     private void RoleClick(object obj)
     {
         string name = ((GameObject) obj).name;
+        byte prevIdx = mNowSelectIdx;
 
         // Any other button name leaves the current selection as it was.
         switch (name)
@@ -199,6 +202,12 @@ public class UI025_Cheer : UISingleton<UI025_Cheer>
                 mNowSelectIdx = 5;
                 break;
         }
+
+        if (mNowSelectIdx > mData.Count)
+        {
+            mNowSelectIdx = prevIdx;
+            return;
+        }
         
         SetForm();
     }
@@ -206,8 +215,6 @@ public class UI025_Cheer : UISingleton<UI025_Cheer>
 
     private void SetForm()
     {
-        // The selected slot can exceed the list when fewer than five cards were sent. In that case
-        // nothing on screen is refreshed.
         if (mNowSelectIdx > mData.Count)
         {
             return;
@@ -396,13 +403,15 @@ public class UI025_Cheer : UISingleton<UI025_Cheer>
         }
 
         byte idx = mData[mNowSelectIdx - 1].Idx;
+        ushort cardId = mData[mNowSelectIdx - 1].CardId;
         if (!mIsBlind)
         {
-            for (byte i = 0; i < mBRole.Length; ++i)
+            for (byte i = 0; i < mData.Count; ++i)
             {
                 if (mData[i].Rank == mNowSelectIdx)
                 {
                     idx = mData[i].Idx;
+                    cardId = mData[i].CardId;
                     break;
                 }
             }
@@ -418,7 +427,7 @@ public class UI025_Cheer : UISingleton<UI025_Cheer>
         MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)15);
         MonoSingleton<Com_Socket>.Inst.Push<uint>(GData.mBuyChangeCampCost);
         MonoSingleton<Com_Socket>.Inst.Push<byte>(idx);
-        MonoSingleton<Com_Socket>.Inst.Push<ushort>(mData[idx - 1].CardId);
+        MonoSingleton<Com_Socket>.Inst.Push<ushort>(cardId);
         MonoSingleton<Com_Socket>.Inst.SendMsg(14, 14);
         MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(14, 14);
     }
