@@ -250,13 +250,18 @@ public class UI025_CheerPK : UISingleton<UI025_CheerPK>
 	{
 		string name = ((GameObject)obj).name;
 		byte kind = 0;
-		// The selected-card fields are cleared first, so with no entry of kind 0 the bag opens
-		// with nothing selected.
+		switch(name)
+		{
+		case "Card2": kind = 1; break;
+		case "Card3": kind = 2; break;
+		case "Card4": kind = 3; break;
+		}
+		// The selected-card fields are cleared first, so with no entry of the slot's kind the bag
+		// opens with nothing selected.
 		GData.mPKActEqCardBagIdx = 0;
         GData.mPKActEqCardIdx = 0;
         GData.mPKActEqCardCardID = 0;
-		// kind stays 0 through this loop; the switch below sets it later, so every card slot
-		// preselects the kind-0 entry.
+		// kind is already set from the tapped slot, so the loop preselects that slot's entry.
 		for(int i = 0; i < GData.mPKActSetCardData.Length; i++)
 		{
 			if(GData.mPKActSetCardData[i].kind == kind)
