@@ -100,8 +100,8 @@ public class UI026_GuildBuff : UISingleton<UI026_GuildBuff>
     //UI事件
     private void Update()
     {
-        // Row recycling for the scroll list. Crossing half a row downward, or two rows upward,
-        // shifts the six-set ring by one row and redraws it.
+        // Row recycling for the scroll list. Crossing half a row downward, or the top row's upper
+        // edge upward, shifts the six-set ring by one row and redraws it.
         if (mPanItemList != null)
         {
             //此卡片高度.
@@ -142,8 +142,8 @@ public class UI026_GuildBuff : UISingleton<UI026_GuildBuff>
                 //物件取決於自己以及下一個gameObject 若自己物件以及顯示則無法改變.
                 if (mItemSetAy[mNowFstItemSetIdx].grpCateTitle.activeSelf) { tempCardHeight = -(int)cGapWithTitle; }
                 else { tempCardHeight = -(int)cGapNoTitle; }
-                //目前捲動高度與 捲動高度差 大於 第一個物件高度的 兩倍(上移動高度)
-                if (scrollPosY >= tempCardHeight*2)
+                // Steps back as soon as the first row's top comes into view.
+                if (scrollPosY >= 0)
                 {
                     // Scrolling up needs the new top row one row height above the current one. The
                     // code adds the gap that matches the current top row's title state.
