@@ -46,7 +46,7 @@ public class UI026_GuildBuild : UISingleton<UI026_GuildBuild>
     private uint mTempBuildTimeTarget;            //倒數計時，目標時間
     /// <summary>
     /// Step subtracted each frame so the shown time moves smoothly toward the server target.
-    /// SetTargetBuildTime sets it to the remaining gap divided by 70.
+    /// SetTargetBuildTime sets it to the remaining gap divided by 70, and at least 1.
     /// </summary>
     private uint mEachTimeMinus;                  //每次倒數計時跑得時間
 
@@ -404,7 +404,7 @@ public class UI026_GuildBuild : UISingleton<UI026_GuildBuild>
             // below the target, the step is 0 and Update re-reads the server time instead.
             mTempBuildTimeTarget = targetTime;
             //如果小於 = 0
-            if (mTempBuildTime > mTempBuildTimeTarget) { mEachTimeMinus = (mTempBuildTime - mTempBuildTimeTarget) / 70; }
+            if (mTempBuildTime > mTempBuildTimeTarget) { mEachTimeMinus = Math.Max(1u, (mTempBuildTime - mTempBuildTimeTarget) / 70); }
             else { mEachTimeMinus = 0; }
         }
     }

@@ -935,7 +935,7 @@ public class UI026_GuildInfo : UISingleton<UI026_GuildInfo>
         {
             mTempBuildTimeTarget = targetTime;
             if (mTempBuildTime > mTempBuildTimeTarget)
-                mEachTimeMinus = (mTempBuildTime - mTempBuildTimeTarget) / 70;
+                mEachTimeMinus = Math.Max(1u, (mTempBuildTime - mTempBuildTimeTarget) / 70);
             else
                 mEachTimeMinus = 0;
         }
