@@ -71,7 +71,7 @@ public class UI026_GuildConvert : UISingleton< UI026_GuildConvert > {
                 int num = StringUtil.ToInt( mEdtConvertAy[idx - 1].text );
                 // Zero is refused along with amounts above the player's current points; both cases
                 // show the same message.
-                if( num <= GFunction.GetPlayerStPower( idx ) && num != 0 ) {
+                if( num <= GFunction.GetPlayerStPower( idx ) && num > 0 ) {
                     // The slot and the amount are pushed as ushort in that order before sending
                     // message 18/1, so amounts above 65535 wrap when cast.
                     MonoSingleton< Com_Socket >.Inst.Push( ( ushort )idx );

@@ -59,7 +59,7 @@ public class UI026_GuildResource : UISingleton<UI026_GuildResource>
                 int inputValue = StringUtil.ToInt(mEdtNumToSacAy[idx - 1].text);
 
                 // 檢查值
-                if ((inputValue > GData.mSelfGuildResAy[idx - 1]) || (inputValue == 0))
+                if ((inputValue > GData.mSelfGuildResAy[idx - 1]) || (inputValue <= 0))
                 {
                     GFunction.ShowMessageBox(30470);
                     return;                    
