@@ -85,7 +85,7 @@ public class UI026_MemberInvite : UISingleton<UI026_MemberInvite>
             }
             else if (mPanItemList.clipRange.y > mClipLastY)
             {
-                if (rX >= (cGapInt * 4))
+                if (rX >= 0)
                 {
                     if (mNowFstIdxInData > 0)
                     {
