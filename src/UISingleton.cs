@@ -189,7 +189,7 @@ public class UISingleton<T> : MonoSingleton<T> where T : UISingleton<T>
 
         if (!isShow)
         {
-            if (isLoad && !mIsLoading)
+            if (isLoad && !mIsLoading && mResObj == null)
             {
                 CoroutineManager.StartCoroutineEx(LoadUI());
             }
