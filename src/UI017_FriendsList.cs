@@ -99,7 +99,7 @@ public class UI017_FriendsList : UISingleton<UI017_FriendsList>
         if (mPanItemList != null)
         {
             // cGap is a positive row height, so gap is negative. For example, with cGap 80 a drag
-            // down triggers at an offset of -160 or less, and a drag up triggers at -320 or more.
+            // down triggers at an offset of -160 or less, and a drag up triggers at 0 or more.
             int gap = -(int)cGap;
             float offset = mPanItemList.clipRange.y - mClipY;
 
@@ -125,7 +125,7 @@ public class UI017_FriendsList : UISingleton<UI017_FriendsList>
             //為負yt向拉, 目標為取上面，而下方拋棄
             else if (mPanItemList.clipRange.y > mClipLastY)
             {
-                if (offset >= gap * 4 && mNowFstIdxInData > 0)
+                if (offset >= 0 && mNowFstIdxInData > 0)
                 {
                     // The row that was first becomes second, so the new head goes one row height
                     // above it.

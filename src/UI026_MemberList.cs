@@ -98,7 +98,7 @@ public class UI026_MemberList : UISingleton<UI026_MemberList>
             }
             else if (mPanItemList.clipRange.y > mClipLastY)
             {
-                if (rX >= (cGapInt * 4))
+                if (rX >= 0)
                 {
                     if (mNowFstIdxInData > 0)
                     {
