@@ -226,6 +226,34 @@ public class CardTests : IClassFixture<CardFixture>
 	}
 
 	[Fact]
+	public void APositionALevelUpOpensJoinsTheSavedBattleOrder()
+	{
+		// A role of its own saves an order of three; level 35 opens a fourth position, which the
+		// fourth button fills next to the saved three.
+		const string device = "device-order";
+		using (Player p = stage.Play(device)) Flows.NewRole(p, "Sato", "Order");
+		using (Player p = Start("C0/B1", device))
+		{
+			p.WaitFor("UI003_Bag/P4/Panel", "L0 = Cards");
+			p.Click("UI003_Bag/G1/P1/B4");
+			p.WaitFor("UI003_Bag/P4/Panel", "L0 = Equipment");
+			p.Click("UI003_Bag/G2/P4/B0");
+			foreach (int b in new[] { 1, 2, 3 }) p.Click("UI003_Bag/G2/P5/G1/Button" + b);
+			p.Click("UI003_Bag/G2/P5/B1");
+			Flows.Ok(p, "Battle order saved.");
+			p.Click("UI003_Bag/G2/P5/btnClose");
+			stage.Server("set " + Flows.Account(device) + " lv 35");
+			p.Wait(1);
+
+			p.Click("UI003_Bag/G2/P4/B0");
+			p.Click("UI003_Bag/G2/P5/G1/Button4");
+			p.Click("UI003_Bag/G2/P5/B1");
+			Assert.True(stage.ServerSaw("order acc=" + Flows.Account(device) + " 3,2,1,4"));
+			Flows.Ok(p, "Battle order saved.");
+		}
+	}
+
+	[Fact]
 	public void SupportCardsTheirTypesAndTheComboList()
 	{
 		using (Player p = Start("C0/B1"))
@@ -409,6 +437,31 @@ public class CardTests : IClassFixture<CardFixture>
 			p.Click("UI003_Bag/G1/P6/G2/B2");
 			p.WaitFor("UI_ShopMsgBox", "grpFragment_1/lblFragment = " + petals);
 			p.Click("UI_ShopMsgBox/grpMoneyInfo/btnNo");
+		}
+	}
+
+	[Fact]
+	public void BackFromSellingEveryCardShowsTheEmptyBag()
+	{
+		// A role of its own sells all five start cards; back in the bag list, the empty list is
+		// drawn and sorted again.
+		const string device = "device-empty";
+		using (Player p = stage.Play(device)) Flows.NewRole(p, "Sato", "Empty");
+		using (Player p = Start("C0/B1", device))
+		{
+			p.WaitFor("UI003_Bag/P4/Panel", "L0 = Cards");
+			p.Click("UI003_Bag/G1/P1/B3");
+			p.WaitFor("UI003_Bag/P4/Panel", "L0 = Sell Cards");
+			for (int i = 1; i <= 5; i++) p.Click(Bag + "CARD" + i);
+			p.Click("UI003_Bag/G1/P6/G2/B2");
+			p.WaitFor("UI_ShopMsgBox", "lblInfo = Sell 5 card(s)");
+			p.Click("UI_ShopMsgBox/grpMoneyInfo/btnOk");
+			p.WaitFor("UI003_Bag/G3", "lblCardNum = 0");
+
+			p.Click("UI003_Bag/P4/Panel/B0");
+			p.WaitFor("UI003_Bag/P4/Panel", "L0 = Cards");
+			Assert.Equal("Newest first", Flows.Text(p.Show(Bag + "Label"), "Label"));
+			lock (p.Errors) Assert.DoesNotContain(p.Errors, l => l.Contains("Exception"));
 		}
 	}
 
