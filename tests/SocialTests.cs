@@ -375,4 +375,37 @@ public class SocialTests : IClassFixture<SocialFixture>
 		Assert.True(stage.SawSince(mark, "mail new from=" + fx.IdB + " to=" + fx.IdA));
 		Assert.True(stage.SawSince(mark, "mail delete 1 of 1 acc=" + Flows.Account(SocialFixture.A)));
 	}
+
+	[Fact]
+	public void ANoticeTickedThenReadStaysTickedAndCanBeUnticked()
+	{
+		int mark = stage.Mark();
+		string acc = Flows.Account(SocialFixture.A);
+		using (Player a = Flows.LoggedIn(stage, SocialFixture.A))
+		{
+			stage.Server("notice " + acc + " 2 0 0");
+			stage.Server("notice " + acc + " 2 0 0");
+			OpenMail(a);
+			a.WaitFor("UI019_MailBox", "G1/L2 = 2");
+			// Tick the first notice, read it, go back: it is still ticked; untick it, tick the second, delete.
+			a.Click("UI019_MailBox/G1/G1/G1-1/Checkbox1");
+			a.Click("UI019_MailBox/G1/G1/G1-1/Button1");
+			Assert.True(stage.SawSince(mark, "notice read idx="));
+			a.Wait(1);
+			a.Click("UI019_MailBox/btnClose");
+			a.Wait(1);
+			a.Click("UI019_MailBox/G1/G1/G1-1/Checkbox1");
+			a.Click("UI019_MailBox/G1/G1/G1-2/Checkbox2");
+			a.Click("UI019_MailBox/G1/G0/B0");
+			a.WaitFor("UI_MsgBox2Btn", "Delete this message?");
+			a.Click("UI_MsgBox2Btn/B0");
+			a.WaitFor("UI019_MailBox", "G1/L2 = 1");
+			a.Click("UI019_MailBox/G1/G0/B4");
+			a.Click("UI019_MailBox/G1/G0/B0");
+			a.WaitFor("UI_MsgBox2Btn", "Delete this message?");
+			a.Click("UI_MsgBox2Btn/B0");
+			a.WaitFor("UI019_MailBox", "G1/L2 = 0");
+		}
+		Assert.True(stage.SawSince(mark, "notice delete 1 of 1 acc=" + Flows.Account(SocialFixture.A)));
+	}
 }
