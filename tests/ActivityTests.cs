@@ -318,6 +318,24 @@ public class ActivityTests : IClassFixture<ActFixture>
 	}
 
 	[Fact]
+	public void T4a_ASideChangeAsksForTheSideShownAtThatRank()
+	{
+		// The score banked in T4 puts Rin's side first; Aya's, the first side the server lists, is second.
+		using (Player p = Flows.LoggedIn(stage, ActFixture.Me))
+		{
+			Activity(p, "Cheer Battle");
+			p.Click("UI023_Activity/G0/Content/B2");
+			p.WaitFor("UI025_Cheer", "lblCharName = Rin");
+			p.Click("UI025_Cheer/grpCheerSwitch/btnSel2");
+			p.WaitFor("UI025_Cheer", "lblCharName = Aya");
+			p.Click("UI025_Cheer/grpInfoSet/btnChange");
+			Flows.Yes(p, "Change your side?");
+			Flows.Yes(p, "Changing side costs 10 gems. Go on?", false);
+		}
+		Saw("cheer change acc=" + Me + " to=1 ret=4");
+	}
+
+	[Fact]
 	public void T5_TheLeaderboardsRankMeTheTopTenFriendsAndACamp()
 	{
 		using (Player p = Flows.LoggedIn(stage, ActFixture.Me))
