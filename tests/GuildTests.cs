@@ -252,6 +252,9 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.Do("type UI026_GuildConvert/panItemList/grpItem0/type1/edtInput 500");
 			p.Click("UI026_GuildConvert/panItemList/grpItem0/type1/btnConvert_1");
 			Flows.Ok(p, "You do not have that many points.");
+			p.Do("type UI026_GuildConvert/panItemList/grpItem0/type1/edtInput -1");
+			p.Click("UI026_GuildConvert/panItemList/grpItem0/type1/btnConvert_1");
+			Flows.Ok(p, "You do not have that many points.");
 			// Literature, Art and Sports turn into resources 1, 3 and 2 (GConst.GUILD_STP_CONVERT_TARGET).
 			foreach (int stat in new[] { 1, 3, 4 })
 			{
@@ -266,6 +269,9 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.Click("UI026_GuildConvert/btnClose");
 			p.WaitFor("UI026_GuildResource", "[BtnSacClick]");
 			p.Do("type UI026_GuildResource/panList/grp1/edtInput 300");
+			p.Click("UI026_GuildResource/panList/grp1/btnSac_1");
+			Flows.Ok(p, "Not enough resources.");
+			p.Do("type UI026_GuildResource/panList/grp1/edtInput -1");
 			p.Click("UI026_GuildResource/panList/grp1/btnSac_1");
 			Flows.Ok(p, "Not enough resources.");
 			for (int i = 1; i <= 3; i++)
@@ -298,6 +304,8 @@ public class GuildTests : IClassFixture<GuildFixture>
 			Flows.Yes(p, "Take half the build time off for 20 gems?");
 			Assert.True(stage.SawSince(mark, "guild rush id=1 slot=0"));
 			Assert.True(stage.SawSince(mark, "send 18,49 len=12 acc=" + Flows.Account(GuildFixture.Leader)));
+			// The shown time runs down to the half that is left, under 30 seconds.
+			p.WaitFor("UI026_GuildInfo", "grpLvUpTime/lblLvUpTime = 0：00：1", 40);
 			p.Click("UI026_GuildInfo/grpDetail/btnCloseDetail");
 			p.Click("UI026_GuildInfo/grpBtn/btnBuild");
 			p.WaitFor("UI026_GuildBuild", "lblBuildName = Hall");
@@ -312,6 +320,7 @@ public class GuildTests : IClassFixture<GuildFixture>
 			p.WaitFor("UI026_GuildBuild", "grpBuildTime/lblLvUpTime = 0：00：");
 			p.Click("UI026_GuildBuild/grpInfo/grpBuildTime/btnBuildNow");
 			Flows.Yes(p, "Take half the build time off for 20 gems?");
+			p.WaitFor("UI026_GuildBuild", "grpBuildTime/lblLvUpTime = 0：00：1", 40);
 			// Each level-up takes a minute; half is taken off, the rest runs out in real time (18,46).
 			p.WaitFor("UI026_GuildBuild", "grpBuildName/lblBuildLv = 2", 400);
 			Assert.True(stage.SawSince(mark, "guild levelup done id=1 slot=0 level=2"));
