@@ -106,7 +106,7 @@ public class UI001_Login:UISingleton<UI001_Login>
 		MonoSingleton<Com_Socket>.Inst.Push<byte> ((byte)0);
 		MonoSingleton<Com_Socket>.Inst.Push<byte> ((byte)0);
 		MonoSingleton<Com_Socket>.Inst.SendMsg (1,1);
-		// The wait for the reply is keyed to the same (1,1) message family that was just sent.
+		// The wait ends on the login result 1,0 (NetMsg_001_000), as GFunction.AutoLogin's does.
 		MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer (1,0);
 	}
 }
