@@ -914,7 +914,8 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
         MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFight);
         GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.Battle, 1);
 		
-		// mIsSend 5 lets ReSend repeat the fight request if the reply is lost.
+		// mIsSend 5 lets ReSend repeat the fight request, which it does only while the main explore
+		// page is idle in the Explo event, as UI004_Explore.ReSend does.
 		mIsSend = 5;	// 送出戰鬥確認封包
     }
 
