@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Global game state: the data tables read from Data/*.jnz (filled by the Load* coroutines in
-/// GData.2.cs) and the state of the player's session (filled by the server messages in GProtocol).
+/// GData.TableLoaders.cs) and the state of the player's session (filled by the server messages in GProtocol).
 /// The session state is given its start values by InitGameData, which the static constructor also
 /// runs, so every array is allocated before any screen reads it.
 /// </summary>

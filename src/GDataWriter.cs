@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Text;
 
 /// <summary>
-/// Writes data files in the format the table loaders read with Com_Socket.Get (see GData.2.cs):
+/// Writes data files in the format the table loaders read with Com_Socket.Get (see GData.TableLoaders.cs):
 /// little-endian values; a string is a u16 count of UTF-16 code units then the UTF-16LE bytes; a
 /// struct is its public fields in declaration order (Type.GetFields, as the reader walks them); a
 /// fixed array is its elements one after another with no count; nested structs and struct arrays

@@ -365,7 +365,7 @@ namespace DataBuild
             Rows("ComboStr", typeof(TTextData), "mComboStrDic"),
         };
 
-        /// <summary>The files of the custom loaders in GData.2.cs, in their layouts.</summary>
+        /// <summary>The files of the custom loaders in GData.TableLoaders.cs, in their layouts.</summary>
         public static readonly TableSpec[] CustomTables = new TableSpec[]
         {
             new SectionTable("CardMark",
