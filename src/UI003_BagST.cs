@@ -1,5 +1,5 @@
 /// <summary>
-/// Settings holder of the bag screen; UI003_Bag.7 names it through a using alias.
+/// Settings holder of the bag screen; UI003_Bag.UpdateAndEvolution names it through a using alias.
 /// </summary>
 public static class UI003_BagST
 {
