@@ -4,7 +4,7 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// Issue 5: log in, create a character, reach the main screen, and the session around it
+/// Log in, create a character, reach the main screen, and the session around it
 /// (server list, Facebook, dropped links, pushes, quitting, login news).
 /// </summary>
 public class AccountTests : IClassFixture<RoleFixture>

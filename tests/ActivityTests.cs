@@ -35,7 +35,7 @@ public class ActFixture : IDisposable
 }
 
 /// <summary>
-/// Issue 12: activities, event stages, the boss raid, the cheer, leaderboards, PK ranking and PK
+/// Activities, event stages, the boss raid, the cheer, leaderboards, PK ranking and PK
 /// duels, each from the program's start through the game's own buttons.
 /// </summary>
 [TestCaseOrderer("NameOrder", "Tests")]

@@ -27,7 +27,7 @@ public class CardFixture : IDisposable
 }
 
 /// <summary>
-/// Issue: the card jobs (bag, equipment, support, level up, evolve, sell, collection, shop), each
+/// The card jobs (bag, equipment, support, level up, evolve, sell, collection, shop), each
 /// from the title through the main screen's menu. The tests share one role; each buys what it uses.
 /// </summary>
 public class CardTests : IClassFixture<CardFixture>

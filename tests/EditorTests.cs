@@ -3,7 +3,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// Issue: the AVG editor and character view scenes. They never download: they read the tables and
+/// The AVG editor and character view scenes. They never download: they read the tables and
 /// bundles that a device fetched in the Main scene, so the device runs Main once up to the title
 /// screen, and the data server is stopped before the scenes start.
 /// </summary>

@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Issue 8: the story map, a step on the road and what it meets, fights, helpers, revives, a
+/// The story map, a step on the road and what it meets, fights, helpers, revives, a
 /// friend on the road, the treasure box and story choices. Each test that walks makes its own
 /// role (the road's round starts at its beginning); the fixture's role on device-1 is the other
 /// player the road meets (friend, visitor, helper).

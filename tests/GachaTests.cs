@@ -10,7 +10,7 @@ using HarmonyLib;
 using Xunit;
 
 /// <summary>
-/// Issue 9: the gashapon, the ticket shop, buying gems (prepaid cards, the store) and the exchange
+/// The gashapon, the ticket shop, buying gems (prepaid cards, the store) and the exchange
 /// shop, each from the main screen of a saved role. Machines (data/tables/Egg_C.json): 1 Friend
 /// Gacha (tickets, not sold), 2 Star Gacha (30/140/270 gems), 3 Date Gacha (tickets, 10/45/90 gems).
 /// </summary>

@@ -43,7 +43,7 @@ public class GuildFixture : IDisposable
 }
 
 /// <summary>
-/// Issue 11: guilds, each job from the program's start (login, main screen, menu, guild) through
+/// Guilds, each job from the program's start (login, main screen, menu, guild) through
 /// the game's own buttons, against the game server stand-in; other members are other devices.
 /// </summary>
 [TestCaseOrderer("NameOrder", "Tests")]

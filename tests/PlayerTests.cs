@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Issue 6, jobs 10-16: club, energy items, missions, tutorial, achievements, player info and
+/// Club, energy items, missions, tutorial, achievements, player info and
 /// settings, each run from the start with the saved role of the class's stage.
 /// </summary>
 public class PlayerTests : IClassFixture<RoleFixture>

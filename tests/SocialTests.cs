@@ -47,7 +47,7 @@ public class SocialFixture : IDisposable
 }
 
 /// <summary>
-/// Issue 10: friends, greetings and mail, each job from the program's start through the game's own
+/// Friends, greetings and mail, each job from the program's start through the game's own
 /// buttons, against the game server stand-in.
 /// </summary>
 public class SocialTests : IClassFixture<SocialFixture>

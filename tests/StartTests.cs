@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Issue: start the program up to the title screen.
+/// Start the program up to the title screen.
 /// </summary>
 public class StartTests
 {

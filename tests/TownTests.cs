@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Issue 6, jobs 1-9: story playback and town life. The girls, the info broker and the sign
+/// Story playback and town life. The girls, the info broker and the sign
 /// boards stand in the 3D town; a tap on one is a touch whose raycast hits it. Each test works
 /// with its own girl: Aya (1) talk and study, Mei (2) going out, Rin (3) a turned-down letter,
 /// Yuki (4) date and chat, Hana (5) a gift, Nao (6) the hospital.
