@@ -830,7 +830,7 @@ public class BattleSys
 			{
 				return false;
 			}
-            carddata = mCardDataList[(int)step];
+            carddata = mCardDataList[step];
 			stepdata = mStepDataList[step - 1];
         }
 

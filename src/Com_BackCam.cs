@@ -5,7 +5,7 @@ public class Com_BackCam : MonoBehaviour {
 		// Same 3:2 base as Com_CameraAdjust; on an exact match no bars appear, so this backdrop
 		// camera is dropped.
 		float aBaseRatio = (600f / 400f);
-		float aRatio = (float)Screen.width / (float)Screen.height;
+		float aRatio = Screen.width / (float)Screen.height;
 		if(Mathf.Abs(aRatio - aBaseRatio) <= float.Epsilon) {
 			Destroy(gameObject);
 		}

@@ -4,7 +4,7 @@ public class Com_CameraAdjust : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		float aBaseRatio = (600f / 400f); 
-		float aRatio = (float)Screen.width / (float)Screen.height;
+		float aRatio = Screen.width / (float)Screen.height;
 		float aDstX = 0f; float aDstY = 0f;
 		float aDstWidth = 1f; float aDstHeight = 1f;
 		// Wider screen: pillarbox. Ratio 2.0 gives width 0.75, x 0.125.

@@ -57,7 +57,7 @@ public class Com_EventController : MonoBehaviour
         if (GData.mRelation.relationAy[(int)ECharId.EriCho].npcSpStat != (int)ENpcSpStat.Normal)
         {
             Com_NpcController.mLastClickNpc = 10007;
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)6);
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(6);
             MonoSingleton<Com_Socket>.Inst.SendMsg((int)ECmd.TalkSlaveTalk, 0);
             MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer((int)ECmd.TalkSlaveTalk, 0);
         }

@@ -645,7 +645,7 @@ public class DebugGUI : MonoBehaviour {
             //任務編號 201 ~ 211
             MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)(201 + i));
             //任務完成
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)1);
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(1);
             //發送封包
             MonoSingleton<Com_Socket>.Inst.SendMsg(99, 9);
             //client端強制完成任務
@@ -683,7 +683,7 @@ public class DebugGUI : MonoBehaviour {
                     //背包卡位
                     MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)(j + 1));          
                     //卡片編號
-                    MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)GData.mRoleBagData.RoleBagAy[i - 1].CardDataAy[j].cardId);
+                    MonoSingleton<Com_Socket>.Inst.Push<ushort>(GData.mRoleBagData.RoleBagAy[i - 1].CardDataAy[j].cardId);
                     //消除卡片
                     MonoSingleton<Com_Socket>.Inst.SendMsg(99, 6);
                 }
@@ -734,7 +734,7 @@ public class DebugGUI : MonoBehaviour {
             // bytes.
             MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)packageNo);
             MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)CardNo);
-            MonoSingleton<Com_Socket>.Inst.Push<int>((int)CardId);
+            MonoSingleton<Com_Socket>.Inst.Push<int>(CardId);
 
         }
         MonoSingleton<Com_Socket>.Inst.SendMsg(99, 5);

@@ -100,7 +100,7 @@ public static class GCardSys
     {
         if (rank <= 0)
         {
-            rank = (ushort)1;
+            rank = 1;
         }
         if (card.cardKind == 1)
         {
@@ -145,12 +145,12 @@ public static class GCardSys
     {
         if (go != null)
         {
-            ushort rankNum = (ushort)0;
-            ushort rankLv = (ushort)0;
+            ushort rankNum = 0;
+            ushort rankLv = 0;
             LvGetRankLv(lv, ref rankLv, ref rankNum);
             if (rank <= 0)
             {
-                rank = (byte)1;
+                rank = 1;
             }
             if (rankNum == 5)
             {
@@ -208,19 +208,19 @@ public static class GCardSys
         if (go != null)
         {
             UISprite kindSprite = GameObjectUtil.FindChildGameObjectByName(go, CardKindName).GetComponent<UISprite>();
-            if (GFunction.ChkIdxInAyRange<string>((int)cd.cardKind, GConst.CARD_KIND_PIC_AY))
+            if (GFunction.ChkIdxInAyRange<string>(cd.cardKind, GConst.CARD_KIND_PIC_AY))
             {
                 if (cd.cardKind == 1)
                 {
-                    SetSprite(kindSprite, GConst.CARD_ROLEPROPERTY_PIC_AY[(int)cd.cardProperty]);
+                    SetSprite(kindSprite, GConst.CARD_ROLEPROPERTY_PIC_AY[cd.cardProperty]);
                 }
                 else if (cd.cardKind == 2)
                 {
-                    SetSprite(kindSprite, GConst.CARD_EQPROPERTY_PIC_AY[(int)cd.cardProperty]);
+                    SetSprite(kindSprite, GConst.CARD_EQPROPERTY_PIC_AY[cd.cardProperty]);
                 }
                 else
                 {
-                    SetSprite(kindSprite, GConst.CARD_KIND_PIC_AY[(int)cd.cardKind]);
+                    SetSprite(kindSprite, GConst.CARD_KIND_PIC_AY[cd.cardKind]);
                 }
             }
             else
@@ -236,8 +236,8 @@ public static class GCardSys
     /// </summary>
     private static void SetCardInfo(GameObject go, TCardData cd, ushort Lv, byte rank)
     {
-        ushort rankLv = (ushort)0;
-        ushort rankNum = (ushort)0;
+        ushort rankLv = 0;
+        ushort rankNum = 0;
         if (cd.cardKind == 1 || cd.cardKind == 2)
         {
             GameObjectUtil.SetGobjActive(GameObjectUtil.FindChildGameObjectByName(go, InfoObjName), true);
@@ -264,15 +264,15 @@ public static class GCardSys
     /// </summary>
     private static void SetStar(GameObject go, byte starnum)
     {
-        for (byte idx = (byte)0; idx < 5; idx += 1)
+        for (byte idx = 0; idx < 5; idx += 1)
         {
             if (idx < starnum)
             {
-                SetSprite(GameObjectUtil.FindChildGameObjectByName(go, StarObjName[(int)idx]).GetComponent<UISprite>(), "C1UI_220");
+                SetSprite(GameObjectUtil.FindChildGameObjectByName(go, StarObjName[idx]).GetComponent<UISprite>(), "C1UI_220");
             }
             else
             {
-                SetSprite(GameObjectUtil.FindChildGameObjectByName(go, StarObjName[(int)idx]).GetComponent<UISprite>(), "C1UI_219");
+                SetSprite(GameObjectUtil.FindChildGameObjectByName(go, StarObjName[idx]).GetComponent<UISprite>(), "C1UI_219");
             }
         }
     }
@@ -285,7 +285,7 @@ public static class GCardSys
         TCardData cardData = GetCardData(idkey);
         if (cardData.cardId == 0)
         {
-            return (byte)0;
+            return 0;
         }
         return cardData.cardKind;
     }
@@ -298,7 +298,7 @@ public static class GCardSys
     {
         if (GData.mCardRarityDataDic != null && GData.mCardRarityDataDic.ContainsKey(rarity))
         {
-            return (float)GData.mCardRarityDataDic[rarity] / 10000f;
+            return GData.mCardRarityDataDic[rarity] / 10000f;
         }
         return 0f;
     }
@@ -310,11 +310,11 @@ public static class GCardSys
     /// </summary>
     public static ushort GetCardHP(TCardData card, ushort alv, byte rank)
     {
-        ushort cardHP = (ushort)0;
-        float rarityBonusData = (float)0;
+        ushort cardHP = 0;
+        float rarityBonusData = 0;
         cardHP = GetBaseHP(card.cardMarkAy[0], alv, rank);
         rarityBonusData = GetRarityBonusData(card.cardRarity);
-        return (ushort)((float)cardHP * rarityBonusData);
+        return (ushort)(cardHP * rarityBonusData);
     }
 
     /// <summary>
@@ -323,7 +323,7 @@ public static class GCardSys
     /// </summary>
     public static float GetCardHP(TBagCardData cardData)
     {
-        float num = (float)GetCardHP(cardData.cardId, cardData.ranklv, cardData.rank);
+        float num = GetCardHP(cardData.cardId, cardData.ranklv, cardData.rank);
         float num2 = GCardSys.GetMark2HPBonus(cardData.mark2id);
         return num * num2;
     }
@@ -336,11 +336,11 @@ public static class GCardSys
 
     public static ushort GetCardAtk(TCardData card, ushort alv, byte rank)
     {
-        ushort cardAtk = (ushort)0;
-        float rarityBonusData = (float)0;
+        ushort cardAtk = 0;
+        float rarityBonusData = 0;
         cardAtk = GetBaseAtk(card.cardMarkAy[0], alv, rank);
         rarityBonusData = GetRarityBonusData(card.cardRarity);
-        return (ushort)((float)cardAtk * rarityBonusData);
+        return (ushort)(cardAtk * rarityBonusData);
     }
 
     /// <summary>
@@ -349,7 +349,7 @@ public static class GCardSys
     /// </summary>
     public static float GetCardAtk(TBagCardData cardData)
     {
-        float num = (float)GetCardAtk(cardData.cardId, cardData.ranklv, cardData.rank);
+        float num = GetCardAtk(cardData.cardId, cardData.ranklv, cardData.rank);
         float num2 = GCardSys.GetMark2AtkBonus(cardData.mark2id);
         return num * num2;
     }
@@ -369,9 +369,9 @@ public static class GCardSys
         TCardMark1Data mark1Data = GetMark1Data(mark1id);
         if (mark1Data.markId == 0)
         {
-            return (ushort)0;
+            return 0;
         }
-        return (ushort)((int)mark1Data.hpBase + (int)lv * (int)mark1Data.hpLvGrow + (int)rank * (int)mark1Data.hpRankGrow);
+        return (ushort)(mark1Data.hpBase + lv * mark1Data.hpLvGrow + rank * mark1Data.hpRankGrow);
     }
 
     public static ushort GetBaseAtk(ushort mark1id, ushort lv, byte rank)
@@ -379,9 +379,9 @@ public static class GCardSys
         TCardMark1Data mark1Data = GetMark1Data(mark1id);
         if (mark1Data.markId == 0)
         {
-            return (ushort)0;
+            return 0;
         }
-        return (ushort)((int)mark1Data.spBase + (int)lv * (int)mark1Data.spLvGrow + (int)rank * (int)mark1Data.spRankGrow);
+        return (ushort)(mark1Data.spBase + lv * mark1Data.spLvGrow + rank * mark1Data.spRankGrow);
     }
 
     /// <summary>
@@ -392,17 +392,17 @@ public static class GCardSys
     /// </summary>
     public static int GetRarityIdx(byte rarity)
     {
-        if (((int)rarity % 20) > 0)
+        if ((rarity % 20) > 0)
         {
-            return (int)rarity / 20;
+            return rarity / 20;
         }
-        if (((int)rarity % 20) == 0)
+        if ((rarity % 20) == 0)
         {
-            if (((int)rarity / 20) == 0)
+            if ((rarity / 20) == 0)
             {
                 return 0;
             }
-            return ((int)rarity / 20 - 1);
+            return (rarity / 20 - 1);
         }
         return 0;
     }
@@ -458,9 +458,9 @@ public static class GCardSys
         TCardData cardData = GetCardData(idKey);
         if (cardData.cardId > 0 && cardData.fragmentKind == fragId)
         {
-            return (uint)cardData.fragmentNum * (uint)ChkCardRank((ushort)cardRank);
+            return cardData.fragmentNum * (uint)ChkCardRank(cardRank);
         }
-        return (uint)0;
+        return 0;
     }
 
     public static string GetCardName(ushort idkey)
@@ -497,7 +497,7 @@ public static class GCardSys
         string str = "0-1";
         if (rank == 0)
         {
-            rank = (byte)1;
+            rank = 1;
         }
         if (GData.mCardPicDataDic.ContainsKey(picid))
         {
@@ -557,15 +557,15 @@ public static class GCardSys
     /// </summary>
     public static string GetCardCateName(byte cardcate)
     {
-        if (GCardSys.ChkCardCate((int)cardcate))
+        if (GCardSys.ChkCardCate(cardcate))
         {
             if (cardcate <= 10)
             {
-                return GFunction.GetCommStr((int)(30153 + cardcate));
+                return GFunction.GetCommStr(30153 + cardcate);
             }
             if (cardcate <= 20)
             {
-                return GFunction.GetCommStr((int)(30354 + (cardcate - 10)));
+                return GFunction.GetCommStr(30354 + (cardcate - 10));
             }
         }
         return string.Empty;
@@ -661,7 +661,7 @@ public static class GCardSys
                 else
                 {
                     string prefix = str;
-                    str = prefix + string.Format(GCardSys.GetMark2EffName((byte)mark2Data.effId1), (int)mark2Data.pra1Ay[0] / 100, (int)mark2Data.pra1Ay[1] / 100);
+                    str = prefix + string.Format(GCardSys.GetMark2EffName((byte)mark2Data.effId1), mark2Data.pra1Ay[0] / 100, mark2Data.pra1Ay[1] / 100);
                 }
             }
             if (mark2Data.effId2 != 0)
@@ -676,7 +676,7 @@ public static class GCardSys
                 else
                 {
                     string prefix = str;
-                    str = prefix + string.Format(GCardSys.GetMark2EffName((byte)mark2Data.effId2), (int)mark2Data.pra2Ay[0] / 100, (int)mark2Data.pra2Ay[1] / 100);
+                    str = prefix + string.Format(GCardSys.GetMark2EffName((byte)mark2Data.effId2), mark2Data.pra2Ay[0] / 100, mark2Data.pra2Ay[1] / 100);
                 }
             }
         }
@@ -811,7 +811,7 @@ public static class GCardSys
                 break;
             }
         }
-        str = string.Format(str, (int)mark2Data.useKindPra / 100);
+        str = string.Format(str, mark2Data.useKindPra / 100);
         return str;
     }
 
@@ -823,24 +823,24 @@ public static class GCardSys
     public static float GetMark2AtkBonus(ushort mark2ID)
     {
         TCardMark2Data mark2Data = GetMark2Data(mark2ID);
-        float pra = (float)1;
+        float pra = 1;
         if (mark2Data.markId != 0)
         {
             if (mark2Data.effId1 == 6)
             {
-                pra += (float)mark2Data.pra1Ay[0] / 10000f;
+                pra += mark2Data.pra1Ay[0] / 10000f;
             }
             else if (mark2Data.effId1 == 16)
             {
-                pra -= (float)mark2Data.pra1Ay[0] / 10000f;
+                pra -= mark2Data.pra1Ay[0] / 10000f;
             }
             if (mark2Data.effId2 == 6)
             {
-                pra += (float)mark2Data.pra2Ay[0] / 10000f;
+                pra += mark2Data.pra2Ay[0] / 10000f;
             }
             else if (mark2Data.effId2 == 16)
             {
-                pra -= (float)mark2Data.pra2Ay[0] / 10000f;
+                pra -= mark2Data.pra2Ay[0] / 10000f;
             }
         }
         return pra;
@@ -852,24 +852,24 @@ public static class GCardSys
     public static float GetMark2HPBonus(ushort mark2ID)
     {
         TCardMark2Data mark2Data = GetMark2Data(mark2ID);
-        float pra = (float)1;
+        float pra = 1;
         if (mark2Data.markId != 0)
         {
             if (mark2Data.effId1 == 5)
             {
-                pra += (float)mark2Data.pra1Ay[0] / 10000f;
+                pra += mark2Data.pra1Ay[0] / 10000f;
             }
             else if (mark2Data.effId1 == 15)
             {
-                pra -= (float)mark2Data.pra1Ay[0] / 10000f;
+                pra -= mark2Data.pra1Ay[0] / 10000f;
             }
             if (mark2Data.effId2 == 5)
             {
-                pra += (float)mark2Data.pra2Ay[0] / 10000f;
+                pra += mark2Data.pra2Ay[0] / 10000f;
             }
             else if (mark2Data.effId2 == 15)
             {
-                pra -= (float)mark2Data.pra2Ay[0] / 10000f;
+                pra -= mark2Data.pra2Ay[0] / 10000f;
             }
         }
         return pra;
@@ -882,24 +882,24 @@ public static class GCardSys
     public static float GetMark2AttBonus(ushort mark2ID)
     {
         TCardMark2Data mark2Data = GetMark2Data(mark2ID);
-        float pra = (float)0;
+        float pra = 0;
         if (mark2Data.markId != 0)
         {
             if (mark2Data.effId1 == 3)
             {
-                pra += (float)mark2Data.pra1Ay[0];
+                pra += mark2Data.pra1Ay[0];
             }
             else if (mark2Data.effId1 == 13)
             {
-                pra -= (float)mark2Data.pra1Ay[0];
+                pra -= mark2Data.pra1Ay[0];
             }
             if (mark2Data.effId2 == 3)
             {
-                pra += (float)mark2Data.pra2Ay[0];
+                pra += mark2Data.pra2Ay[0];
             }
             else if (mark2Data.effId2 == 13)
             {
-                pra -= (float)mark2Data.pra2Ay[0];
+                pra -= mark2Data.pra2Ay[0];
             }
         }
         return pra;
@@ -911,24 +911,24 @@ public static class GCardSys
     public static float GetMark2DefBonus(ushort mark2ID)
     {
         TCardMark2Data mark2Data = GetMark2Data(mark2ID);
-        float pra = (float)0;
+        float pra = 0;
         if (mark2Data.markId != 0)
         {
             if (mark2Data.effId1 == 4)
             {
-                pra += (float)mark2Data.pra1Ay[0];
+                pra += mark2Data.pra1Ay[0];
             }
             else if (mark2Data.effId1 == 14)
             {
-                pra -= (float)mark2Data.pra1Ay[0];
+                pra -= mark2Data.pra1Ay[0];
             }
             if (mark2Data.effId2 == 4)
             {
-                pra += (float)mark2Data.pra2Ay[0];
+                pra += mark2Data.pra2Ay[0];
             }
             else if (mark2Data.effId2 == 14)
             {
-                pra -= (float)mark2Data.pra2Ay[0];
+                pra -= mark2Data.pra2Ay[0];
             }
         }
         return pra;
@@ -940,24 +940,24 @@ public static class GCardSys
     public static float GetMark2HitBonus(ushort mark2ID)
     {
         TCardMark2Data mark2Data = GetMark2Data(mark2ID);
-        float pra = (float)0;
+        float pra = 0;
         if (mark2Data.markId != 0)
         {
             if (mark2Data.effId1 == 1)
             {
-                pra += (float)mark2Data.pra1Ay[0];
+                pra += mark2Data.pra1Ay[0];
             }
             else if (mark2Data.effId1 == 11)
             {
-                pra -= (float)mark2Data.pra1Ay[0];
+                pra -= mark2Data.pra1Ay[0];
             }
             if (mark2Data.effId2 == 1)
             {
-                pra += (float)mark2Data.pra2Ay[0];
+                pra += mark2Data.pra2Ay[0];
             }
             else if (mark2Data.effId2 == 11)
             {
-                pra -= (float)mark2Data.pra2Ay[0];
+                pra -= mark2Data.pra2Ay[0];
             }
         }
         return pra;
@@ -969,24 +969,24 @@ public static class GCardSys
     public static float GetMark2DodgeBonus(ushort mark2ID)
     {
         TCardMark2Data mark2Data = GetMark2Data(mark2ID);
-        float pra = (float)0;
+        float pra = 0;
         if (mark2Data.markId != 0)
         {
             if (mark2Data.effId1 == 2)
             {
-                pra += (float)mark2Data.pra1Ay[0];
+                pra += mark2Data.pra1Ay[0];
             }
             else if (mark2Data.effId1 == 12)
             {
-                pra -= (float)mark2Data.pra1Ay[0];
+                pra -= mark2Data.pra1Ay[0];
             }
             if (mark2Data.effId2 == 2)
             {
-                pra += (float)mark2Data.pra2Ay[0];
+                pra += mark2Data.pra2Ay[0];
             }
             else if (mark2Data.effId2 == 12)
             {
-                pra -= (float)mark2Data.pra2Ay[0];
+                pra -= mark2Data.pra2Ay[0];
             }
         }
         return pra;
@@ -999,51 +999,51 @@ public static class GCardSys
     public static float GetMark2CriBonus(ushort mark2ID)
     {
         TCardMark2Data mark2Data = GetMark2Data(mark2ID);
-        float pra = (float)0;
+        float pra = 0;
         if (mark2Data.markId != 0)
         {
             if (mark2Data.effId1 == 8)
             {
                 if (mark2Data.pra1Ay[0] > 500)
                 {
-                    pra += (float)200;
+                    pra += 200;
                 }
                 else
                 {
-                    pra += (float)100;
+                    pra += 100;
                 }
             }
             else if (mark2Data.effId1 == 18)
             {
                 if (mark2Data.pra1Ay[0] > 500)
                 {
-                    pra -= (float)200;
+                    pra -= 200;
                 }
                 else
                 {
-                    pra -= (float)100;
+                    pra -= 100;
                 }
             }
             if (mark2Data.effId2 == 8)
             {
                 if (mark2Data.pra2Ay[0] > 500)
                 {
-                    pra += (float)200;
+                    pra += 200;
                 }
                 else
                 {
-                    pra += (float)100;
+                    pra += 100;
                 }
             }
             else if (mark2Data.effId2 == 18)
             {
                 if (mark2Data.pra2Ay[0] > 500)
                 {
-                    pra -= (float)200;
+                    pra -= 200;
                 }
                 else
                 {
-                    pra -= (float)100;
+                    pra -= 100;
                 }
             }
         }
@@ -1101,9 +1101,9 @@ public static class GCardSys
         {
             return new TCardUpdateData(true);
         }
-        if (GData.mCardUpdateDataDic != null && GData.mCardUpdateDataDic.ContainsKey((ushort)cardData.cardRarity))
+        if (GData.mCardUpdateDataDic != null && GData.mCardUpdateDataDic.ContainsKey(cardData.cardRarity))
         {
-            return GData.mCardUpdateDataDic[(ushort)cardData.cardRarity];
+            return GData.mCardUpdateDataDic[cardData.cardRarity];
         }
         return new TCardUpdateData(true);
     }
@@ -1118,9 +1118,9 @@ public static class GCardSys
     public static void LvGetRankLv(ushort lv, ref ushort alv, ref ushort arank)
     {
         alv = lv;
-        arank = (ushort)1;
-        ushort num = (ushort)30;
-        ushort num2 = (ushort)5;
+        arank = 1;
+        ushort num = 30;
+        ushort num2 = 5;
         ushort num3 = (ushort)(num + (arank - 1) * num2);
         while (alv > num3)
         {
@@ -1139,8 +1139,8 @@ public static class GCardSys
     public static void RankLvGetLv(ushort lv, ushort rank, ref ushort alv)
     {
         alv = lv;
-        ushort num = (ushort)30;
-        ushort num2 = (ushort)5;
+        ushort num = 30;
+        ushort num2 = 5;
         ushort num3 = num;
         while (rank > 1)
         {
@@ -1156,8 +1156,8 @@ public static class GCardSys
     public static void GetSkillDamPro(ushort skillid, byte rank, ref ushort dama, ref ushort pro)
     {
         TSkillData skillData = GetSkillData(skillid);
-        dama = (ushort)((int)skillData.damagerate + (int)rank * (int)skillData.damagegrow);
-        pro = (ushort)((int)skillData.probability + (int)rank * (int)skillData.progrow);
+        dama = (ushort)(skillData.damagerate + rank * skillData.damagegrow);
+        pro = (ushort)(skillData.probability + rank * skillData.progrow);
     }
 
     /// <summary>
@@ -1166,7 +1166,7 @@ public static class GCardSys
     /// </summary>
     public static byte GetStarNum(byte kind, ushort num)
     {
-        byte starNum = (byte)0;
+        byte starNum = 0;
         switch (kind)
         {
             case 1:
@@ -1175,31 +1175,31 @@ public static class GCardSys
             {
                 case 9100:
                 {
-                    starNum = (byte)1;
+                    starNum = 1;
                     break;
                 }
 
                 case 9200:
                 {
-                    starNum = (byte)2;
+                    starNum = 2;
                     break;
                 }
 
                 case 9300:
                 {
-                    starNum = (byte)3;
+                    starNum = 3;
                     break;
                 }
 
                 case 9400:
                 {
-                    starNum = (byte)4;
+                    starNum = 4;
                     break;
                 }
 
                 case 9500:
                 {
-                    starNum = (byte)5;
+                    starNum = 5;
                     break;
                 }
             }
@@ -1211,31 +1211,31 @@ public static class GCardSys
             {
                 case 2100:
                 {
-                    starNum = (byte)1;
+                    starNum = 1;
                     break;
                 }
 
                 case 2200:
                 {
-                    starNum = (byte)2;
+                    starNum = 2;
                     break;
                 }
 
                 case 2300:
                 {
-                    starNum = (byte)3;
+                    starNum = 3;
                     break;
                 }
 
                 case 2400:
                 {
-                    starNum = (byte)4;
+                    starNum = 4;
                     break;
                 }
 
                 case 2500:
                 {
-                    starNum = (byte)5;
+                    starNum = 5;
                     break;
                 }
             }
@@ -1248,31 +1248,31 @@ public static class GCardSys
             {
                 case 100:
                 {
-                    starNum = (byte)1;
+                    starNum = 1;
                     break;
                 }
 
                 case 200:
                 {
-                    starNum = (byte)2;
+                    starNum = 2;
                     break;
                 }
 
                 case 300:
                 {
-                    starNum = (byte)3;
+                    starNum = 3;
                     break;
                 }
 
                 case 400:
                 {
-                    starNum = (byte)4;
+                    starNum = 4;
                     break;
                 }
 
                 case 500:
                 {
-                    starNum = (byte)5;
+                    starNum = 5;
                     break;
                 }
             }
@@ -1287,36 +1287,36 @@ public static class GCardSys
     /// </summary>
     public static ushort GetCardMaxLV(TBagCardData card, byte rank)
     {
-        ushort maxLv = (ushort)0;
+        ushort maxLv = 0;
         switch (rank)
         {
             case 1:
             {
-                maxLv = (ushort)30;
+                maxLv = 30;
                 break;
             }
 
             case 2:
             {
-                maxLv = (ushort)35;
+                maxLv = 35;
                 break;
             }
 
             case 3:
             {
-                maxLv = (ushort)40;
+                maxLv = 40;
                 break;
             }
 
             case 4:
             {
-                maxLv = (ushort)45;
+                maxLv = 45;
                 break;
             }
 
             case 5:
             {
-                maxLv = (ushort)50;
+                maxLv = 50;
                 break;
             }
         }
@@ -1361,33 +1361,33 @@ public static class GCardSys
             {
                 case 0:
                 {
-                    return (byte)1;
+                    return 1;
                 }
 
                 case 1:
                 {
-                    return (byte)3;
+                    return 3;
                 }
 
                 case 2:
                 {
-                    return (byte)5;
+                    return 5;
                 }
 
                 case 3:
                 {
-                    return (byte)7;
+                    return 7;
                 }
 
                 case 4:
                 {
-                    return (byte)10;
+                    return 10;
                 }
             }
             
-            return (byte)0;
+            return 0;
         }
-        return (byte)0;
+        return 0;
     }
 
     /// <summary>
@@ -1461,8 +1461,8 @@ public static class GCardSys
         {
             TBagCardData bagCardData = new TBagCardData(true);
             bagCardData.cardId = cardId;
-            bagCardData.ranklv = (ushort)1;
-            bagCardData.rank = (byte)ChkCardRank((ushort)cardRank);
+            bagCardData.ranklv = 1;
+            bagCardData.rank = (byte)ChkCardRank(cardRank);
             mCardList.Add(bagCardData);
         }
     }
@@ -1582,11 +1582,11 @@ public static class GCardSys
     {
         if (cardRank <= 0)
         {
-            return (ushort)1;
+            return 1;
         }
         if (cardRank > 5)
         {
-            return (ushort)5;
+            return 5;
         }
         return cardRank;
     }
@@ -1597,8 +1597,8 @@ public static class GCardSys
     /// </summary>
     public static bool CheckCardLvIsFull(TBagCardData bagcard)
     {
-        ushort num = (ushort)0;
-        ushort num2 = (ushort)0;
+        ushort num = 0;
+        ushort num2 = 0;
         ushort cardMaxLV = GetCardMaxLV(bagcard, bagcard.rank);
         LvGetRankLv(bagcard.ranklv, ref num2, ref num);
         return num2 >= cardMaxLV;
@@ -1640,7 +1640,7 @@ public static class GCardSys
 
     public static void SetCard(GameObject gObj, ushort cardId)
     {
-        GCardSys.SetCard(gObj, cardId, (ushort)1, false, (byte)1);
+        GCardSys.SetCard(gObj, cardId, 1, false, 1);
     }
 
     /// <summary>
@@ -1658,7 +1658,7 @@ public static class GCardSys
             SetCardInfo(gObj, cardData, Lv, Rank);
             GameObject texObj = GameObjectUtil.FindChildGameObjectByName(gObj, TextureObjName);
             UITexture picTex = texObj.GetComponent<UITexture>();
-            string str = GCardSys.GetCardPicName(cardData.picId, (ushort)Rank, isBigCard);
+            string str = GCardSys.GetCardPicName(cardData.picId, Rank, isBigCard);
             CoroutineManager.StartCoroutineEx(SetTexture(picTex, str));
             SetFlower(gObj, Lv, Rank);
             GameObject bgObj = GameObjectUtil.FindChildGameObjectByName(gObj, BGObjName);
@@ -1684,25 +1684,25 @@ public static class GCardSys
             GameObject rarityObj = GameObjectUtil.FindChildGameObjectByName(go, "S0");
             UISprite raritySprite = rarityObj.GetComponent<UISprite>();
             SetSprite(raritySprite, FrameName[GetRarityIdx(cardData.cardRarity)] + "s");
-            if (GFunction.ChkIdxInAyRange<string>((int)cardData.cardKind, GConst.CARD_KIND_PIC_AY))
+            if (GFunction.ChkIdxInAyRange<string>(cardData.cardKind, GConst.CARD_KIND_PIC_AY))
             {
                 if (cardData.cardKind == 1)
                 {
                     GameObject kindObj = GameObjectUtil.FindChildGameObjectByName(go, "S1");
                     UISlicedSprite kindSprite = kindObj.GetComponent<UISlicedSprite>();
-                    SetSlicedSprite(kindSprite, GConst.CARD_ROLEPROPERTY_PIC_AY[(int)cardData.cardProperty]);
+                    SetSlicedSprite(kindSprite, GConst.CARD_ROLEPROPERTY_PIC_AY[cardData.cardProperty]);
                 }
                 else if (cardData.cardKind == 2)
                 {
                     GameObject kindObj = GameObjectUtil.FindChildGameObjectByName(go, "S1");
                     UISlicedSprite kindSprite = kindObj.GetComponent<UISlicedSprite>();
-                    SetSlicedSprite(kindSprite, GConst.CARD_EQPROPERTY_PIC_AY[(int)cardData.cardProperty]);
+                    SetSlicedSprite(kindSprite, GConst.CARD_EQPROPERTY_PIC_AY[cardData.cardProperty]);
                 }
                 else
                 {
                     GameObject kindObj = GameObjectUtil.FindChildGameObjectByName(go, "S1");
                     UISlicedSprite kindSprite = kindObj.GetComponent<UISlicedSprite>();
-                    SetSlicedSprite(kindSprite, GConst.CARD_KIND_PIC_AY[(int)cardData.cardKind]);
+                    SetSlicedSprite(kindSprite, GConst.CARD_KIND_PIC_AY[cardData.cardKind]);
                 }
             }
             else
@@ -1714,7 +1714,7 @@ public static class GCardSys
             byte rankNum = bcd.rank;
             if (rankNum <= 0)
             {
-                rankNum = (byte)1;
+                rankNum = 1;
             }
             GameObject rankObj = GameObjectUtil.FindChildGameObjectByName(go, "lblCardRank");
             UILabel rankLabel = rankObj.GetComponent<UILabel>();
@@ -1737,25 +1737,25 @@ public static class GCardSys
             GameObject rarityObj = GameObjectUtil.FindChildGameObjectByName(go, "S0");
             UISprite raritySprite = rarityObj.GetComponent<UISprite>();
             SetSprite(raritySprite, FrameName[GetRarityIdx(cardData.cardRarity)] + "s");
-            if (GFunction.ChkIdxInAyRange<string>((int)cardData.cardKind, GConst.CARD_KIND_PIC_AY))
+            if (GFunction.ChkIdxInAyRange<string>(cardData.cardKind, GConst.CARD_KIND_PIC_AY))
             {
                 if (cardData.cardKind == 1)
                 {
                     GameObject kindObj = GameObjectUtil.FindChildGameObjectByName(go, "S1");
                     UISlicedSprite kindSprite = kindObj.GetComponent<UISlicedSprite>();
-                    SetSlicedSprite(kindSprite, GConst.CARD_ROLEPROPERTY_PIC_AY[(int)cardData.cardProperty]);
+                    SetSlicedSprite(kindSprite, GConst.CARD_ROLEPROPERTY_PIC_AY[cardData.cardProperty]);
                 }
                 else if (cardData.cardKind == 2)
                 {
                     GameObject kindObj = GameObjectUtil.FindChildGameObjectByName(go, "S1");
                     UISlicedSprite kindSprite = kindObj.GetComponent<UISlicedSprite>();
-                    SetSlicedSprite(kindSprite, GConst.CARD_EQPROPERTY_PIC_AY[(int)cardData.cardProperty]);
+                    SetSlicedSprite(kindSprite, GConst.CARD_EQPROPERTY_PIC_AY[cardData.cardProperty]);
                 }
                 else
                 {
                     GameObject kindObj = GameObjectUtil.FindChildGameObjectByName(go, "S1");
                     UISlicedSprite kindSprite = kindObj.GetComponent<UISlicedSprite>();
-                    SetSlicedSprite(kindSprite, GConst.CARD_KIND_PIC_AY[(int)cardData.cardKind]);
+                    SetSlicedSprite(kindSprite, GConst.CARD_KIND_PIC_AY[cardData.cardKind]);
                 }
             }
             else
@@ -1766,7 +1766,7 @@ public static class GCardSys
             }
             if (rank <= 0)
             {
-                rank = (byte)1;
+                rank = 1;
             }
             GameObject rankObj = GameObjectUtil.FindChildGameObjectByName(go, "lblCardRank");
             UILabel rankLabel = rankObj.GetComponent<UILabel>();
@@ -1784,7 +1784,7 @@ public static class GCardSys
             return;
         }
         TCardData cardData = GetCardData(cardId);
-        string cardHeadPicName = GCardSys.GetCardHeadPicName(cardData.picId, (ushort)1);
+        string cardHeadPicName = GCardSys.GetCardHeadPicName(cardData.picId, 1);
         if (!cardHeadPicName.Equals(string.Empty))
         {
             CoroutineManager.StartCoroutineEx(SetTexture(t, cardHeadPicName));
@@ -1836,7 +1836,7 @@ public static class GCardSys
             return;
         }
         TCardData cardData = GetCardData(bagCD.cardId);
-        string cardPicName = GCardSys.GetCardPicName(cardData.picId, (ushort)bagCD.rank, isBigPic);
+        string cardPicName = GCardSys.GetCardPicName(cardData.picId, bagCD.rank, isBigPic);
         if (!cardPicName.Equals(string.Empty))
         {
             UITexture tex = gObj.GetComponent<UITexture>();
@@ -1851,7 +1851,7 @@ public static class GCardSys
             return;
         }
         TCardData cardData = GetCardData(cardid);
-        string cardPicName = GCardSys.GetCardPicName(cardData.picId, (ushort)rank);
+        string cardPicName = GCardSys.GetCardPicName(cardData.picId, rank);
         if (!cardPicName.Equals(string.Empty))
         {
             UITexture tex = go.GetComponent<UITexture>();
@@ -1877,7 +1877,7 @@ public static class GCardSys
             return;
         }
         TCardData cardData = GetCardData(cardId);
-        string cardPicName = GCardSys.GetCardPicName(cardData.picId, (ushort)rank, isBigPic);
+        string cardPicName = GCardSys.GetCardPicName(cardData.picId, rank, isBigPic);
         if (!cardPicName.Equals(string.Empty))
         {
             CoroutineManager.StartCoroutineEx(SetTexture(picTex, cardPicName));
@@ -1890,7 +1890,7 @@ public static class GCardSys
     public static void SetTexture(UITexture tex, ushort cardid)
     {
         TCardData cardData = GetCardData(cardid);
-        string cardPicName = GCardSys.GetCardPicName(cardData.picId, (ushort)1);
+        string cardPicName = GCardSys.GetCardPicName(cardData.picId, 1);
         if (!cardPicName.Equals(string.Empty))
         {
             CoroutineManager.StartCoroutineEx(SetTexture(tex, cardPicName));
@@ -1914,7 +1914,7 @@ public static class GCardSys
         }
         // The same name that is already shown and visible needs no reload. An alpha of 0 means an
         // earlier load was still pending or was cut off, so that case reloads.
-        if (tex.mWhatINeed.Equals(resname) && tex.alpha != (float)0)
+        if (tex.mWhatINeed.Equals(resname) && tex.alpha != 0)
         {
             yield break;
         }
@@ -1928,7 +1928,7 @@ public static class GCardSys
         // under the new card's frame.
         if (isneedclear)
         {
-            tex.alpha = (float)0;
+            tex.alpha = 0;
         }
         ResObj resobj = new ResObj();
         // Preloaded resources are used directly and skip the asynchronous load.
@@ -1954,7 +1954,7 @@ public static class GCardSys
                 tex.mainTexture = null;
             }
             tex.mainTexture = resobj.Obj as Texture;
-            tex.alpha = (float)1;
+            tex.alpha = 1;
         }
         // Runs whether or not the loaded object was applied to the texture.
         resobj.DelObj();
@@ -1970,15 +1970,15 @@ public static class GCardSys
         if (mark1Data.markId != 0)
         {
             ushort num = mark1Data.attRate;
-            GCardSys.SetStar(GameObjectUtil.FindChildGameObjectByName(go, StarGroupName[0]), GetStarNum((byte)1, num));
+            GCardSys.SetStar(GameObjectUtil.FindChildGameObjectByName(go, StarGroupName[0]), GetStarNum(1, num));
             num = mark1Data.defRate;
-            GCardSys.SetStar(GameObjectUtil.FindChildGameObjectByName(go, StarGroupName[1]), GetStarNum((byte)2, num));
+            GCardSys.SetStar(GameObjectUtil.FindChildGameObjectByName(go, StarGroupName[1]), GetStarNum(2, num));
             num = mark1Data.dodgeRate;
-            GCardSys.SetStar(GameObjectUtil.FindChildGameObjectByName(go, StarGroupName[2]), GetStarNum((byte)3, num));
+            GCardSys.SetStar(GameObjectUtil.FindChildGameObjectByName(go, StarGroupName[2]), GetStarNum(3, num));
             num = mark1Data.hitRate;
-            GCardSys.SetStar(GameObjectUtil.FindChildGameObjectByName(go, StarGroupName[3]), GetStarNum((byte)4, num));
+            GCardSys.SetStar(GameObjectUtil.FindChildGameObjectByName(go, StarGroupName[3]), GetStarNum(4, num));
             num = mark1Data.criRate;
-            GCardSys.SetStar(GameObjectUtil.FindChildGameObjectByName(go, StarGroupName[4]), GetStarNum((byte)5, num));
+            GCardSys.SetStar(GameObjectUtil.FindChildGameObjectByName(go, StarGroupName[4]), GetStarNum(5, num));
         }
     }
 }

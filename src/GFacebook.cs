@@ -264,7 +264,7 @@ public class GFacebook : MonoBehaviour
 		// it set. Returns an empty string when no friend has the id.
 		for (int i = 0; i < this.mFriendData.Length; i++)
 		{
-			if (this.mFriendData[i].PlayerID == (long)playerid)
+			if (this.mFriendData[i].PlayerID == playerid)
 			{
 				return this.mFriendData[i].Name;
 			}

@@ -550,7 +550,7 @@ public class GFunction
 
         if (ChkCharacterIdx(aCharIdx)) {
             byte nowRank = GetCharRelationRank(aCharIdx);
-            TCharSpTalkData aSpTalk = GetCharSpTalkData(GetOriNpcId(npcId), (byte)(GData.mRelation.relationAy[aCharIdx - 1].npcSpStat));
+            TCharSpTalkData aSpTalk = GetCharSpTalkData(GetOriNpcId(npcId), GData.mRelation.relationAy[aCharIdx - 1].npcSpStat);
             if (aSpTalk.npcId != 0) {
                 List<string> tempTalkAy = new List<string>();
                 TTextByteIdData[] useTalkAy = new TTextByteIdData[0];
@@ -1799,7 +1799,7 @@ public class GFunction
     {
         int aIdx = (int)aId - 1;
         if (ChkIdxInAyRange(aIdx, GData.mWordCollectNumAy)) {
-            return (ushort)GData.mWordCollectNumAy[aIdx];
+            return GData.mWordCollectNumAy[aIdx];
         }
         return 0;
     }
@@ -1962,7 +1962,7 @@ public class GFunction
     {
         for (int i = 0; i < GData.mSelfBuildBuffAy.Length; i++) {
             if (GData.mSelfBuildBuffAy[i].buildID == buildID && GData.mSelfBuildBuffAy[i].summTime > (uint)GetRealTimeTotalSecs()) {
-                return (uint)GData.mSelfBuildBuffAy[i].summTime - (uint)GetRealTimeTotalSecs();
+                return GData.mSelfBuildBuffAy[i].summTime - (uint)GetRealTimeTotalSecs();
             }           
         }
         return 0;
@@ -2602,7 +2602,7 @@ public class GFunction
                         GCardSys.SetCardHead(cardPanel, (ushort)rewardPra1, (ushort)rewardPra2);
                         showRewardNum.text = "x1";
                     }else{
-                        GCardSys.SetCardHead(cardPanel, (ushort)rewardPra1, (ushort)1);
+                        GCardSys.SetCardHead(cardPanel, (ushort)rewardPra1, 1);
                         showRewardNum.text = "x" + rewardPra2.ToString();
                     }
                 }
@@ -3206,10 +3206,10 @@ public class GFunction
     {
         for (int i = 0; i < GData.mGuildQuestAy.Length; i++) {
             if (GData.mGuildQuestAy[i].finishFlag) {
-                ShowMessageBox((ushort)35084);//有聖堂任務可以收集
+                ShowMessageBox(35084);//有聖堂任務可以收集
                 return;
             }else if (GData.mGuildQuestAy[i].qstTime != 0 && GData.mGuildQuestAy[i].qstTime < GetRealTimeTotalSecs()) {
-                ShowMessageBox((ushort)35084);//有聖堂任務可以收集
+                ShowMessageBox(35084);//有聖堂任務可以收集
                 return;
             }
         }
@@ -3376,8 +3376,8 @@ public class GFunction
         MonoSingleton<Com_Socket>.Inst.Push<string>(GPlayerPrefs.AccountName);
         MonoSingleton<Com_Socket>.Inst.Push<string>(GPlayerPrefs.Password);
         MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)EAccService.LocalAccount);
-        MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);//是否是要登入存在的角色, 不用
-        MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);
+        MonoSingleton<Com_Socket>.Inst.Push<byte>(0);//是否是要登入存在的角色, 不用
+        MonoSingleton<Com_Socket>.Inst.Push<byte>(0);
         MonoSingleton<Com_Socket>.Inst.SendMsg((byte)EWorldProtocol.Game, (byte)EGameProtocol.AccountLogin);
         MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer((byte)EWorldProtocol.Game, (byte)GError.ErrorNone);
     }
@@ -3390,8 +3390,8 @@ public class GFunction
         string aPw = StringUtil.Get8Char(StringUtil.ToMD5(udid));
         MonoSingleton<Com_Socket>.Inst.Push<string>(aPw);
         MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)EAccService.LocalAccount);
-        MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);//是否是要登入存在的角色, 不用
-        MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);
+        MonoSingleton<Com_Socket>.Inst.Push<byte>(0);//是否是要登入存在的角色, 不用
+        MonoSingleton<Com_Socket>.Inst.Push<byte>(0);
         MonoSingleton<Com_Socket>.Inst.SendMsg((byte)EWorldProtocol.Game, (byte)EGameProtocol.AccountLogin);
         MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer((byte)EWorldProtocol.Game, (byte)GError.ErrorNone);
     }
@@ -3405,8 +3405,8 @@ public class GFunction
             string aPw = StringUtil.Get8Char(StringUtil.ToMD5(fbid));
             MonoSingleton<Com_Socket>.Inst.Push<string>(aPw);
             MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)EAccService.LocalAccount);
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);//是否是要登入存在的角色, 不用
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)1);
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(0);//是否是要登入存在的角色, 不用
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(1);
             MonoSingleton<Com_Socket>.Inst.Push<string>(GFacebook.Inst.AccessToken);
             MonoSingleton<Com_Socket>.Inst.SendMsg((byte)EWorldProtocol.Game, (byte)EGameProtocol.AccountLogin);
             MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer((byte)EWorldProtocol.Game, (byte)GError.ErrorNone);
@@ -3424,8 +3424,8 @@ public class GFunction
             string aPw = StringUtil.Get8Char(StringUtil.ToMD5(memberid));
             MonoSingleton<Com_Socket>.Inst.Push<string>(aPw);
             MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)EAccService.LocalAccount);
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);//是否是要登入存在的角色, 不用
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)3);
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(0);//是否是要登入存在的角色, 不用
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(3);
             MonoSingleton<Com_Socket>.Inst.SendMsg((byte)EWorldProtocol.Game, (byte)EGameProtocol.AccountLogin);
             MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer((byte)EWorldProtocol.Game, (byte)GError.ErrorNone);
         }else if (MonoSingleton<UI001_Start>.Inst.Visible) {

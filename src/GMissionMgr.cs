@@ -60,13 +60,13 @@ public class GMissionMgr
     private static bool CheckMissionCond(byte missionIdx, byte condKind, uint condPra1)
     {
         bool result;
-        if (!(missionIdx == 0 || GMissionMgr.ChkMissionIdx((int)missionIdx)))
+        if (!(missionIdx == 0 || GMissionMgr.ChkMissionIdx(missionIdx)))
         {
             result = false;
         }
         else
         {
-            TMissionData missionData = GMissionMgr.GetMissionData(GData.mRoleMissionAy[(int)missionIdx].missionId);
+            TMissionData missionData = GMissionMgr.GetMissionData(GData.mRoleMissionAy[missionIdx].missionId);
             if (missionData.missionId == 0)
             {
                 result = false;
@@ -76,9 +76,9 @@ public class GMissionMgr
                 int num = 0;
                 while (checked(num < missionData.conditionData.Length))
                 {
-                    if (missionData.conditionData[num].condKind == condKind && GMissionMgr.CheckCondNeed(condKind, condPra1, missionData.conditionData[num].praAy[0], missionData.conditionData[num].praAy[1]) && GData.mRoleMissionAy[(int)missionIdx].missionValue[num] < (long)((ulong)missionData.conditionData[num].praAy[1]))
+                    if (missionData.conditionData[num].condKind == condKind && GMissionMgr.CheckCondNeed(condKind, condPra1, missionData.conditionData[num].praAy[0], missionData.conditionData[num].praAy[1]) && GData.mRoleMissionAy[missionIdx].missionValue[num] < (long)((ulong)missionData.conditionData[num].praAy[1]))
                     {
-                        ushort missionId = GData.mRoleMissionAy[(int)missionIdx].missionId;
+                        ushort missionId = GData.mRoleMissionAy[missionIdx].missionId;
                         if (missionIdx == 0)
                         {
                             missionId = 0;
@@ -111,9 +111,9 @@ public class GMissionMgr
     }
     public static void UpdateMissionCond(byte missionIdx)
     {
-        if (missionIdx == 0 || GMissionMgr.ChkMissionIdx((int)missionIdx))
+        if (missionIdx == 0 || GMissionMgr.ChkMissionIdx(missionIdx))
         {
-            TMissionData missionData = GMissionMgr.GetMissionData(GData.mRoleMissionAy[(int)missionIdx].missionId);
+            TMissionData missionData = GMissionMgr.GetMissionData(GData.mRoleMissionAy[missionIdx].missionId);
             if (missionData.missionId != 0)
             {
                 int num = 0;
@@ -157,21 +157,21 @@ public class GMissionMgr
     }
     public static void UpdateMissionHint(byte missionIdx, byte condIdx)
     {
-        if (GMissionMgr.ChkMissionIdx((int)missionIdx) && GMissionMgr.ChkMissionValueIdx(condIdx) && GMissionMgr.GetMissionData(GData.mRoleMissionAy[(int)missionIdx].missionId).missionId != 0)
+        if (GMissionMgr.ChkMissionIdx(missionIdx) && GMissionMgr.ChkMissionValueIdx(condIdx) && GMissionMgr.GetMissionData(GData.mRoleMissionAy[missionIdx].missionId).missionId != 0)
         {
-            UI001_MissionHint.AddMissionHint(GMissionMgr.GetMissionTips((int)missionIdx, condIdx));
+            UI001_MissionHint.AddMissionHint(GMissionMgr.GetMissionTips(missionIdx, condIdx));
         }
     }
     public static EMissionState GetMissionState(byte missionIdx)
     {
         EMissionState result;
-        if (!GMissionMgr.ChkMissionIdx((int)missionIdx))
+        if (!GMissionMgr.ChkMissionIdx(missionIdx))
         {
             result = EMissionState.Progressing;
         }
         else
         {
-            ushort missionId = GData.mRoleMissionAy[(int)missionIdx].missionId;
+            ushort missionId = GData.mRoleMissionAy[missionIdx].missionId;
             if (GMissionMgr.GetMissionData(missionId).missionId == 0)
             {
                 result = EMissionState.Progressing;
@@ -180,7 +180,7 @@ public class GMissionMgr
             {
                 result = EMissionState.Done;
             }
-            else if (GData.mRoleMissionAy[(int)missionIdx].isNew)
+            else if (GData.mRoleMissionAy[missionIdx].isNew)
             {
                 result = EMissionState.New;
             }
@@ -249,12 +249,12 @@ public class GMissionMgr
                 uint num = 0u;
                 uint num2 = 0u;
                 int num3 = 0;
-                num = missionData.conditionData[(int)condIdx].praAy[0];
-                num2 = missionData.conditionData[(int)condIdx].praAy[1];
-                byte condKind = missionData.conditionData[(int)condIdx].condKind;
+                num = missionData.conditionData[condIdx].praAy[0];
+                num2 = missionData.conditionData[condIdx].praAy[1];
+                byte condKind = missionData.conditionData[condIdx].condKind;
                 EMissionCondKind eMissionCondKind = (EMissionCondKind)condKind;
                 EMissionCondKind eMissionCondKind2 = eMissionCondKind;
-                num3 = GData.mRoleMissionAy[missionIdx].missionValue[(int)condIdx];
+                num3 = GData.mRoleMissionAy[missionIdx].missionValue[condIdx];
                 switch (eMissionCondKind2)
                 {
                     case EMissionCondKind.War:
@@ -415,11 +415,11 @@ public class GMissionMgr
                             }
                             num3 = num4;
                         }
-                        if (GData.mRoleMissionAy[missionIdx].missionValue[(int)condIdx] >= (long)((ulong)num2))
+                        if (GData.mRoleMissionAy[missionIdx].missionValue[condIdx] >= (long)((ulong)num2))
                         {
                             num3 = checked((int)num2);
                         }
-                        if (num3 >= (long)((ulong)num2) && GData.mRoleMissionAy[missionIdx].missionValue[(int)condIdx] < (long)((ulong)num2))
+                        if (num3 >= (long)((ulong)num2) && GData.mRoleMissionAy[missionIdx].missionValue[condIdx] < (long)((ulong)num2))
                         {
                             GMissionMgr.UpdateMissionCond(checked((byte)missionIdx));
                         }
@@ -482,9 +482,9 @@ public class GMissionMgr
                         {
                             int num9 = 0;
                             uint num10 = 1u;
-                            while ((ulong)num10 <= 8uL)
+                            while (num10 <= 8uL)
                             {
-                                if ((long)((ulong)GFunction.GetFragmentNum(num10)) > (long)num9)
+                                if ((long)((ulong)GFunction.GetFragmentNum(num10)) > num9)
                                 {
                                     num9 = checked((int)GFunction.GetFragmentNum(num10));
                                 }
@@ -492,11 +492,11 @@ public class GMissionMgr
                             }
                             num3 = num9;
                         }
-                        if (GData.mRoleMissionAy[missionIdx].missionValue[(int)condIdx] >= (long)((ulong)num2))
+                        if (GData.mRoleMissionAy[missionIdx].missionValue[condIdx] >= (long)((ulong)num2))
                         {
                             num3 = checked((int)num2);
                         }
-                        if (num3 >= (long)((ulong)num2) && GData.mRoleMissionAy[missionIdx].missionValue[(int)condIdx] < (long)((ulong)num2))
+                        if (num3 >= (long)((ulong)num2) && GData.mRoleMissionAy[missionIdx].missionValue[condIdx] < (long)((ulong)num2))
                         {
                             GMissionMgr.UpdateMissionCond(checked((byte)missionIdx));
                         }
@@ -558,7 +558,7 @@ public class GMissionMgr
                 }
                 if (eMissionCondKind2 != EMissionCondKind.RelationRank)
                 {
-                    if ((long)num3 > (long)((ulong)num2))
+                    if (num3 > (long)((ulong)num2))
                     {
                         empty += string.Format(GFunction.GetCommStr(30028), num2, num2);
                     }
@@ -755,9 +755,9 @@ public class GMissionMgr
     public static bool ChkMissionDone(byte missionIdx)
     {
         bool result;
-        if (missionIdx == 0 || GMissionMgr.ChkMissionIdx((int)missionIdx))
+        if (missionIdx == 0 || GMissionMgr.ChkMissionIdx(missionIdx))
         {
-            TMissionData missionData = GMissionMgr.GetMissionData(GData.mRoleMissionAy[(int)missionIdx].missionId);
+            TMissionData missionData = GMissionMgr.GetMissionData(GData.mRoleMissionAy[missionIdx].missionId);
             if (missionData.missionId == 0)
             {
                 result = false;
@@ -766,7 +766,7 @@ public class GMissionMgr
             int num = 0;
             while (num < 3)
             {
-                if (missionData.conditionData[num].condKind != 0 && (long)((ulong)missionData.conditionData[num].praAy[1]) > GData.mRoleMissionAy[(int)missionIdx].missionValue[num])
+                if (missionData.conditionData[num].condKind != 0 && (long)((ulong)missionData.conditionData[num].praAy[1]) > GData.mRoleMissionAy[missionIdx].missionValue[num])
                 {
                     result = false;
                     return result;
@@ -804,7 +804,7 @@ public class GMissionMgr
         TMissionData missionData = GMissionMgr.GetMissionData(missionId);
         if (missionData.missionId != 0)
         {
-            if (GMissionMgr.GetMissionRoleIdx(missionId) == -1 && !GMissionMgr.ChkMissionClear(missionId) && (int)missionData.needLv <= GData.mRoleData.LV && (missionData.limitLv == 0 || (int)missionData.limitLv >= GData.mRoleData.LV) && (missionData.preMissionId == 0 || GMissionMgr.ChkMissionClear(missionData.preMissionId)))
+            if (GMissionMgr.GetMissionRoleIdx(missionId) == -1 && !GMissionMgr.ChkMissionClear(missionId) && missionData.needLv <= GData.mRoleData.LV && (missionData.limitLv == 0 || missionData.limitLv >= GData.mRoleData.LV) && (missionData.preMissionId == 0 || GMissionMgr.ChkMissionClear(missionData.preMissionId)))
             {
                 return true;
             }
@@ -822,7 +822,7 @@ public class GMissionMgr
     }
     public static bool ChkMissionValueIdx(byte aIdx)
     {
-        return (int)aIdx < 3;
+        return aIdx < 3;
     }
     public static bool ChkMissionId(ushort missionId)
     {

@@ -17,14 +17,14 @@ public class GNotification
         uint num = 0u;
         string text = GFunction.GetEnergyFullNotifyStr(0);
         string energyFullNotifyTitle = GFunction.GetEnergyFullNotifyTitle();
-        if ((int)GData.mRoleData.Date < (int)GData.mRoleData.MaxDate)
+        if (GData.mRoleData.Date < GData.mRoleData.MaxDate)
         {
-            num = (uint)unchecked((int)GData.mRoleData.MaxDate - (int)GData.mRoleData.Date) * 14400u;
+            num = (uint)unchecked(GData.mRoleData.MaxDate - GData.mRoleData.Date) * 14400u;
             text = GFunction.GetEnergyFullNotifyStr(1);
         }
-        else if ((int)GData.mRoleData.CurAct < (int)GData.mRoleData.MaxAct)
+        else if (GData.mRoleData.CurAct < GData.mRoleData.MaxAct)
         {
-            num = (uint)unchecked((int)GData.mRoleData.MaxAct - (int)GData.mRoleData.CurAct) * 180u;
+            num = (uint)unchecked(GData.mRoleData.MaxAct - GData.mRoleData.CurAct) * 180u;
         }
         if (GDefine._Debug)
         {

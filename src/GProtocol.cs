@@ -42,9 +42,9 @@ public class GProtocol : MonoBehaviour {
                     if (UI001_Start.Inst.mLogInType == LogInType.FB ||
                         UI001_Start.Inst.mLogInType == LogInType.Twitter)
                     {
-                        if (!GMissionMgr.ChkMissionClear((ushort)280))
+                        if (!GMissionMgr.ChkMissionClear(280))
                         {
-                            Com_Socket.Inst.Push<ushort>((ushort)280);
+                            Com_Socket.Inst.Push<ushort>(280);
                             Com_Socket.Inst.SendMsg((byte)MSG.ID.NT_CB, (byte)CB.ID.FinMission);
                             GMissionMgr.SetMissionMark(280, 1);
                         }
@@ -597,7 +597,7 @@ public class GProtocol : MonoBehaviour {
                 #if DEBUG_LEVEL_WARN
                 D.log("綁定成功");
                 #endif
-                Com_Socket.Inst.Push<ushort>((ushort)280);
+                Com_Socket.Inst.Push<ushort>(280);
                 Com_Socket.Inst.SendMsg((byte)MSG.ID.NT_CB, (byte)CB.ID.FinMission);
 
                 GMissionMgr.SetMissionMark(280, 1);
@@ -657,7 +657,7 @@ public class GProtocol : MonoBehaviour {
         }
         else
         {
-            GFunction.ShowMessageBox((ushort)10063);
+            GFunction.ShowMessageBox(10063);
         }
     }
 
@@ -824,7 +824,7 @@ public class GProtocol : MonoBehaviour {
                     break;
                 }
 
-                preValue = (ushort)GData.mClubSav.ClubData[clubId - 1].LV;
+                preValue = GData.mClubSav.ClubData[clubId - 1].LV;
 
                 GData.mClubSav.ClubData[clubId - 1].LV = Com_Socket.Inst.Get<byte>(ref aMsg);
                 GData.mClubSav.ClubData[clubId - 1].EXP = Com_Socket.Inst.Get<uint>(ref aMsg);
@@ -1017,7 +1017,7 @@ public class GProtocol : MonoBehaviour {
                 GData.mGuildID = Com_Socket.Inst.Get<uint>(ref aMsg);
                 if (GData.mGuildID == 0)
                 {
-                    GFunction.ShowMessageBox((ushort)30491);
+                    GFunction.ShowMessageBox(30491);
                     GUIUpdateMag.UpdateUI(UpdateType.GuildID, 0);
                 }
                 break;
@@ -1240,9 +1240,9 @@ public class GProtocol : MonoBehaviour {
                     UI001_Main.Inst.LoginShow();
 
                     //快速跳過畫面的人，在登入後會顯示內容跟登入畫面重疊
-                    if (GMissionMgr.ChkMissionClear((ushort)204) && 
-                        GMissionMgr.ChkMissionClear((ushort)205) && 
-                        GMissionMgr.ChkMissionClear((ushort)207))
+                    if (GMissionMgr.ChkMissionClear(204) && 
+                        GMissionMgr.ChkMissionClear(205) && 
+                        GMissionMgr.ChkMissionClear(207))
                     {
                         UI001_News.Inst.OpenNews();
                     }
@@ -1633,7 +1633,7 @@ public class GProtocol : MonoBehaviour {
         if (UI_Newbie.IsExist) 
 		{
 			GFunction.ChkNewbieProcess ();
-			Com_Socket.Inst.Push<ushort>((ushort)203);
+			Com_Socket.Inst.Push<ushort>(203);
 			Com_Socket.Inst.SendMsg ((byte)MSG.ID.NT_CB, (byte)CB.ID.FinMission);
 			GMissionMgr.SetMissionMark (203, 1);
 		}
@@ -1715,7 +1715,7 @@ public class GProtocol : MonoBehaviour {
 		byte reType = Com_Socket.Inst.Get<byte> (ref aMsg);
 		if(reType == 1)
 		{
-			GFunction.ShowMessageBox((ushort)33);
+			GFunction.ShowMessageBox(33);
 		}
 	}
 	void NetMsg_005_040(TByteArray aMsg)
@@ -2849,12 +2849,12 @@ public class GProtocol : MonoBehaviour {
             case 2:
                 if (getItemIdx == 18)
                 {
-                    GFunction.ShowMessageBox((ushort)30516);
+                    GFunction.ShowMessageBox(30516);
                 }
                 break;
 
             case 3:
-                GFunction.ShowMessageBox((ushort)30517);
+                GFunction.ShowMessageBox(30517);
                 break;
 
             default:
@@ -2963,7 +2963,7 @@ public class GProtocol : MonoBehaviour {
                 GData.mRoleData.BMonth = Com_Socket.Inst.Get<byte>(ref aMsg);
                 GData.mRoleData.BDay = Com_Socket.Inst.Get<byte>(ref aMsg);
                 
-                GFunction.ShowMessageBox((ushort)10089);
+                GFunction.ShowMessageBox(10089);
                 if (UI010_PlayerInfo.IsExist && UI010_PlayerInfo.Inst.Visible)
                 {
                     UI010_PlayerInfo.Inst.UpdateNameBirth();
@@ -3009,16 +3009,16 @@ public class GProtocol : MonoBehaviour {
                 GFunction.ShowMessageBox((ushort)30314);
                 break;
             case 2:
-                GFunction.ShowMessageBox((ushort)30315);
+                GFunction.ShowMessageBox(30315);
                 break;
             case 3:
-                GFunction.ShowMessageBox((ushort)30316);
+                GFunction.ShowMessageBox(30316);
                 break;
             case 4:
-                GFunction.ShowMessageBox((ushort)30317);
+                GFunction.ShowMessageBox(30317);
                 break;
             case 5:
-                GFunction.ShowMessageBox((ushort)10059);
+                GFunction.ShowMessageBox(10059);
                 break;
         }
     }
@@ -3070,7 +3070,7 @@ public class GProtocol : MonoBehaviour {
         switch (retType)
         {
             case 0:
-                GFunction.ShowMessageBox((ushort)30352);
+                GFunction.ShowMessageBox(30352);
                 break;
 
             case 1:
@@ -3091,15 +3091,15 @@ public class GProtocol : MonoBehaviour {
                 break;
 
             case 2:
-                GFunction.ShowMessageBox((ushort)30353);
+                GFunction.ShowMessageBox(30353);
                 break;
 
             case 3:
-                GFunction.ShowMessageBox((ushort)30377);
+                GFunction.ShowMessageBox(30377);
                 break;
 
             case 4:
-                GFunction.ShowMessageBox((ushort)35086);
+                GFunction.ShowMessageBox(35086);
                 break;
 
             default:
@@ -3113,7 +3113,7 @@ public class GProtocol : MonoBehaviour {
         switch (retType)
         {
             case 0:
-                GFunction.ShowMessageBox((ushort)10053);
+                GFunction.ShowMessageBox(10053);
                 break;
 
             case 1:
@@ -3121,7 +3121,7 @@ public class GProtocol : MonoBehaviour {
                 break;
 
             case 2:
-                GFunction.ShowMessageBox((ushort)30353);
+                GFunction.ShowMessageBox(30353);
                 break;
 
             default:
@@ -3168,10 +3168,10 @@ public class GProtocol : MonoBehaviour {
                 }
                 break;
             case 2:
-                GFunction.ShowMessageBox((ushort)30345);
+                GFunction.ShowMessageBox(30345);
                 break;
             case 3:
-                GFunction.ShowMessageBox((ushort)30123);
+                GFunction.ShowMessageBox(30123);
                 break;
         }
     }
@@ -3377,7 +3377,7 @@ public class GProtocol : MonoBehaviour {
             {
                 if (retRst == 14 && UI023_Activity.Inst.ConsumeOpened)
                 {
-                    GFunction.ShowMessageBox((ushort)10218);
+                    GFunction.ShowMessageBox(10218);
                 }
                 
                 UI023_Activity.Inst.Show(false);
@@ -3767,7 +3767,7 @@ public class GProtocol : MonoBehaviour {
 			UI026_GuildBattle.Inst.SetWay (tempType);
 			break;
 		case 2:
-			GFunction.ShowMessageBox ((ushort)10198);
+			GFunction.ShowMessageBox (10198);
 			Com_Socket.Inst.SendMsg ((byte)MSG.ID.NT_Activity, (byte)Activity.ID.ActivityList);
 			MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer ((byte)MSG.ID.NT_Activity, (byte)Activity.ID.ActivityList);
 			break;
@@ -3779,18 +3779,18 @@ public class GProtocol : MonoBehaviour {
 		byte retType = Com_Socket.Inst.Get<byte>(ref aMsg);
 		if (retType < 3) {
 			if (retType == 0) {
-				GFunction.ShowMessageBox ((ushort)10205);
+				GFunction.ShowMessageBox (10205);
 			} else if (retType == 1) {
                 if (UI026_GuildBattle.Inst.mActKind == 15)
                 {
-                    GFunction.ShowMessageBox((ushort)10206);
+                    GFunction.ShowMessageBox(10206);
                 }
                 else if (UI026_GuildBattle.Inst.mActKind == 17)
                 {
-                    GFunction.ShowMessageBox((ushort)10209);
+                    GFunction.ShowMessageBox(10209);
                 }
 			} else if (retType == 2) {
-				GFunction.ShowMessageBox ((ushort)10207);
+				GFunction.ShowMessageBox (10207);
 			}
 			Com_Socket.Inst.Push<byte>(UI026_GuildBattle.Inst.mActKind);
 			Com_Socket.Inst.SendMsg ((byte)MSG.ID.NT_Activity, (byte)Activity.ID.GBActInfo);
@@ -3798,15 +3798,15 @@ public class GProtocol : MonoBehaviour {
 		} else if(retType >= 3){
             if (retType == 3)
             {
-                GFunction.ShowMessageBox((ushort)10213);
+                GFunction.ShowMessageBox(10213);
             }
             else if (retType == 4)
             {
-                GFunction.ShowMessageBox((ushort)10208);
+                GFunction.ShowMessageBox(10208);
             }
             else if (retType == 5)
             {
-                GFunction.ShowMessageBox((ushort)10042);
+                GFunction.ShowMessageBox(10042);
             }
 
 			Com_Socket.Inst.SendMsg ((byte)MSG.ID.NT_Activity, (byte)Activity.ID.ActivityList);
@@ -3829,7 +3829,7 @@ public class GProtocol : MonoBehaviour {
         byte retType = Com_Socket.Inst.Get<byte>(ref aMsg);
         if (retType == 0)
         {
-            GFunction.ShowMessageBox((ushort)30117);
+            GFunction.ShowMessageBox(30117);
         }
         else if (retType == 2)
         {
@@ -3875,11 +3875,11 @@ public class GProtocol : MonoBehaviour {
         byte ret = Com_Socket.Inst.Get<byte>(ref aMsg);
         if (ret == 0)
         {
-            GFunction.ShowMessageBox((ushort)30480);
+            GFunction.ShowMessageBox(30480);
         }
         else
         {
-            GFunction.ShowMessageBox((ushort)30481);
+            GFunction.ShowMessageBox(30481);
 
             ushort buildID = Com_Socket.Inst.Get<ushort>(ref aMsg);
             byte buffIdx = (byte)(Com_Socket.Inst.Get<byte>(ref aMsg) - 1);
@@ -4052,7 +4052,7 @@ public class GProtocol : MonoBehaviour {
 
         if (ret == 0)
         {
-            GFunction.ShowMessageBox((ushort)30403);
+            GFunction.ShowMessageBox(30403);
         }
         else
         {
@@ -4067,13 +4067,13 @@ public class GProtocol : MonoBehaviour {
         switch (ret)
         {
             case 0:
-                GFunction.ShowMessageBox((ushort)30466);
+                GFunction.ShowMessageBox(30466);
                 break;
             case 1:
-                GFunction.ShowMessageBox((ushort)30468);
+                GFunction.ShowMessageBox(30468);
                 break;
             case 2:
-                GFunction.ShowMessageBox((ushort)30467);
+                GFunction.ShowMessageBox(30467);
                 break;
             case 3:
                 GFunction.ShowMessageBox(GFunction.GetCommStr(30466) + "\n" + GFunction.GetCommStr(30544));
@@ -4088,7 +4088,7 @@ public class GProtocol : MonoBehaviour {
         switch (ret)
         {
             case 0:
-                GFunction.ShowMessageBox((ushort)30438);
+                GFunction.ShowMessageBox(30438);
                 break;
 
             case 1:
@@ -4101,24 +4101,24 @@ public class GProtocol : MonoBehaviour {
                 UI026_GuildInfo.Inst.UiToReturn = EUi.Menu1;
                 UI026_GuildInfo.Inst.ReceiveGuildData(aMsg);
 
-                GFunction.ShowMessageBox((ushort)30445);
+                GFunction.ShowMessageBox(30445);
                 break;
             case 2:
-                GFunction.ShowMessageBox((ushort)30439);
+                GFunction.ShowMessageBox(30439);
                 break;
             case 3:
-                GFunction.ShowMessageBox((ushort)30440);
+                GFunction.ShowMessageBox(30440);
                 break;
             case 4://既定名称
-                GFunction.ShowMessageBox((ushort)30440);
+                GFunction.ShowMessageBox(30440);
                 break;
 
             case 5:
-                GFunction.ShowMessageBox((ushort)30440);
+                GFunction.ShowMessageBox(30440);
                 break;
 
             case 6:
-                GFunction.ShowMessageBox((ushort)30517);
+                GFunction.ShowMessageBox(30517);
                 break;
             default:
                 break;
@@ -4131,7 +4131,7 @@ public class GProtocol : MonoBehaviour {
 
         if (ret == 0)
         {
-            GFunction.ShowMessageBox((ushort)30442);
+            GFunction.ShowMessageBox(30442);
         }
     }
 
@@ -4148,14 +4148,14 @@ public class GProtocol : MonoBehaviour {
         switch (retCode)
         {
             case 0:
-                GFunction.ShowMessageBox((ushort)30476);
+                GFunction.ShowMessageBox(30476);
                 if (UI026_MemberInvite.IsExist && UI026_MemberInvite.Inst.Visible)
                 {
                     UI026_MemberInvite.Inst.DelInvitePlayer(id);
                 }
                 break;
             case 1:
-                GFunction.ShowMessageBox((ushort)30475);
+                GFunction.ShowMessageBox(30475);
                 if (UI026_MemberInvite.IsExist && UI026_MemberInvite.Inst.Visible)
                 {
                     UI026_MemberInvite.Inst.DelInvitePlayer(id);
@@ -4163,13 +4163,13 @@ public class GProtocol : MonoBehaviour {
                 GData.AddGuildMember(id);
                 break;
             case 2:
-                GFunction.ShowMessageBox((ushort)30477);
+                GFunction.ShowMessageBox(30477);
                 break;
             case 3:
-                GFunction.ShowMessageBox((ushort)30478);
+                GFunction.ShowMessageBox(30478);
                 break;
             case 4:
-                GFunction.ShowMessageBox((ushort)30479);
+                GFunction.ShowMessageBox(30479);
                 break;
             default:
                 break;
@@ -4184,11 +4184,11 @@ public class GProtocol : MonoBehaviour {
 
         if (retCode == 0)
         {
-            GFunction.ShowMessageBox((ushort)30458);
+            GFunction.ShowMessageBox(30458);
         }
         else
         {
-            GFunction.ShowMessageBox((ushort)30457);
+            GFunction.ShowMessageBox(30457);
             GData.DelGuildMember(id);
         }
     }
@@ -4202,7 +4202,7 @@ public class GProtocol : MonoBehaviour {
 
         if (retCode == 0)
         {
-            GFunction.ShowMessageBox((ushort)30461);
+            GFunction.ShowMessageBox(30461);
         }
         else
         {
@@ -4216,19 +4216,19 @@ public class GProtocol : MonoBehaviour {
                 {
                     if (newGuildRank == 1)
                     {
-                        GFunction.ShowMessageBox((ushort)30459);
+                        GFunction.ShowMessageBox(30459);
                     }
                     else if (newGuildRank == 2)
                     {
-                        GFunction.ShowMessageBox((ushort)30472);
+                        GFunction.ShowMessageBox(30472);
                     }
                     else if (newGuildRank == 0)
                     {
-                        GFunction.ShowMessageBox((ushort)30460);
+                        GFunction.ShowMessageBox(30460);
                     }
                 }
             }
-            GUIUpdateMag.UpdateUI(UpdateType.GuildRank, (int)id, (int)newGuildRank);
+            GUIUpdateMag.UpdateUI(UpdateType.GuildRank, (int)id, newGuildRank);
         }
     }
 
@@ -4239,7 +4239,7 @@ public class GProtocol : MonoBehaviour {
 
         if (retCode == 0)
         {
-            GFunction.ShowMessageBox((ushort)30410);
+            GFunction.ShowMessageBox(30410);
         }
         else
         {
@@ -4283,7 +4283,7 @@ public class GProtocol : MonoBehaviour {
 
         if (retCode == 0)
         {
-            GFunction.ShowMessageBox((ushort)30492);
+            GFunction.ShowMessageBox(30492);
         }
         else
         {
@@ -4342,7 +4342,7 @@ public class GProtocol : MonoBehaviour {
         uint mid = Com_Socket.Inst.Get<uint>(ref aMsg);
         byte newRank = Com_Socket.Inst.Get<byte>(ref aMsg);
         GData.mGuildRank = newRank;
-        GUIUpdateMag.UpdateUI(UpdateType.GuildRank, (int)mid, (int)newRank);
+        GUIUpdateMag.UpdateUI(UpdateType.GuildRank, (int)mid, newRank);
     }
 
     void NetMsg_018_048(TByteArray aMsg)
