@@ -101,7 +101,7 @@ public class UI001_Start : UISingleton<UI001_Start> {
 			else if(aIdx >= GData.mServerDataDic.Count - 4)
 				mPanDrag.relativePositionOnReset.y = 1.0f;
 			else
-				mPanDrag.relativePositionOnReset.y = (float)aIdx / (float)GData.mServerDataDic.Count;
+				mPanDrag.relativePositionOnReset.y = aIdx / (float)GData.mServerDataDic.Count;
 		}
 	}
 

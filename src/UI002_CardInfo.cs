@@ -305,7 +305,7 @@ public class UI002_CardInfo : UISingleton<UI002_CardInfo>
     void B_Reset()
     {
         // 重置Mark2
-        MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)13);
+        MonoSingleton<Com_Socket>.Inst.Push<ushort>(13);
         MonoSingleton<Com_Socket>.Inst.SendMsg(14, 13);
         MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(14, 13);
     }
@@ -388,7 +388,7 @@ public class UI002_CardInfo : UISingleton<UI002_CardInfo>
             // Cards shown by ID always use the level 1 entry of cardMarkAy.
             mark2Data = GCardSys.GetMark2Data(cardBase.cardMarkAy[1]);    // ALL都用1(LV1)
 
-            GCardSys.SetCard(mCard, mShowCardId, (ushort)1, true, (byte)mShowCardRank);
+            GCardSys.SetCard(mCard, mShowCardId, 1, true, (byte)mShowCardRank);
 
             mLTitle.text = GCardSys.GetCardName(cardBase.cardId);
             if (GDefine._Debug)

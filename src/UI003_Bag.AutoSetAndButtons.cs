@@ -272,7 +272,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 		{
 			for (byte cardIdx = 1; cardIdx <= 50; cardIdx++)
 			{
-				bagCard = GData.mRoleBagData.RoleBagAy[(int)(bagIdx - 1)].CardDataAy[(int)(cardIdx - 1)];
+				bagCard = GData.mRoleBagData.RoleBagAy[bagIdx - 1].CardDataAy[cardIdx - 1];
 				// The card data is looked up before the empty check, so GetCardData also runs for
 				// cardId 0. Only non-empty entries are used.
 				TCardData bagCardData = GCardSys.GetCardData(bagCard.cardId);
@@ -321,7 +321,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 							{
 								usedCost += GCardSys.GetCardCost(GData.mRoleEqCardData.CardDataAy[14]);
 							}
-							if (GFunction.GetLvUpData(GData.mRoleData.LV).MaxCost - (uint)usedCost >= (uint)GCardSys.GetCardCost(bagCard))
+							if (GFunction.GetLvUpData(GData.mRoleData.LV).MaxCost - (uint)usedCost >= GCardSys.GetCardCost(bagCard))
 							{
 								firstList.Add(bagSortData);
 							}
@@ -366,7 +366,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 							{
 								usedCost += GCardSys.GetCardCost(GData.mRoleEqCardData.CardDataAy[14]);
 							}
-							if (GFunction.GetLvUpData(GData.mRoleData.LV).MaxCost - (uint)usedCost >= (uint)GCardSys.GetCardCost(bagCard))
+							if (GFunction.GetLvUpData(GData.mRoleData.LV).MaxCost - (uint)usedCost >= GCardSys.GetCardCost(bagCard))
 							{
 								firstList.Add(bagSortData);
 							}
@@ -405,7 +405,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 							{
 								usedCost += GCardSys.GetCardCost(GData.mRoleEqCardData.CardDataAy[14]);
 							}
-							if (GFunction.GetLvUpData(GData.mRoleData.LV).MaxCost - (uint)usedCost >= (uint)GCardSys.GetCardCost(bagCard))
+							if (GFunction.GetLvUpData(GData.mRoleData.LV).MaxCost - (uint)usedCost >= GCardSys.GetCardCost(bagCard))
 							{
 								firstList.Add(bagSortData);
 							}
@@ -466,7 +466,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 							{
 								usedCost += GCardSys.GetCardCost(GData.mRoleEqCardData.CardDataAy[14]);
 							}
-							if (GFunction.GetLvUpData(GData.mRoleData.LV).MaxCost - (uint)usedCost >= (uint)GCardSys.GetCardCost(bagCard))
+							if (GFunction.GetLvUpData(GData.mRoleData.LV).MaxCost - (uint)usedCost >= GCardSys.GetCardCost(bagCard))
 							{
 								firstList.Add(bagSortData);
 							}
@@ -505,7 +505,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 							{
 								usedCost += GCardSys.GetCardCost(GData.mRoleEqCardData.CardDataAy[13]);
 							}
-							if (GFunction.GetLvUpData(GData.mRoleData.LV).MaxCost - (uint)usedCost >= (uint)GCardSys.GetCardCost(bagCard))
+							if (GFunction.GetLvUpData(GData.mRoleData.LV).MaxCost - (uint)usedCost >= GCardSys.GetCardCost(bagCard))
 							{
 								firstList.Add(bagSortData);
 							}
@@ -794,13 +794,13 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 		case 14:
 			// The sort order cycles 1..13 and then wraps to 1. Example: 13 becomes 1, and 5
 			// becomes 6.
-			if (GData.mBagSortIdx[(int)b] == 13)
+			if (GData.mBagSortIdx[b] == 13)
 			{
-				GData.mBagSortIdx[(int)b] = 1;
+				GData.mBagSortIdx[b] = 1;
 			}
 			else
 			{
-				GData.mBagSortIdx[(int)b] += 1;
+				GData.mBagSortIdx[b] += 1;
 			}
 			break;
 		case 2:
@@ -812,23 +812,23 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 		case 16:
 		case 17:
 			// These entries cycle through only three orders: 1, 2, 3, then back to 1.
-			if (GData.mBagSortIdx[(int)b] == 3)
+			if (GData.mBagSortIdx[b] == 3)
 			{
-				GData.mBagSortIdx[(int)b] = 1;
+				GData.mBagSortIdx[b] = 1;
 			}
 			else
 			{
-				GData.mBagSortIdx[(int)b] += 1;
+				GData.mBagSortIdx[b] += 1;
 			}
 			break;
 		case 8:
-			if (GData.mBagSortIdx[(int)b] == 15)
+			if (GData.mBagSortIdx[b] == 15)
 			{
-				GData.mBagSortIdx[(int)b] = 1;
+				GData.mBagSortIdx[b] = 1;
 			}
 			else
 			{
-				GData.mBagSortIdx[(int)b] += 1;
+				GData.mBagSortIdx[b] += 1;
 			}
 			break;
 		default:
@@ -918,7 +918,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 			{
 				UI002_CardInfo cardInfo = MonoSingleton<UI002_CardInfo>.Inst;
 				// Click indices are 1-based, and 0 means no card clicked.
-				UI003_Bag.TCardmSortData tCardmSortData = this.mSortData[(int)(this.mLastClickCardIdx1 - 1)];
+				UI003_Bag.TCardmSortData tCardmSortData = this.mSortData[this.mLastClickCardIdx1 - 1];
 				cardInfo.SetData(tCardmSortData.Card);
 				return;
 			}
@@ -926,7 +926,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 		default:
 			if (this.mLastClickCardIdx != 0)
 			{
-				MonoSingleton<UI002_CardInfo>.Inst.SetData(this.mSortData[(int)(this.mLastClickCardIdx - 1)].Card);
+				MonoSingleton<UI002_CardInfo>.Inst.SetData(this.mSortData[this.mLastClickCardIdx - 1].Card);
 			}
 			break;
 		}
@@ -947,15 +947,15 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 		{
 			return;
 		}
-		bagIdx = this.mSortData[(int)(num - 1)].BagIdx;
-		cardIdx = this.mSortData[(int)(num - 1)].Idx;
+		bagIdx = this.mSortData[num - 1].BagIdx;
+		cardIdx = this.mSortData[num - 1].Idx;
 		// Field order is character index, bag page, index within the page, card id, then
 		// SendMsg(11, 7).
 		MonoSingleton<Com_Socket>.Inst.Push<byte>(MonoSingleton<UI012_AvgMode>.Inst.CharIdx);
 		MonoSingleton<Com_Socket>.Inst.Push<byte>(bagIdx);
 		MonoSingleton<Com_Socket>.Inst.Push<byte>(cardIdx);
 		Com_Socket inst = MonoSingleton<Com_Socket>.Inst;
-		UI003_Bag.TCardmSortData tCardmSortData = this.mSortData[(int)(num - 1)];
+		UI003_Bag.TCardmSortData tCardmSortData = this.mSortData[num - 1];
 		inst.Push<ushort>(tCardmSortData.Card.cardId);
 		MonoSingleton<Com_Socket>.Inst.SendMsg(11, 7);
 		MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(11, 7);

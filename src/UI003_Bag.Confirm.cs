@@ -520,7 +520,7 @@ public partial class UI003_Bag : UISingleton <UI003_Bag> {
 		// mSelectMainCard itself.
 		if (mSelectMainCard.BagIdx == 0)
 		{
-			mSelectMainCard.Idx = (byte)((int)(mSelectMainCard.EqPos) + 1);
+			mSelectMainCard.Idx = (byte)(mSelectMainCard.EqPos + 1);
 		}
 		// 主卡
 		MonoSingleton <Com_Socket>.Inst.Push ((byte) mSelectMainCard.BagIdx);

@@ -110,7 +110,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 
 			var sort = mSortData[cardIdx - 1];
 			cardId = sort.Card.cardId;
-			GMissionMgr.UpdateMissionCond((byte)20, (uint)cardId);
+			GMissionMgr.UpdateMissionCond(20, (uint)cardId);
 		}
 	}
 

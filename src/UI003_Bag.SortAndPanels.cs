@@ -524,7 +524,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag> {
 			byte tmpIdx;
 			for(byte i = 1; i <= 3; ++i) {
 				// GetCardIdx returns a 1-based slot number, and mGGCard is 0-based.
-				tmpIdx = (byte)(GetCardIdx((byte)(i)) - 1);
+				tmpIdx = (byte)(GetCardIdx(i) - 1);
 				TransformUtil.SetLocalPositionY(mGGCard[tmpIdx].transform, mGGCard[tmpIdx].transform.localPosition.y - 1300);
 			}
 			TransformUtil.SetLocalPositionY(mGScrollBox.transform, mGScrollBox.transform.localPosition.y - 260);
@@ -534,7 +534,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag> {
 			break;
 		case 2:
 			for(byte i = 13; i <= 15; ++i) {
-				tmpIdx = (byte)(GetCardIdx((byte)(i)) - 1);
+				tmpIdx = (byte)(GetCardIdx(i) - 1);
 				TransformUtil.SetLocalPositionY(mGGCard[tmpIdx].transform, mGGCard[tmpIdx].transform.localPosition.y + 1300);
 			}
 			TransformUtil.SetLocalPositionY(mGScrollBox.transform, mGScrollBox.transform.localPosition.y + 260);

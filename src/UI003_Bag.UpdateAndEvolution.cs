@@ -258,7 +258,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 		
 		// The final byte is the only difference between the three senders. Here it is 0, in
 		// SendEvoOKMsg1 it is 1, and in SendEvoOKMsg2 it is 2.
-		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);
+		MonoSingleton<Com_Socket>.Inst.Push<byte>(0);
 		MonoSingleton<Com_Socket>.Inst.SendMsg(5,21);	
 
 
@@ -284,7 +284,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 		MonoSingleton<Com_Socket>.Inst.Push<byte>(mEvoEatedCard.Idx);
 		MonoSingleton<Com_Socket>.Inst.Push<ushort>(mEvoEatedCard.Card.cardId);
 		
-		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)1);
+		MonoSingleton<Com_Socket>.Inst.Push<byte>(1);
 		MonoSingleton<Com_Socket>.Inst.SendMsg(5,21);	
 
 
@@ -307,7 +307,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 		MonoSingleton<Com_Socket>.Inst.Push<byte>(mEvoEatedCard.Idx);
 		MonoSingleton<Com_Socket>.Inst.Push<ushort>(mEvoEatedCard.Card.cardId);
 		
-		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)2);
+		MonoSingleton<Com_Socket>.Inst.Push<byte>(2);
 		MonoSingleton<Com_Socket>.Inst.SendMsg(5,21);	
 
 

@@ -672,16 +672,16 @@ public class UI003_CardSupport : UISingleton<UI003_CardSupport>
         // Guard against a stale selection after the combo list was reloaded with fewer entries.
         if ( mNowSelComboDataIdx >= 0 && mNowSelComboDataIdx < GData.mComboIDList.Count )
         {
-            if (GData.mComboDataDic.ContainsKey((ushort)GData.mComboIDList[mNowSelComboDataIdx]))
+            if (GData.mComboDataDic.ContainsKey(GData.mComboIDList[mNowSelComboDataIdx]))
             {
-                ushort eqMarkId = GData.mComboDataDic[(ushort)GData.mComboIDList[mNowSelComboDataIdx] ].mark2ID;
-                ushort eqSkillId = GData.mComboDataDic[(ushort)GData.mComboIDList[mNowSelComboDataIdx]].comboID;
+                ushort eqMarkId = GData.mComboDataDic[GData.mComboIDList[mNowSelComboDataIdx] ].mark2ID;
+                ushort eqSkillId = GData.mComboDataDic[GData.mComboIDList[mNowSelComboDataIdx]].comboID;
                 mLblEffName.text = GData.mComboStrDic[GData.mComboIDList[mNowSelComboDataIdx]].textStr;
                 mLblUseEff.text = GCardSys.GetMark2EffName( eqMarkId, (byte)EMark2Value.VALUE );
                 // useRate is divided by 100 with integer arithmetic when it is an integer type,
                 // dropping any fraction.
                 mLblUseProb.text = ( GCardSys.GetMark2Data( eqMarkId ).useRate / 100 ).ToString() + "%";
-                mLblUseKind.text = GCardSys.GetMark2TargetStr( GData.mComboDataDic[(ushort)GData.mComboIDList[mNowSelComboDataIdx]].mark2ID );
+                mLblUseKind.text = GCardSys.GetMark2TargetStr( GData.mComboDataDic[GData.mComboIDList[mNowSelComboDataIdx]].mark2ID );
                 mLblEffInfo.text = GFunction.GetComboEffInfo( eqSkillId );
             }
         }

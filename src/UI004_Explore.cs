@@ -1418,7 +1418,7 @@ public class UI004_Explore : UISingleton<UI004_Explore>
         // 0 is used.
         int rnd = GData.mRandomSeed.Next(0, num);
         mStoryL.text = content[rnd].Cotent;
-        GCardSys.SetTexture(mStoryT, content[rnd].CardID, (byte)1, true);
+        GCardSys.SetTexture(mStoryT, content[rnd].CardID, 1, true);
     }
     #endregion 劇情
     #region OK
@@ -1614,7 +1614,7 @@ public class UI004_Explore : UISingleton<UI004_Explore>
         if (mExploId > ExploSav.Done)
         {
             GData.mExploSav[(int)ExploType].CurExpo = progress;
-            per = (float)ExploSav.CurExpo / (float)explodata.NeedExplo;
+            per = ExploSav.CurExpo / (float)explodata.NeedExplo;
             mProgL[0].text = ExploSav.CurExpo.ToString();
         }
         else
@@ -1806,9 +1806,9 @@ public class UI004_Explore : UISingleton<UI004_Explore>
         // and slot 1 is the power revive; the second byte pushed matches the slot (1 or 2).
         if (GData.mContinueFightCard[0] > 0)
         {
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)4);
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)1);
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)1);
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(4);
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(1);
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(1);
             MonoSingleton<Com_Socket>.Inst.Push<ushort>(mExploId);
             if (mHelpIdx != 255)
             {
@@ -1834,9 +1834,9 @@ public class UI004_Explore : UISingleton<UI004_Explore>
     {
         if (GData.mContinueFightCard[1] > 0)
         {
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)4);
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)2);
-            MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)1);
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(4);
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(2);
+            MonoSingleton<Com_Socket>.Inst.Push<byte>(1);
             MonoSingleton<Com_Socket>.Inst.Push<ushort>(mExploId);
             if (mHelpIdx != 255)
             {

@@ -1974,22 +1974,22 @@ public class UI005_Battle : UISingleton<UI005_Battle> {
 		case 0:
 			for(int i=0;i<BattleSys.FightCardNum*2;i++){
 				if(mCardData.AllCardData[i].ID>0){
-					mSHp[i].fillAmount=(float)mCardData.AllCardData[i].NowHp/(float)mCardData.AllCardData[i].MaxHp;
+					mSHp[i].fillAmount=mCardData.AllCardData[i].NowHp/(float)mCardData.AllCardData[i].MaxHp;
 					GameObjectUtil.SetGobjActive(mSHp[i].gameObject,true);
 				}else{
 					GameObjectUtil.SetGobjActive(mSHp[i].gameObject,false);
 				}
 			}
-			mSNowHp[0].fillAmount=(float)mCardData.AllCardData[mFighterIdx[0]-1].NowHp/(float)mCardData.AllCardData[mFighterIdx[0]-1].MaxHp;
-			mSNowHp[1].fillAmount=(float)mCardData.AllCardData[mFighterIdx[1]-1].NowHp/(float)mCardData.AllCardData[mFighterIdx[1]-1].MaxHp;
+			mSNowHp[0].fillAmount=mCardData.AllCardData[mFighterIdx[0]-1].NowHp/(float)mCardData.AllCardData[mFighterIdx[0]-1].MaxHp;
+			mSNowHp[1].fillAmount=mCardData.AllCardData[mFighterIdx[1]-1].NowHp/(float)mCardData.AllCardData[mFighterIdx[1]-1].MaxHp;
 			mLHp[0].text=mCardData.AllCardData[mFighterIdx[0]-1].NowHp.ToString();
 			mLHp[1].text=mCardData.AllCardData[mFighterIdx[1]-1].NowHp.ToString();
 			break;
 		case 1:
-			HOTween.To(mSNowHp[0],0.2f,new TweenParms().Prop("fillAmount",(float)mCardData.AllCardData[mFighterIdx[0]-1].NowHp/(float)mCardData.AllCardData[mFighterIdx[0]-1].MaxHp));
+			HOTween.To(mSNowHp[0],0.2f,new TweenParms().Prop("fillAmount",mCardData.AllCardData[mFighterIdx[0]-1].NowHp/(float)mCardData.AllCardData[mFighterIdx[0]-1].MaxHp));
 			break;
 		case 2:
-			HOTween.To(mSNowHp[1],0.2f,new TweenParms().Prop("fillAmount",(float)mCardData.AllCardData[mFighterIdx[1]-1].NowHp/(float)mCardData.AllCardData[mFighterIdx[1]-1].MaxHp));
+			HOTween.To(mSNowHp[1],0.2f,new TweenParms().Prop("fillAmount",mCardData.AllCardData[mFighterIdx[1]-1].NowHp/(float)mCardData.AllCardData[mFighterIdx[1]-1].MaxHp));
 			break;
 		}
 	}

@@ -61,7 +61,7 @@ public class UI006_Mission : UISingleton<UI006_Mission>
 				mLblMailAy[aIdx].text = GMissionMgr.GetMissionName(GData.mRoleMissionAy[j].missionId);
 				// The state enum is cast straight to an index into STATE_PIC_STR_AY, so it must
 				// stay within the three sprite names.
-				mImgMailStateAy[aIdx].spriteName = STATE_PIC_STR_AY[(int)(byte)GMissionMgr.GetMissionState((byte)j)];
+				mImgMailStateAy[aIdx].spriteName = STATE_PIC_STR_AY[(byte)GMissionMgr.GetMissionState((byte)j)];
 				// Rescales the state icon to its sprite's inner size, because a sliced sprite
 				// keeps the old scale when spriteName changes.
 				mImgMailStateAy[aIdx].gameObject.transform.localScale = new Vector3(mImgMailStateAy[aIdx].sprite.inner.width, mImgMailStateAy[aIdx].sprite.inner.height, 1);

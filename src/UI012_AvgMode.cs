@@ -676,7 +676,7 @@ public class UI012_AvgMode : UISingleton<UI012_AvgMode>
 		}
 		else if(defaultBgType != EAvgDefaultBgType.None)
 		{
-			if((int)GData.mNowLocation == 0)
+			if(GData.mNowLocation == 0)
 			{
 				MonoSingleton<UI012_AvgMode>.Inst.SetAvgBg(9, 0);
 			}
@@ -1102,14 +1102,14 @@ public class UI012_AvgMode : UISingleton<UI012_AvgMode>
 			else if (CharIdx == 2) 
 			{
 				yield return MonoSingleton<UI012_AvgModeBg>.Inst.PreLoadAnimation(mTempNpcId,
-				                                                (int)GConst.HOME_ACT_BLACK[5], 0, 0, 0, 0);
+				                                                GConst.HOME_ACT_BLACK[5], 0, 0, 0, 0);
 			}
 			else if (CharIdx == 3) 
 			{
 				for(int i=1;i<=4;i++)
 				{
 					yield return MonoSingleton<UI012_AvgModeBg>.Inst.PreLoadAnimation(mTempNpcId,
-					                                                (int)GConst.HOME_ACT_BLACK[i], 0, 0, 0, 0);
+					                                                GConst.HOME_ACT_BLACK[i], 0, 0, 0, 0);
 				}
 			}
 		}
@@ -1200,10 +1200,10 @@ public class UI012_AvgMode : UISingleton<UI012_AvgMode>
 			MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)mEndToDoPra[0]);
 			MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)mEndToDoPra[1]);
 			MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)mEndToDoPra[2]);		
-			MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);		
+			MonoSingleton<Com_Socket>.Inst.Push<byte>(0);		
 			MonoSingleton<Com_Socket>.Inst.SendMsg(10, 6);
 			MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(10, 1);
-			SaveReSendPra((byte)0);
+			SaveReSendPra(0);
 			break;
 		case EAvgType.SpDate:
 			MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)mEndToDoPra[0]);
@@ -1231,10 +1231,10 @@ public class UI012_AvgMode : UISingleton<UI012_AvgMode>
 				MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)mEndToDoPra[0]);
 				MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)mEndToDoPra[1]);
 				MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)mEndToDoPra[2]);		
-				MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);		
+				MonoSingleton<Com_Socket>.Inst.Push<byte>(0);		
 				MonoSingleton<Com_Socket>.Inst.SendMsg(10, 6);
 				MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(10, 1);
-				SaveReSendPra((byte)0);
+				SaveReSendPra(0);
 			}
 			break;
 		}

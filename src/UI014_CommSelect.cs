@@ -263,7 +263,7 @@ public class UI014_CommSelect : UISingleton<UI014_CommSelect>
         // The id is pushed before SendMsg so it goes out as that message's payload.
         MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)studyId);
         MonoSingleton<Com_Socket>.Inst.SendMsg(9, 2);
-        GMissionMgr.UpdateMissionCond((byte)2, (uint)studyId);
+        GMissionMgr.UpdateMissionCond(2, (uint)studyId);
         // Waits for the server reply after the request and mission update are sent.
         MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(3, 0);
     }
@@ -273,9 +273,9 @@ public class UI014_CommSelect : UISingleton<UI014_CommSelect>
     {
         MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)workId);
         MonoSingleton<Com_Socket>.Inst.SendMsg(9, 1);
-        GMissionMgr.UpdateMissionCond((byte)3, (uint)workId);
+        GMissionMgr.UpdateMissionCond(3, (uint)workId);
         // Work updates two mission conditions: one keyed by the work id and one with no id.
-        GMissionMgr.UpdateMissionCond((byte)15, 0u);
+        GMissionMgr.UpdateMissionCond(15, 0u);
         MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(3, 0);
     }
 

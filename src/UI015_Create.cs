@@ -131,7 +131,7 @@ public class UI015_Create : UISingleton<UI015_Create>
         string reversename = mInput[1].text + mInput[0].text;
         if (!GFunction.ChkDirtyStr(name) || !GFunction.ChkDirtyStr(reversename))
         {
-            GFunction.ShowMessageBox((ushort)10063);
+            GFunction.ShowMessageBox(10063);
             return;
         }
 

@@ -44,7 +44,7 @@ public class UI016_Club : UISingleton<UI016_Club>
     void DoClub(int pra1)
     {
         MonoSingleton<Com_Socket>.Inst.SendMsg(8, 2);
-        GMissionMgr.UpdateMissionCond(4, (UInt32)GData.mClubSav.CurClub);
+        GMissionMgr.UpdateMissionCond(4, GData.mClubSav.CurClub);
         MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(3, 0);
     }
     void CloseUI()

@@ -425,7 +425,7 @@ public class UI017_FriendsList : UISingleton<UI017_FriendsList>
             int clickDataIdx = mItemSetAy[idx].dataIdx;
             // Unlike BtnCardClick, this does not check dataIdx against the list size first.
             byte pIdx = mShowDataList[clickDataIdx];
-            if (GFunction.ChkCanSayHello((byte)pIdx))
+            if (GFunction.ChkCanSayHello(pIdx))
             {
                 MonoSingleton<Com_Socket>.Inst.Push<byte>(pIdx);
                 MonoSingleton<Com_Socket>.Inst.Push<uint>(GData.mFriendListAy[pIdx].plId);

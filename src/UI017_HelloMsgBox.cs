@@ -30,7 +30,7 @@ public class UI017_HelloMsgBox:UISingleton<UI017_HelloMsgBox>
 			lblName = null;
 			effReward = null;
 
-			dataIdx = (int)-1;
+			dataIdx = -1;
 		}
 	}
 

@@ -542,7 +542,7 @@ public class UI017_SocialInfo : UISingleton<UI017_SocialInfo>
 
 	private void BtnMailClick()
 	{
-		MonoSingleton<UI019_MailBox>.Inst.SendMailToSomeone((uint)mPlId, true);
+		MonoSingleton<UI019_MailBox>.Inst.SendMailToSomeone(mPlId, true);
 		Show(false);
 	}
 
@@ -556,9 +556,9 @@ public class UI017_SocialInfo : UISingleton<UI017_SocialInfo>
 	{
 		// Sending all zeros asks the server to reset the portrait; the picture is updated later
 		// through SetPlPic.
-		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);
-		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);
-		MonoSingleton<Com_Socket>.Inst.Push<ushort>((ushort)0);
+		MonoSingleton<Com_Socket>.Inst.Push<byte>(0);
+		MonoSingleton<Com_Socket>.Inst.Push<byte>(0);
+		MonoSingleton<Com_Socket>.Inst.Push<ushort>(0);
 		MonoSingleton<Com_Socket>.Inst.SendMsg(2, 4);
 	}
 	
@@ -584,7 +584,7 @@ public class UI017_SocialInfo : UISingleton<UI017_SocialInfo>
 		if (friendIdx != 0)
 		{
 			MonoSingleton<Com_Socket>.Inst.Push<byte>(friendIdx);
-			MonoSingleton<Com_Socket>.Inst.Push<uint>((uint)mPlId);
+			MonoSingleton<Com_Socket>.Inst.Push<uint>(mPlId);
 			MonoSingleton<Com_Socket>.Inst.SendMsg(15, 4);
 			MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(15, 4);
 			// This flag lets RefreshUIShow close the screen once the deletion for this player is
@@ -599,7 +599,7 @@ public class UI017_SocialInfo : UISingleton<UI017_SocialInfo>
 		// right away so the request is not sent twice.
 		if (GData.FriendsNum < 30)
 		{
-			MonoSingleton<Com_Socket>.Inst.Push<uint>((uint)mPlId);
+			MonoSingleton<Com_Socket>.Inst.Push<uint>(mPlId);
 			MonoSingleton<Com_Socket>.Inst.SendMsg(15, 2);
 			GameObjectUtil.SetGobjActive(mGrpFuncBtnOther, false);
 		}
@@ -617,7 +617,7 @@ public class UI017_SocialInfo : UISingleton<UI017_SocialInfo>
 		if (friendIdx != 0 && GFunction.ChkCanSayHello(friendIdx) == true)
 		{
 			MonoSingleton<Com_Socket>.Inst.Push<byte>(friendIdx);
-			MonoSingleton<Com_Socket>.Inst.Push<uint>((uint)mPlId);
+			MonoSingleton<Com_Socket>.Inst.Push<uint>(mPlId);
 			MonoSingleton<Com_Socket>.Inst.SendMsg(15, 9);
 
 			GMissionMgr.UpdateMissionCond(19, 0);
@@ -698,10 +698,10 @@ public class UI017_SocialInfo : UISingleton<UI017_SocialInfo>
 	{
 		// mPraVal is cut to one byte, so values above 255 wrap.
 		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)mPraVal);
-		MonoSingleton<Com_Socket>.Inst.Push<uint>((uint)mPlId);
+		MonoSingleton<Com_Socket>.Inst.Push<uint>(mPlId);
 		// The last byte is the new rank: 1 leader, 2 sub-leader, 0 back to member, all sent with
 		// message 18, 41.
-		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)1);
+		MonoSingleton<Com_Socket>.Inst.Push<byte>(1);
 		MonoSingleton<Com_Socket>.Inst.SendMsg(18, 41);
 		MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(18, 41);
 	}
@@ -732,8 +732,8 @@ public class UI017_SocialInfo : UISingleton<UI017_SocialInfo>
 	private void SureSetSubLeader()
 	{
 		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)mPraVal);
-		MonoSingleton<Com_Socket>.Inst.Push<uint>((uint)mPlId);
-		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)2);
+		MonoSingleton<Com_Socket>.Inst.Push<uint>(mPlId);
+		MonoSingleton<Com_Socket>.Inst.Push<byte>(2);
 		MonoSingleton<Com_Socket>.Inst.SendMsg(18, 41);
 		MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(18, 41);
 	}
@@ -741,8 +741,8 @@ public class UI017_SocialInfo : UISingleton<UI017_SocialInfo>
 	private void SureCancelSubLeader()
 	{
 		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)mPraVal);
-		MonoSingleton<Com_Socket>.Inst.Push<uint>((uint)mPlId);
-		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)0);
+		MonoSingleton<Com_Socket>.Inst.Push<uint>(mPlId);
+		MonoSingleton<Com_Socket>.Inst.Push<byte>(0);
 		MonoSingleton<Com_Socket>.Inst.SendMsg(18, 41);
 		MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(18, 41);
 	}
@@ -762,7 +762,7 @@ public class UI017_SocialInfo : UISingleton<UI017_SocialInfo>
 	private void SureKickOff()
 	{
 		MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)mPraVal);
-		MonoSingleton<Com_Socket>.Inst.Push<uint>((uint)mPlId);
+		MonoSingleton<Com_Socket>.Inst.Push<uint>(mPlId);
 		MonoSingleton<Com_Socket>.Inst.SendMsg(18, 40);
 		MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(18, 40);
 		// This flag lets RefreshUIShow close the screen once the expelled member is reported.

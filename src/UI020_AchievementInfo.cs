@@ -252,7 +252,7 @@ public class UI020_AchievementInfo : UISingleton<UI020_AchievementInfo> {
                 mItemSetAy[itemIdx].lblNow.text = nNowNum.ToString();
                 mItemSetAy[itemIdx].lblTarget.text = nTatgetNum.ToString();
                 // Capped at full. A target of 0 gives infinity or NaN before the Min.
-                mItemSetAy[itemIdx].imgBar.fillAmount = UnityEngine.Mathf.Min(1.0f, (float)nNowNum / (float)nTatgetNum);
+                mItemSetAy[itemIdx].imgBar.fillAmount = UnityEngine.Mathf.Min(1.0f, nNowNum / (float)nTatgetNum);
             } else {
                 GameObjectUtil.SetGobjActive(mItemSetAy[itemIdx].grpBar, false);
             }

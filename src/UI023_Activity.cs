@@ -647,19 +647,19 @@ public class UI023_Activity : UISingleton<UI023_Activity>
         {
             if (ActivityKind == ActivityKind.GBAT)
             {
-                MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)(4));
+                MonoSingleton<Com_Socket>.Inst.Push<byte>(4);
             }
             else if (ActivityKind == ActivityKind.GKING)
             {
-                MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)(7));
+                MonoSingleton<Com_Socket>.Inst.Push<byte>(7);
             }
             else
             {
-                MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)(1));
+                MonoSingleton<Com_Socket>.Inst.Push<byte>(1);
             }
 		}
 
-        MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)(0));
+        MonoSingleton<Com_Socket>.Inst.Push<byte>(0);
         MonoSingleton<Com_Socket>.Inst.SendMsg(16, 2);
         MonoSingleton<GWaitSvrMgr>.Inst.StartWaitServer(16, 2);
     }

@@ -259,7 +259,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
 
     private void ReturnToActMenu()
     {
-        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
+        MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
         GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
         mIsSend = 160;     // 不再需要再送了
     }
@@ -715,7 +715,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
     private void StopMove()
     {
         MonoSingleton<Com_Socket>.Inst.Push<ushort>(mExploId);
-        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploGo);
+        MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploGo);
 		
 		mIsSend = 1;	// 送出探索封包1
 		
@@ -811,7 +811,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
                 {
                     // 戰勝王者後獲得協助，把王者狀態改為一般關卡
                     mEvent = BossExploEvent.Explo;
-                    MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
+                    MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
                     GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
                     return;
                 }
@@ -911,7 +911,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
             MonoSingleton<Com_Socket>.Inst.Push<byte>(mHelpIdx);
             MonoSingleton<Com_Socket>.Inst.Push<uint>(mHelpID);
         }
-        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFight);
+        MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFight);
         GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.Battle, 1);
 		
 		// mIsSend 5 lets ReSend repeat the fight request, which it does only while the main explore
@@ -922,7 +922,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
     private void B_Escape()
     {
         MonoSingleton<Com_Socket>.Inst.Push<ushort>(mExploId);
-        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploEscape);
+        MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploEscape);
         GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.ExploCtrl, 2);
 		
 		mIsSend = 2;	// 送出逃跑封包
@@ -1008,7 +1008,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
                 MonoSingleton<UI023_Activity>.Inst.Show(true);
                 Show(false);
                 MonoSingleton<UI023_BossExplore>.DestroyInst();
-                GFunction.ShowMessageBox((ushort)10182);
+                GFunction.ShowMessageBox(10182);
                 return;
             }
             else
@@ -1156,7 +1156,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
         if (eid > ExploSav.Done)
         {
             GData.mExploSav[(int)m_ActType].CurExpo = progress;
-            PrgPer = (float)ExploSav.CurExpo / (float)data.NeedExplo;
+            PrgPer = ExploSav.CurExpo / (float)data.NeedExplo;
             mProgL[0].text = ExploSav.CurExpo.ToString();
         }
         else
@@ -1238,7 +1238,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
         else
         {
             mChkMark = true;
-            MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
+            MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
             GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
         mIsSend = 161;
             GameObjectUtil.SetGobjActive(mChallengeBtn, true);
@@ -1372,7 +1372,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
     /// </summary>
     private void B_Challenge()
     {
-        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
+        MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
         GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
 		
 		mIsSend = 161;	// 還需再送
@@ -1433,7 +1433,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
             return;
         }
         //揪人
-        MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFriendList);
+        MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFriendList);
         GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFriendList);
     }
 
@@ -1762,7 +1762,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
                 if (mIsSend == 2)
                 {
                     MonoSingleton<Com_Socket>.Inst.Push<ushort>(mExploId);
-                    MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploEscape);
+                    MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploEscape);
 					GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploEscape);
                 }
                 else if (mIsSend == 5)
@@ -1773,19 +1773,19 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
                         MonoSingleton<Com_Socket>.Inst.Push<byte>(mHelpIdx);
                         MonoSingleton<Com_Socket>.Inst.Push<uint>(mHelpID);
                     }
-                    MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFight);
+                    MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.ExploCtrl, (byte)GDefine.EExploCtrl.ExploFight);
                     GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.Battle, 1);
                 }
             }
 
             if (mIsSend == 160)
             {
-                MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
+                MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
                 GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CtrlEvent);
             }
             else if (mIsSend == 161)
             {
-                MonoSingleton<Com_Socket>.Inst.SendMsg((byte)GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
+                MonoSingleton<Com_Socket>.Inst.SendMsg(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
                 GWaitSvrMgr.Inst.StartWaitServer(GDefine.EProc.OBCtrl, (byte)GDefine.EOBType.OB_CardEx);
             }
         }
@@ -1934,7 +1934,7 @@ public class UI023_BossExplore : UISingleton<UI023_BossExplore>
         }
         if ( Res != (byte)GDefine.EExplo.Fail )
         {
-            GMissionMgr.UpdateMissionCond( (byte)GDefine.EMissionGoal.EMG_GoList, (uint)0 );
+            GMissionMgr.UpdateMissionCond( (byte)GDefine.EMissionGoal.EMG_GoList, 0 );
         }
     }
 }

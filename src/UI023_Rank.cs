@@ -208,7 +208,7 @@ public class UI023_Rank : UISingleton<UI023_Rank>
             obj2.transform.localPosition = new Vector3(0f, 0f, -1f);
             // Rows are stacked 120 units apart starting at y = 20, so row 0 sits at 20, row 1 at
             // -100, row 2 at -220.
-            TransformUtil.SetLocalPositionY(obj2.transform, (float)(20 - (i * 120)));
+            TransformUtil.SetLocalPositionY(obj2.transform, 20 - (i * 120));
             // The row object is named after the player ID, and the button inside it is renamed to
             // the list index, because B_NameCard parses that index back out of the name.
             obj2.name = this.RankList[i].ID.ToString();

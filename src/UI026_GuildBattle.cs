@@ -157,19 +157,19 @@ public class UI026_GuildBattle : UISingleton<UI026_GuildBattle> {
 		if(wAll == 0){
 			mScoreBarF[0].fillAmount = 0.5f;
 		}else{
-			mScoreBarF[0].fillAmount = (float)mMyGWData.FrontScore / wAll;
+			mScoreBarF[0].fillAmount = mMyGWData.FrontScore / wAll;
 		}
 		
 		if(iAll == 0){
 			mScoreBarF[1].fillAmount = 0.5f;
 		}else{
-			mScoreBarF[1].fillAmount = (float)mMyGWData.InnerScore / iAll;
+			mScoreBarF[1].fillAmount = mMyGWData.InnerScore / iAll;
 		}
 		
 		if(bAll == 0){
 			mScoreBarF[2].fillAmount = 0.5f;
 		}else{
-			mScoreBarF[2].fillAmount = (float)mMyGWData.BackScore / bAll;
+			mScoreBarF[2].fillAmount = mMyGWData.BackScore / bAll;
 		}
 	}
 	
@@ -235,7 +235,7 @@ public class UI026_GuildBattle : UISingleton<UI026_GuildBattle> {
 				GFunction.ShowMessageBox((ushort)31);
 			}
 		}else{
-			GFunction.ShowMessageBox((ushort)10212);
+			GFunction.ShowMessageBox(10212);
 		}
 	}
 	
@@ -348,7 +348,7 @@ public class UI026_GuildBattle : UISingleton<UI026_GuildBattle> {
 		// 0 ends on a message and a return to the activity list; 2 reopens the activity screen
 		// only if it is not already open.
 		if(res == 0){
-			GFunction.ShowMessageBox((ushort)10042);
+			GFunction.ShowMessageBox(10042);
 			AskActList();
 		}else if(res == 1){
 			mActKind = MonoSingleton<Com_Socket>.Inst.Get<byte>(ref aMsg);
@@ -372,11 +372,11 @@ public class UI026_GuildBattle : UISingleton<UI026_GuildBattle> {
 			// A last phase with no time left means the event has ended, so the screen is not shown
 			// and the activity list is requested.
 			if(mIsLast && opT == 0){
-				GFunction.ShowMessageBox((ushort)10031);
+				GFunction.ShowMessageBox(10031);
 				AskActList();
 			}else{
 				if(opT == 0){
-					GFunction.ShowMessageBox((ushort)10225);
+					GFunction.ShowMessageBox(10225);
 				}
 				
 				// The activity screen is destroyed only after this screen is shown, so the player
@@ -388,7 +388,7 @@ public class UI026_GuildBattle : UISingleton<UI026_GuildBattle> {
 				}
 			}
 		}else if(res == 2){
-			GFunction.ShowMessageBox((ushort)10214);
+			GFunction.ShowMessageBox(10214);
 			if(!MonoSingleton<UI023_Activity>.IsExist){
 				MonoSingleton<UI023_Activity>.Inst.Show(true);
 			}

@@ -428,7 +428,7 @@ public class UI026_GuildInfo : UISingleton<UI026_GuildInfo>
         // displayed.
         if (GData.mTempGuildData.guildID == GData.mGuildID && GData.mIsCanGetGQuestReward)
         {
-            GFunction.ShowMessageBox((ushort)35084);
+            GFunction.ShowMessageBox(35084);
             GData.mIsCanGetGQuestReward = false;
             return true;
         }
@@ -489,7 +489,7 @@ public class UI026_GuildInfo : UISingleton<UI026_GuildInfo>
     {
         // The leading 0 appears to choose the build slot, which matches the 0 passed to
         // GetGuildBuildTime elsewhere. The target level is the current level plus one.
-        Com_Socket.Inst.Push<ushort>((ushort)0);
+        Com_Socket.Inst.Push<ushort>(0);
         Com_Socket.Inst.Push<byte>((byte)(GData.mTempGuildData.guildLv + 1));
         Com_Socket.Inst.SendMsg(PID.Social, (byte)SID.EStartGuildBuild);
         GWaitSvrMgr.Inst.StartWaitServer(PID.Social, (byte)SID.EStartGuildBuild);
@@ -707,7 +707,7 @@ public class UI026_GuildInfo : UISingleton<UI026_GuildInfo>
 
         if (GFunction.ChkDirtyStr(mEdtGuildName.text) == false)
         {
-            GFunction.ShowMessageBox((ushort)30439);
+            GFunction.ShowMessageBox(30439);
             return false;
         }
         return true;

@@ -222,7 +222,7 @@ public class UI026_GuildQuest : UISingleton<UI026_GuildQuest>
 			// The sixth slot uses character name 10007 rather than 10006, which matches
 			// CHAR_CARD_ID skipping 10501.
 			if ( i == 5 ) {
-				mItemSetAy[i].lblName.text = GFunction.GetCharacterName((ushort)10007);
+				mItemSetAy[i].lblName.text = GFunction.GetCharacterName(10007);
 			} else {
 				mItemSetAy[i].lblName.text = GFunction.GetCharacterName((ushort)(10001 + i));
 			}

@@ -303,7 +303,7 @@ public class UI026_MemberInvite : UISingleton<UI026_MemberInvite>
             {
                 int rDataIdx = mItemSetAy[rItemIdx].dataIdx;
                 uint rPlId = mShowDataList[rDataIdx].plId;
-                byte rTempIdx = (byte)(mShowDataList[rDataIdx].tempIdx);
+                byte rTempIdx = mShowDataList[rDataIdx].tempIdx;
 
                 MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)(rTempIdx + 1));
                 MonoSingleton<Com_Socket>.Inst.Push<uint>(rPlId);
@@ -329,7 +329,7 @@ public class UI026_MemberInvite : UISingleton<UI026_MemberInvite>
             {
                 int rDataIdx = mItemSetAy[rItemIdx].dataIdx;
                 uint rPlId = mShowDataList[rDataIdx].plId;
-                byte rTempIdx = (byte)(mShowDataList[rDataIdx].tempIdx);
+                byte rTempIdx = mShowDataList[rDataIdx].tempIdx;
 
                 MonoSingleton<Com_Socket>.Inst.Push<byte>((byte)(rTempIdx + 1));
                 MonoSingleton<Com_Socket>.Inst.Push<uint>(rPlId);

@@ -285,7 +285,7 @@ public class UI_GoldenFinger : UISingleton<UI_GoldenFinger>
         for (int i = 0; i < 11; i++)
         {
             Com_Socket.Inst.Push<ushort>((ushort)(201 + i));
-            Com_Socket.Inst.Push<byte>((byte)1);
+            Com_Socket.Inst.Push<byte>(1);
             MonoSingleton<Com_Socket>.Inst.SendMsg(99, 9);
             GMissionMgr.SetMissionMark((ushort)(201 + i), 1);
         }
@@ -310,7 +310,7 @@ public class UI_GoldenFinger : UISingleton<UI_GoldenFinger>
                 {
                     Com_Socket.Inst.Push<byte>((byte)i);
                     Com_Socket.Inst.Push<byte>((byte)(j + 1));
-                    Com_Socket.Inst.Push<ushort>((ushort)GData.mRoleBagData.RoleBagAy[i - 1].CardDataAy[j].cardId);
+                    Com_Socket.Inst.Push<ushort>(GData.mRoleBagData.RoleBagAy[i - 1].CardDataAy[j].cardId);
                     MonoSingleton<Com_Socket>.Inst.SendMsg(99, 6);
                 }
             }

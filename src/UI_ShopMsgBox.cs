@@ -135,7 +135,7 @@ public class UI_ShopMsgBox : UISingleton<UI_ShopMsgBox>
 
                 }
                 GameObjectUtil.SetGobjActive(mShowCardAy[i], true);
-                GCardSys.SetCardHead(mShowCardAy[i], mCardDataList[i].cardId, (ushort)mCardDataList[i].cardRank);
+                GCardSys.SetCardHead(mShowCardAy[i], mCardDataList[i].cardId, mCardDataList[i].cardRank);
                 
                 
             }
