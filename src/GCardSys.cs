@@ -559,13 +559,13 @@ public static class GCardSys
     {
         if (GCardSys.ChkCardCate(cardcate))
         {
-            if (cardcate <= 10)
+            if (cardcate <= GConst.CARD_CATE_SHIFT1)
             {
-                return GFunction.GetCommStr(30153 + cardcate);
+                return GFunction.GetCommStr(GConst.CARD_CATE_STR_SHIFT1 + cardcate);
             }
-            if (cardcate <= 20)
+            if (cardcate <= GConst.CARD_CATE_SHIFT2)
             {
-                return GFunction.GetCommStr(30354 + (cardcate - 10));
+                return GFunction.GetCommStr(GConst.CARD_CATE_STR_SHIFT2 + (cardcate - GConst.CARD_CATE_SHIFT1));
             }
         }
         return string.Empty;

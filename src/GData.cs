@@ -364,7 +364,7 @@ public static partial class GData
 		mIsActTime = 0;
 		mBitFlag = 0;
 		mResetMark2 = 0;
-		mFragmentNumAy = new uint[8];
+		mFragmentNumAy = new uint[GConst.MAX_FRAGMENT_NUM];
 		mContinueFightCard = new ushort[2];
 		mWordCollectNumAy = new ushort[8];
 		mDailyExchangeNum = new byte[10];

@@ -1771,7 +1771,7 @@ public class GFunction
     public static uint GetFragmentNum(uint aId)
     {
         int aIdx = (int)aId - 1;
-        if ((aIdx >= 0) && (aIdx < 8)) {
+        if ((aIdx >= 0) && (aIdx < GConst.MAX_FRAGMENT_NUM)) {
             return GData.mFragmentNumAy[aIdx];
         }
         return 0;

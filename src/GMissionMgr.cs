@@ -482,7 +482,7 @@ public class GMissionMgr
                         {
                             int num9 = 0;
                             uint num10 = 1u;
-                            while (num10 <= 8uL)
+                            while (num10 <= GConst.MAX_FRAGMENT_NUM)
                             {
                                 if ((long)((ulong)GFunction.GetFragmentNum(num10)) > num9)
                                 {

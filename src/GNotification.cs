@@ -19,12 +19,12 @@ public class GNotification
         string energyFullNotifyTitle = GFunction.GetEnergyFullNotifyTitle();
         if (GData.mRoleData.Date < GData.mRoleData.MaxDate)
         {
-            num = (uint)unchecked(GData.mRoleData.MaxDate - GData.mRoleData.Date) * 14400u;
+            num = (uint)unchecked(GData.mRoleData.MaxDate - GData.mRoleData.Date) * GConst.SEC_ONE_DATE_RECOVER;
             text = GFunction.GetEnergyFullNotifyStr(1);
         }
         else if (GData.mRoleData.CurAct < GData.mRoleData.MaxAct)
         {
-            num = (uint)unchecked(GData.mRoleData.MaxAct - GData.mRoleData.CurAct) * 180u;
+            num = (uint)unchecked(GData.mRoleData.MaxAct - GData.mRoleData.CurAct) * GConst.SEC_ONE_ENERGY_RECOVER;
         }
         if (GDefine._Debug)
         {
@@ -32,7 +32,7 @@ public class GNotification
         }
         else
         {
-            num = Math.Max(14400u, num);
+            num = Math.Max(GConst.SEC_TO_NOTIFY, num);
         }
         if (text == string.Empty)
         {

@@ -59,7 +59,7 @@ public class Main : MonoBehaviour
 					// Error codes map to common strings offset by 2000, e.g. error 3 looks up
 					// string 2003; a missing entry falls back to the generic string 2000 formatted
 					// with the code.
-					string text = GFunction.GetCommStr(2000 + MonoSingleton<Com_Socket>.Inst.ConnectError);
+					string text = GFunction.GetCommStr(GConst.CONNECT_ERROR_STR_SHIFT + MonoSingleton<Com_Socket>.Inst.ConnectError);
 					if (text == string.Empty)
 					{
 						text = string.Format(GFunction.GetCommStr(2000), MonoSingleton<Com_Socket>.Inst.ConnectError);
