@@ -85,7 +85,7 @@ public class GProtocol : MonoBehaviour {
                 GPlayerPrefs.Password = Com_Socket.Inst.Get<string>(ref aMsg);
                  
                 string tempIp = Com_Socket.Inst.Get<string>(ref aMsg);
-                Com_Socket.Inst.SocketConnect(tempIp,5169);
+                Com_Socket.Inst.SocketConnect(tempIp,GDefine.GAME_SERVER_PORT);
                 break;
             default:
                 break;

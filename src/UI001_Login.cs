@@ -16,11 +16,11 @@ public class UI001_Login:UISingleton<UI001_Login>
         // falls back to it.
         if (GDefine._Debug && mIPLabel.text != string.Empty)
         {
-			MonoSingleton<Com_Socket>.Inst.SocketConnect(mIPLabel.text, 5169);
+			MonoSingleton<Com_Socket>.Inst.SocketConnect(mIPLabel.text, GDefine.GAME_SERVER_PORT);
 		}
 		else 
 		{
-            MonoSingleton<Com_Socket>.Inst.SocketConnect(GDefine.GAME_SERVER_IP, 5169);
+            MonoSingleton<Com_Socket>.Inst.SocketConnect(GDefine.GAME_SERVER_IP, GDefine.GAME_SERVER_PORT);
 		}
 	}
 	/// <summary>
@@ -39,7 +39,7 @@ public class UI001_Login:UISingleton<UI001_Login>
 	{
         if (mIPLabel.text != string.Empty)
         {
-			MonoSingleton<Com_Socket>.Inst.SocketConnect(mIPLabel.text, 5169);
+			MonoSingleton<Com_Socket>.Inst.SocketConnect(mIPLabel.text, GDefine.GAME_SERVER_PORT);
 		}
 	}
 	protected override void OnLoadComplete ()
