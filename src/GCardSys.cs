@@ -1606,8 +1606,7 @@ public static class GCardSys
 
     public static bool CheckIsSuperEvo(ushort cardid)
     {
-        bool flag = GFunction.GetBit0_7(GetCardData(cardid).cardFlag, 2) == 1;
-        return flag;
+        return GFunction.GetBit0_7(GetCardData(cardid).cardFlag, 2) == 1;
     }
 
     /// <summary>

@@ -146,8 +146,7 @@ public static class RMSGlobal
     }
     public static bool ChkIsCardPic(string dirName)
     {
-        bool chk_ok = Regex.IsMatch(dirName, CARDPIC_CHK_PATTERN);
-        return chk_ok;
+        return Regex.IsMatch(dirName, CARDPIC_CHK_PATTERN);
     }
 	
 	/// <summary>
