@@ -163,7 +163,7 @@ namespace GameServer
 			long now = World.Now();
 			foreach (TGuildQuestData q in a.GuildQuests)
 			{
-				long left = q.qstTime == 0 ? 0 : Math.Max(0, (long)q.qstTime - now);
+				long left = q.qstTime == 0 ? 0 : Math.Max(0, q.qstTime - now);
 				w.U16(q.lovePoint).U8(q.finishFlag ? 1 : 0).U16((ushort)Math.Min(left, ushort.MaxValue));
 			}
 			return w;

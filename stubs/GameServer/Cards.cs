@@ -620,7 +620,7 @@ namespace GameServer
 				}
 				CardRow row = CardTable.Card(id);
 				gain += row != null ? row.Price / 10 : 0;
-				uint frags = row != null && row.FragmentKind != 0 ? (uint)row.FragmentNum * (uint)Math.Clamp((int)a.CardAt(bag, slot).rank, 1, 5) : 0;
+				uint frags = row != null && row.FragmentKind != 0 ? row.FragmentNum * (uint)Math.Clamp((int)a.CardAt(bag, slot).rank, 1, 5) : 0;
 				a.CardAt(bag, slot) = new TBagCardData(true);
 				s.Send(5, 6, new Writer().U8(bag).U8(slot).U16(id));
 				if (frags > 0) GiveReward(s, a, RewardFragment, row.FragmentKind, frags);
@@ -761,7 +761,7 @@ namespace GameServer
 			{
 				Price = a => BagPagePrice,
 				Now = a => (byte)a.Bag.bagVolume,
-				Max = a => (byte)ClientSizes.BagPages,
+				Max = a => ClientSizes.BagPages,
 				Refuse = a => a.Bag.bagVolume >= ClientSizes.BagPages ? "bag at most" : null,
 				Buy = (s, r, tail) =>
 				{

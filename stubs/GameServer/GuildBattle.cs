@@ -231,7 +231,7 @@ namespace GameServer
 			Account rival = s.World.FindByPlId(rm.PlId);
 			a.Role.Coin -= price;
 			SendStatU32(s, 5, a.Role.Coin);
-			Battle b = new Battle((byte)EBattleKind.CHALLENGE_COROSSEUM, (ushort)way);
+			Battle b = new Battle((byte)EBattleKind.CHALLENGE_COROSSEUM, way);
 			foreach (TBagCardData c in Team(a)) b.AddOwn(c);
 			foreach (TBagCardData c in Team(rival)) b.AddEnemy(c);
 			b.Fight(a, rival);

@@ -175,7 +175,7 @@ namespace GameServer
 		static void AddPreference(Session s, Account a, byte g, int delta)
 		{
 			TRelation r = a.Relation.relationAy[g - 1];
-			long v = Math.Max(1L, (long)r.Preference + delta);
+			long v = Math.Max(1L, r.Preference + delta);
 			r.Preference = (uint)v;
 			Log.Line("town: girl " + g + " preference " + r.Preference + " acc=" + a.Name);
 			s.Send(3, 0, new Writer().U16(55).U8(g).U32(r.Preference));

@@ -24,7 +24,7 @@ namespace GameServer
 			Address = address;
 			ServerNo = serverNo;
 			ServerFlow = serverNo;
-			mNextPlId = (uint)serverNo * 100000u + 1u;
+			mNextPlId = serverNo * 100000u + 1u;
 		}
 
 		public Account CreateAccount(string name, string password)
