@@ -317,7 +317,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 	{
 		// i is the 0-based index into mSortData, while mTopCardIdx and mLastCardIdx are 1-based.
 		// Because of this, i < mLastCardIdx still covers the last card.
-		ushort i = (ushort)(mTopCardIdx - 1);                                // #1
+		ushort i = (ushort)(mTopCardIdx - 1);
 		byte idx = 0;
 		for (byte k = 1; k <= 15; k++)
 		{
@@ -325,7 +325,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 			// by GetCardIdx. mSelCardIdx therefore stays indexed by physical slot.
 			idx = GetCardIdx(k);                                     // 변경되는 카드 정렬 순서
 
-			if (i < mLastCardIdx && mSortData.Count > 0)                        // #2, 3
+			if (i < mLastCardIdx && mSortData.Count > 0)
 			{
 				GCardSys.SetCard(mGCard[idx - 1], mSortData[i].Card);
 				GameObject o = GameObjectUtil.FindChildGameObjectByName(mGCard[idx - 1], "S9");
@@ -352,7 +352,7 @@ public partial class UI003_Bag : UISingleton<UI003_Bag>
 
 		SetCardBeSelected();
 
-		if (mUIState == 0 && mLastCardIdx >= mTopCardIdx && mLastCardIdx - mTopCardIdx + 1 <= 15)             // #5
+		if (mUIState == 0 && mLastCardIdx >= mTopCardIdx && mLastCardIdx - mTopCardIdx + 1 <= 15)
 		{
 			idx = GetCardIdx((byte)(mLastCardIdx - mTopCardIdx + 1));
 
