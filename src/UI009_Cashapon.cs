@@ -86,9 +86,9 @@ public class UI009_Cashapon : UISingleton<UI009_Cashapon> {
 	void OnSlideFinish(){
 		for(int i=0;i<mMachineTexture.Length;i++){
 			if(mMachineTexture[i].gameObject==mCenter.centeredObject){
-				// Landing on a closed machine recentres the banner on the current machine type
-				// instead.
-				if(GData.mMachine[i].OnOff==0){
+				// Landing on a slot past the open machines recentres the banner on the last open
+				// machine instead.
+				if(i>=mMachineNum){
 					SetAndShowMachine(mMachineNum-1);
 					mCenter.ReCenter(mMachineTexture[(int)mMachineType].transform);
 				}

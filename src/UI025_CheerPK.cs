@@ -217,8 +217,11 @@ public class UI025_CheerPK : UISingleton<UI025_CheerPK>
 				GCardSys.SetHeadTex(mSMyTeamRole[i], GData.mMyTeamData[i].CardId, GData.mMyTeamData[i].Rank);
 			}
 		}
-		// Only the third rival head is drawn here; the other two rival heads are read into
-		// mRivalTeamHeadID/mRivalTeamLv but not used on this screen.
+		// The rival's two team mates take the first two heads, the rival the third.
+		for(int i = 0; i < 2; i++)
+		{
+			GCardSys.SetHeadTex(mSRivalTeamRole[i], GData.mRivalTeamHeadID[i], (byte)GData.mRivalTeamLv[i]);
+		}
 		tCardData = GCardSys.GetCardData(GData.mRivalTeamData.CardId);
 		if(tCardData.cardKind == 2)
 		{

@@ -107,6 +107,20 @@ public class GachaTests : IClassFixture<RoleFixture>
 	}
 
 	[Fact]
+	public void WithTheFirstMachineClosedItsPetalOpensTheNextMachine()
+	{
+		using (Player p = stage.Play(Flows.Device))
+		{
+			Flows.Login(p);
+			SetGems(p, 300);
+			// 14,0: machine 1, key 1, SN 1, off, no notice (a machine's sale ending, by its table dates).
+			stage.Server("push " + Acc + " 14 0 01 0100 01000000 00 00");
+			List<string> machine = OpenMachine(p, 0);
+			Assert.Equal("300", Flows.Text(machine, "UI009_Cashapon/L0"));
+		}
+	}
+
+	[Fact]
 	public void TooFewTicketsOrGemsShowTheirMessage()
 	{
 		int draws;
